@@ -1,0 +1,78 @@
+using UnityEngine;
+
+class BanditCactusController: AIController
+{
+    public AudioClip sUps;
+    public float startupTimeMin = 8.0f;
+    public float startupTimeMax = 12.0f;
+
+    public BanditCactusController()
+    {
+    }
+
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref AI.TaskGroup[] root)
+    {
+        // The inspector startup range is shifted up by 3, giving 11 to 15 with the defaults. Only
+        // the appear, fire and wait steps react to laugh or cheer.
+        root[0] = new AI.TaskGroup()
+            .add(new AI.Task_Wait(startupTimeMin + 3, startupTimeMax + 3, false, true, false))
+            .add(new AI.Task_WaitEnd(Actor.Anim.appear))
+            .addWithJokes(new AI.Task_BanditWait(false, false))
+            .addWithJokes(new AI.Task_Fire())
+            .addWithJokes(new AI.Task_BanditWait(false, false))
+            .add(new AI.Task_WaitEnd(Actor.Anim.hide))
+            .add(new AI.Task_Laugh())
+            .add(new AI.Task_BanditHideWait(true, false))
+        ;
+        // Waits for the cheer signal, then hides.
+        root[4] = new AI.TaskGroup(AIController.AIMode.normal)
+            .add(new AI.Task_WaitSignal(Actor.Anim.cheer, false))
+            .add(new AI.Task_WaitEnd(Actor.Anim.hide))
+        ;
+        // Waits for the laugh signal, then hides.
+        root[3] = new AI.TaskGroup(AIController.AIMode.normal)
+            .add(new AI.Task_WaitSignal(Actor.Anim.laugh, false))
+            .add(new AI.Task_WaitEnd(Actor.Anim.hide))
+        ;
+
+        // The weapon is read once, when the groups are built, and picks which open animation
+        // plays.
+        if (GameManager.S.player.currentWeapon == GameManager.Weapon.pistola)
+        {
+             root[1] = new AI.TaskGroup()
+                .add(new AI.Task_PlaySound(sUps))
+                .add(new AI.Task_WaitEnd(Actor.Anim.open_pistol))
+                .add(new AI.Task_Move(Actor.Anim.run))
+                .add(new AI.Task_Die())
+            ;           
+        } 
+        else
+        {
+            root[1] = new AI.TaskGroup()
+                .add(new AI.Task_PlaySound(sUps))
+                .add(new AI.Task_WaitEnd(Actor.Anim.open_rifle))
+                .add(new AI.Task_Move(Actor.Anim.run))
+                .add(new AI.Task_Die())
+            ;
+        }
+        root[5] = AI.TaskGroup.death(new AI.Task_Hit());
+    }
+
+    #region implemented abstract members of AIController
+
+    public override void onShoot()
+    {
+        // Each shot costs the player one point, whatever the hit result.
+        Level.S.hitPlayer(1);
+    }
+
+    #endregion
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+class BanditCartController: AIController
+{
+    public AudioClip sUps;
+    public float startupTimeMin = 8.0f;
+    public float startupTimeMax = 12.0f;
+
+    public BanditCartController()
+    {
+    }
+
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref AI.TaskGroup[] root)
+    {
+        // Unlike the cactus setup, this startup also waits for the tutorial to end, and no step
+        // reacts to laugh or cheer.
+        root[0] = new AI.TaskGroup()
+            .add(new AI.Task_Wait(startupTimeMin + 3, startupTimeMax + 3, false, true, false).waitTutorialEnd())
+            .add(new AI.Task_WaitEnd(Actor.Anim.appear))
+            .add(new AI.Task_BanditWait(false, false))
+            .add(new AI.Task_Fire())
+            .add(new AI.Task_BanditWait(false, false))
+            .add(new AI.Task_WaitEnd(Actor.Anim.hide))
+            .add(new AI.Task_BanditHideWait(false, false))
+        ;
+        // Plays sUps and the open animation, runs off at the owner's Velocity, then dies.
+        root[1] = new AI.TaskGroup()
+            .add(new AI.Task_PlaySound(sUps))
+            .add(new AI.Task_WaitEnd(Actor.Anim.open))
+            .add(new AI.Task_Move(Actor.Anim.run))
+            .add(new AI.Task_Die())
+        ;
+        root[5] = AI.TaskGroup.death(new AI.Task_Hit());
+    }
+
+    #region implemented abstract members of AIController
+
+    public override void onShoot()
+    {
+        Level.S.hitPlayer(1);
+    }
+
+    #endregion
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+class FlyingBirdController: AIController
+{
+    public AudioClip sExplode;
+
+    public FlyingBirdController()
+    {
+    }
+
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref AI.TaskGroup[] root)
+    {
+        // Becomes visible, flies at its Velocity and is removed. Group 5 plays sExplode and the
+        // death animation first.
+        root[0] = new AI.TaskGroup()
+            .add(new AI.Task_SetVisible(true))
+            .add(new AI.Task_Move(Actor.Anim.run))
+            .add(new AI.Task_Die())
+        ;
+        root[5] = new AI.TaskGroup()
+            .add(new AI.Task_PlaySound(sExplode))
+            .add(new AI.Task_WaitEnd(Actor.Anim.death))
+            .add(new AI.Task_Die())
+        ;
+    }
+
+    #region implemented abstract members of AIController
+
+    public override void onShoot()
+    {
+    }
+
+    #endregion
+}

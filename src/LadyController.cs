@@ -1,0 +1,73 @@
+using AI;
+using Core;
+using UnityEngine;
+
+/// <summary>
+/// Appears half-body in a window; when shot back at, costs the player a hit and plays the hero's
+/// pants animation if he survives.
+/// </summary>
+internal class LadyController : AIController
+{
+    public AudioClip SFire = null;
+
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Slots used: 0 startup, 3 laugh, 4 cheer, 5 fire. Each branch ends in Task_Die, so the actor
+    /// is removed whichever branch runs.
+    /// </summary>
+    protected override void _init(ref TaskGroup[] root)
+    {
+        // startup
+        root[0] = new TaskGroup()
+            .add(new Task_OpenWindow())
+            .add(new Task_Appear())
+            .addWithJokes(new Task_WaitEnd(Anim.action))
+            .add(new Task_WaitTutorial())
+            .add(new Task_Hide())
+            .add(new Task_CloseWindow())
+            .add(new Task_Die());
+
+        // cheer
+        root[4] = new TaskGroup()
+            .add(new Task_WaitSignal(Anim.cheer))
+            .add(new Task_Hide())
+            .add(new Task_CloseWindow())
+            .add(new Task_Die());
+
+        // laugh
+        root[3] = new TaskGroup()
+            .add(new Task_WaitSignal(Anim.laugh))
+            .add(new Task_Hide())
+            .add(new Task_CloseWindow())
+            .add(new Task_Die());
+
+        // fire
+        root[5] = new TaskGroup()
+            .add(new Task_PlaySound(SFire))
+            .addWithJokes(new Task_Fire())
+            .add(new Task_Laugh())
+            .add(new Task_Hide())
+            .add(new Task_CloseWindow())
+            .add(new Task_Die());
+    }
+
+    public override void onShoot()
+    {
+        // Laugh mode is switched off before hitting the player, so this shot does not also start
+        // the laugh branch.
+        disableMode(AIMode.laugh);
+        Level.S.hitPlayer();
+        // The hit may have killed the hero; the pants animation plays only on a surviving hero.
+        if (Level.S.playerHero.IsAlive)
+        {
+            Level.S.playerHero.doPantsAnim();
+        }
+    }
+}

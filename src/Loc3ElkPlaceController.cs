@@ -1,0 +1,39 @@
+using AI;
+using Core;
+using UnityEngine;
+
+/// <summary>
+/// Static elk spot: idles, plays a wound animation in normal mode and switches to a second idle
+/// after being hit.
+/// </summary>
+internal class Loc3ElkPlaceController : AIController
+{
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref TaskGroup[] root)
+    {
+        // idle
+        root[0] = new TaskGroup()
+            .add(new Task_Idle(Anim.idle));
+
+        // normal
+        root[2] = new TaskGroup(AIMode.normal)
+            .add(new Task_WaitEnd(Anim.wound));
+
+        // death
+        root[5] = new TaskGroup()
+            .add(new Task_WaitEnd(Anim.hit))
+            .add(new Task_Idle(Anim.idle2));
+    }
+
+    public override void onShoot()
+    {
+
+    }
+}

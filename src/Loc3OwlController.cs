@@ -1,0 +1,40 @@
+using AI;
+using Core;
+using UnityEngine;
+
+/// <summary>
+/// Owl that idles, plays a wound animation in normal mode and, on action, fades away while scaling,
+/// then is removed.
+/// </summary>
+internal class Loc3OwlController : AIController
+{
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref TaskGroup[] root)
+    {
+        // idle
+        root[0] = new TaskGroup()
+            .add(new Task_Idle(Anim.idle));
+
+        // normal
+        root[2] = new TaskGroup(AIMode.normal)
+            .add(new Task_WaitEnd(Anim.wound));
+
+        // action
+        root[1] = new TaskGroup()
+            .add(new Task_WaitEnd(Anim.action))
+            .add(new Task_ScaleWithFade(Anim.run, true, false))
+            .add(new Task_Die());
+    }
+
+    public override void onShoot()
+    {
+
+    }
+}

@@ -1,0 +1,38 @@
+using AI;
+using Core;
+using UnityEngine;
+
+/// <summary>
+/// Bison group that waits 8..12 s, plays its action, and plays a wound animation in normal mode;
+/// its shots do no damage.
+/// </summary>
+internal class Loc4BizonsController : AIController
+{
+    public float idleTimeMin = 8f;
+    public float idleTimeMax = 12f;
+
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref TaskGroup[] root)
+    {
+        // idle
+        root[0] = new TaskGroup()
+            .add(new Task_Wait(idleTimeMin, idleTimeMax, true, false, true))
+            .add(new Task_WaitEnd(Anim.action, true));
+
+        // normal
+        root[2] = new TaskGroup(AIMode.normal)
+            .add(new Task_WaitEnd(Anim.wound));
+    }
+
+    public override void onShoot()
+    {
+        
+    }
+}

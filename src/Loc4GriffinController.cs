@@ -1,0 +1,51 @@
+using AI;
+using Core;
+using UnityEngine;
+
+/// <summary>
+/// Griffin whose rear place, when its actor dies, drives this actor into action mode.
+/// </summary>
+internal class Loc4GriffinController : AIController
+{
+    public SpawnPlace RearPlace = null;
+    public float idleTimeMin = 3f;
+    public float idleTimeMax = 5f;
+
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref TaskGroup[] root)
+    {
+        // RearPlace must be assigned before init. The handler is added on each init call, and it
+        // is skipped if this actor is dying or dead.
+        RearPlace.ActorDead += (p, a) =>
+        {
+            if (Mode != AIMode.death && Mode != AIMode.dead)
+                trySetMode(AIMode.action);
+        };
+
+        // idle
+        root[0] = new TaskGroup()
+            .add(new Task_Wait(idleTimeMin, idleTimeMax, true, false, true))
+            .add(new Task_RandomSingle(Anim.dance1, Anim.dance3, UnityEngine.Random.seed));
+
+        // normal
+        root[1] = new TaskGroup(AIMode.normal)
+            .add(new Task_WaitEnd(Anim.wound));
+
+        // death
+        root[5] = new TaskGroup()
+            .add(new Task_WaitEnd(Anim.hit))
+            .add(new Task_Die());
+    }
+
+    public override void onShoot()
+    {
+        
+    }
+}

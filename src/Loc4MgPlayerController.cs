@@ -1,0 +1,31 @@
+using AI;
+using Core;
+using UnityEngine;
+
+/// <summary>
+/// Actor that runs its path, plays appear and then is removed.
+/// </summary>
+internal class Loc4MgPlayerController : AIController
+{
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref TaskGroup[] root)
+    {
+        // idle
+        root[0] = new TaskGroup()
+            .add(new Task_MoveByPath(Anim.run))
+            .add(new Task_WaitEnd(Anim.appear, true))
+            .add(new Task_Die());
+    }
+
+    public override void onShoot()
+    {
+        
+    }
+}

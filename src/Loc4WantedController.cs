@@ -1,0 +1,55 @@
+using AI;
+using Core;
+using UnityEngine;
+
+/// <summary>
+/// Wanted poster that laughs, fires and laughs again, and reacts to hits according to the weapon.
+/// </summary>
+internal class Loc4WantedController : AIController
+{
+    public AudioClip sFire = null;
+    public float idleTimeMin = 5f;
+    public float idleTimeMax = 10f;
+    public float laughTime = 2f;
+
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref TaskGroup[] root)
+    {
+        // idle
+        root[0] = new TaskGroup()
+            .add(new Task_Wait(idleTimeMin, idleTimeMax, true, false, true))
+            .add(new Task_WaitEnd(Anim.action, laughTime, true))
+            .add(new Task_WaitEnd(Anim.fire, true))
+            .add(new Task_WaitEnd(Anim.action, laughTime, true));
+
+        // normal
+        if (GameManager.S.player.currentWeapon == GameData.Weapon.revolver)
+        {
+            root[2] = new TaskGroup(AIMode.normal)
+                .add(new Task_TutorialStage(GameData.Player.TutorialStage.lv7_wanted, true))
+                .add(new Task_WaitEnd(Anim.hit))
+                .add(new Task_Wait(idleTimeMin, idleTimeMax, Anim.idle2, false, true))
+                .add(new Task_WaitEnd(Anim.appear));
+        }
+        else
+        {
+            root[2] = new TaskGroup(AIMode.normal)
+                .add(new Task_WaitEnd(Anim.hit))
+                .add(new Task_Wait(idleTimeMin, idleTimeMax, Anim.idle2, false, true))
+                .add(new Task_WaitEnd(Anim.appear));
+        }
+    }
+
+    public override void onShoot()
+    {
+        // Only a sound plays; the player takes no damage.
+        GameManager.S.prefabs.playOneShot(sFire);
+    }
+}

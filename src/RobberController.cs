@@ -1,0 +1,37 @@
+using AI;
+using Core;
+using UnityEngine;
+
+/// <summary>
+/// Robber who walks out of an open window along his path and dies when shot.
+/// </summary>
+internal class RobberController : AIController
+{
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref TaskGroup[] root)
+    {
+        // startup
+        root[0] = new TaskGroup()
+            .add(new Task_OpenWindow())
+            .add(new Task_MoveByPath(Anim.walk, true, false, false))
+            .add(new Task_Die());
+
+        // death
+        root[5] = new TaskGroup()
+            .add(new Task_Hit())
+            .add(new Task_Die());
+    }
+
+
+    public override void onShoot()
+    {
+
+    }
+}

@@ -1,0 +1,54 @@
+using AI;
+using Core;
+using UnityEngine;
+
+/// <summary>
+/// Generic animal: waits for a time if waitTimeMin is positive, otherwise idles forever.
+/// </summary>
+internal class SimpleAnimalController : AIController
+{
+    public AudioClip sAppear = null;
+    public bool hasHitAnim = true;
+    public float waitTimeMin = -1f;
+    public float waitTimeMax = -1f;
+
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref TaskGroup[] root)
+    {
+        // idle
+        if (waitTimeMin > 0)
+        {
+            TaskGroup idleGroup = new TaskGroup(AIMode.death);
+            if (sAppear != null)
+                idleGroup.add(new Task_PlaySound(sAppear));
+            idleGroup.add(new Task_Wait(waitTimeMin, waitTimeMax));
+            root[0] = idleGroup;
+        }
+        else
+        {
+            TaskGroup idleGroup = new TaskGroup();
+            if (sAppear != null)
+                idleGroup.add(new Task_PlaySound(sAppear));
+            idleGroup.add(new Task_Idle(Anim.idle));
+            root[0] = idleGroup;
+        }
+
+        // death
+        root[5] = new TaskGroup()
+            .add(hasHitAnim ? new Task_Hit() : null)
+            .add(new Task_Move(Anim.run))
+            .add(new Task_Die());
+    }
+
+    public override void onShoot()
+    {
+        
+    }
+}

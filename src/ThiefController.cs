@@ -1,0 +1,46 @@
+using AI;
+using Core;
+using UnityEngine;
+
+/// <summary>
+/// Thief who walks across; the weapon decides how he dies.
+/// </summary>
+internal class ThiefController : AIController
+{
+    public override bool IsHalfSpawn
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    protected override void _init(ref TaskGroup[] root)
+    {
+        // startup
+        root[0] = new TaskGroup()
+            .add(new Task_Move(Anim.walk))
+            .add(new Task_Die());
+
+        // A revolver hit makes him run off; with any other weapon he gets the rifle hit and is
+        // removed at once.
+        if (GameManager.S.player.currentWeapon == GameData.Weapon.revolver)
+        {
+            root[5] = new TaskGroup()
+                .add(new Task_Hit())
+                .add(new Task_Move(Anim.run))
+                .add(new Task_Die());
+        }
+        else
+        {
+            root[5] = new TaskGroup()
+                .add(new Task_HitRifle())
+                .add(new Task_Die());
+        }
+    }
+
+    public override void onShoot()
+    {
+
+    }
+}
