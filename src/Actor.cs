@@ -209,7 +209,7 @@ abstract class Actor : MonoBehaviour, AI.IAIActor, IUserIntractive, ISoundCharac
 	
 	public virtual void onHitTest(Vector3 point, GameData.Weapon weapon, GameObject obj)
 	{
-		if(!hitByPistol && weapon == GameData.Weapon.Pistol)
+		if(!hitByPistol && weapon == GameData.Weapon.pistol)
 			return;
 		
 		if(ActorVisible)

@@ -2,7 +2,6 @@
 
 using UnityEngine;
 
-using ttUtility;
 using ttCore;
 using GameData;
 using AI;
@@ -74,7 +73,7 @@ class AnimalThief : BaseThief {
         // Autostart is off so that init and respawn run only after the position and speed above
         // are set.
         _animal.autostart = false;
-        _animal.init();
+        _animal.init(null, 0, 0, false, MirrorX);
         _animal.respawn();
 
         // Hitting the animal counts as hitting the thief, which releases it.

@@ -45,7 +45,7 @@ class BanditCactusController: AIController
 
         // The weapon is read once, when the groups are built, and picks which open animation
         // plays.
-        if (GameManager.S.player.currentWeapon == GameManager.Weapon.pistola)
+        if (GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
         {
              root[1] = new AI.TaskGroup()
                 .add(new AI.Task_PlaySound(sUps))

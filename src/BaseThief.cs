@@ -27,9 +27,9 @@ abstract class BaseThief : Actor {
 
     protected override void _onHit(Weapon weapon) {
     
-        // Only a pistol hit (Weapon.none) knocks the hat off. The reference is cleared on every
+        // Only a pistol hit knocks the hat off. The reference is cleared on every
         // hit, so the hat can fall at most once.
-        if (GameManager.S.player.currentWeapon == Weapon.none) {
+        if (hat != null && GameManager.S.player.currentWeapon == Weapon.pistol) {
             Destructable hatDs = hat.GetComponent<Destructable>();
             if (hatDs != null) {
                 _hatRenderer.enabled = true;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ttUtility;
 using GameData;
 
 /// <summary>

@@ -48,7 +48,7 @@ class GogoSpawner : MonoBehaviour, IAIWorld
         tk2dBaseSprite spr = _actor.GetComponent<tk2dBaseSprite>();
 
         spr.scale = new Vector3(startScale, startScale, startScale);
-        _actor.init(this);
+        _actor.init(this, 0, 0, false, false);
 
         // Negative means no spawn pending; e.g. 2.0 respawns after two seconds of game time.
         _beforeSpawnTime = spawnDelay;

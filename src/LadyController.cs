@@ -28,7 +28,7 @@ internal class LadyController : AIController
         root[0] = new TaskGroup()
             .add(new Task_OpenWindow())
             .add(new Task_Appear())
-            .addWithJokes(new Task_WaitEnd(Anim.action))
+            .addWithJokes(new Task_WaitEnd(Actor.Anim.action))
             .add(new Task_WaitTutorial())
             .add(new Task_Hide())
             .add(new Task_CloseWindow())
@@ -36,14 +36,14 @@ internal class LadyController : AIController
 
         // cheer
         root[4] = new TaskGroup()
-            .add(new Task_WaitSignal(Anim.cheer))
+            .add(new Task_WaitSignal(Actor.Anim.cheer))
             .add(new Task_Hide())
             .add(new Task_CloseWindow())
             .add(new Task_Die());
 
         // laugh
         root[3] = new TaskGroup()
-            .add(new Task_WaitSignal(Anim.laugh))
+            .add(new Task_WaitSignal(Actor.Anim.laugh))
             .add(new Task_Hide())
             .add(new Task_CloseWindow())
             .add(new Task_Die());
@@ -63,7 +63,7 @@ internal class LadyController : AIController
         // Laugh mode is switched off before hitting the player, so this shot does not also start
         // the laugh branch.
         disableMode(AIMode.laugh);
-        Level.S.hitPlayer();
+        Level.S.hitPlayer(1);
         // The hit may have killed the hero; the pants animation plays only on a surviving hero.
         if (Level.S.playerHero.IsAlive)
         {

@@ -1,7 +1,6 @@
 #region Using Directives
 
 using UnityEngine;
-using ttUtility;
 using ttCore;
 
 #endregion // Using Directives

@@ -21,52 +21,52 @@ internal class Loc1AlkController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // startup
-        if (GameManager.S.player.currentWeapon == GameData.Weapon.revolver)
+        if (GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
         {
             root[0] = new TaskGroup()
                 .add(new Task_Wait(startupTime))
-                .add(new Task_MoveByPath(Anim.appear, false, false).forceVisible())
-                .add(new Task_Drink(drinkTime, Anim.idle2))
+                .add(new Task_MoveByPath(Actor.Anim.appear, false, false).forceVisible())
+                .add(new Task_Drink(drinkTime, Actor.Anim.idle2))
                 .add(new Task_Anchor())
                 .add(new Task_PlaySound(sAfterDrink))
                 .add(new Task_Wait(afterDrinkTime))
-                .add(new Task_WaitSignal(Anim.idle, true))
-                .add(new Task_WaitEnd(Anim.fire4, true))
+                .add(new Task_WaitSignal(Actor.Anim.idle, true))
+                .add(new Task_WaitEnd(Actor.Anim.fire4, true))
                 .add(new Task_Laugh())
-                .add(new Task_WaitSignal(Anim.idle))
-                .add(new Task_WaitEnd(Anim.fire5))
+                .add(new Task_WaitSignal(Actor.Anim.idle))
+                .add(new Task_WaitEnd(Actor.Anim.fire5))
                 .add(new Task_Laugh())
-                .add(new Task_MoveByPath(Anim.hide, false, true))
+                .add(new Task_MoveByPath(Actor.Anim.hide, false, true))
                 .add(new Task_Die());
 
             // appear
             root[2] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
-                .add(new Task_WaitEnd(Anim.action));
+                .add(new Task_WaitEnd(Actor.Anim.action));
 
             // fire
             root[5] = new TaskGroup()
                 .add(new Task_Fire())
-                .add(new Task_MoveByPath(Anim.hide, false, true))
+                .add(new Task_MoveByPath(Actor.Anim.hide, false, true))
                 .add(new Task_Die());
         }
         else
         {
             root[0] = new TaskGroup()
                 .add(new Task_Wait(startupTime))
-                .add(new Task_MoveByPath(Anim.appear, false, false).forceVisible())
-                .add(new Task_WaitEnd(Anim.action, true))
+                .add(new Task_MoveByPath(Actor.Anim.appear, false, false).forceVisible())
+                .add(new Task_WaitEnd(Actor.Anim.action, true))
                 .add(new Task_Anchor())
-                .add(new Task_MoveByPath(Anim.hide, false, true))
+                .add(new Task_MoveByPath(Actor.Anim.hide, false, true))
                 .add(new Task_Die());
 
             // appear
             root[2] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
-                .add(new Task_WaitEnd(Anim.action));
+                .add(new Task_WaitEnd(Actor.Anim.action));
 
             // fire
             root[5] = new TaskGroup()
                 .add(new Task_Fire())
-                .add(new Task_MoveByPath(Anim.hide, false, true))
+                .add(new Task_MoveByPath(Actor.Anim.hide, false, true))
                 .add(new Task_Die());
         }
     }
@@ -80,8 +80,8 @@ internal class Loc1AlkController : AIController
 
         // Firing in the fire state hurts the player; in any other state the shot is credited
         // against a bandit.
-        if (AIActor.State == Anim.fire)
-            Level.S.hitPlayer();
+        if (AIActor.State == Actor.Anim.fire)
+            Level.S.hitPlayer(1);
         else
             Level.S.hitAnyBandit();
     }

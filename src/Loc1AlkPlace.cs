@@ -2,7 +2,6 @@
 
 using UnityEngine;
 
-using ttUtility;
 using ttCore;
 using GameData;
 using AI;
@@ -95,7 +94,7 @@ class Loc1AlkPlace : MonoBehaviour, IAIWorld, IUserIntractive {
 
         // A pistol hit opens only the first stream, while a rifle hit opens all of them. Each
         // weapon has its own duration.
-        if (weapon == Weapon.none) {
+        if (weapon == Weapon.pistol) {
             _alkTimer = pistolAlkTime;
             stream[0].play();
         } else {
@@ -105,7 +104,7 @@ class Loc1AlkPlace : MonoBehaviour, IAIWorld, IUserIntractive {
             }
         }
 
-        bandit.init(this);
+        bandit.init(this, 0, 0, false, bandit.autoMirrorX);
         bandit.respawn();
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ttUtility;
 
 /// <summary>
 /// One alcohol stream: a start clip, then a looping cycle, then an end clip that hides the sprite

@@ -40,23 +40,23 @@ internal class Loc1BirdController : AIController
         root[0] = new TaskGroup()
             .add(new Task_Wait(startupTimeMin + 3f, startupTimeMax + 3f, false, true, false).waitTutorialEnd())
             .add(new Task_PlaySound(sAppear))
-            .add(new Task_MoveByPath(Anim.run, true).forceVisible())
+            .add(new Task_MoveByPath(Actor.Anim.run, true).forceVisible())
             .add(new Task_TutorialStage(GameData.Player.TutorialStage.lv2_bird, TutorialPanel.Mode.press))
-            .add(new Task_WaitEnd(Anim.appear))
+            .add(new Task_WaitEnd(Actor.Anim.appear))
             .add(new Task_ExecAction(x => kakaEnabled = true))
             .add(new Task_Wait(idleTimeMin, idleTimeMax, true, false, false).waitTutorialEnd())
-            .add(new Task_WaitEnd(Anim.action))
+            .add(new Task_WaitEnd(Actor.Anim.action))
             .add(new Task_TutorialStage(GameData.Player.TutorialStage.lv2_bird, true))
-            .add(new Task_MoveByPath(Anim.run, true))
+            .add(new Task_MoveByPath(Actor.Anim.run, true))
             .add(new Task_Die());
 
         // death
-        if (GameManager.S.player.currentWeapon == GameData.Weapon.revolver)
+        if (GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
         {
             root[5] = new TaskGroup()
                 .add(new Task_TutorialStage(GameData.Player.TutorialStage.lv2_bird, true))
                 .add(new Task_PlaySound(sFlyOut))
-                .add(new Task_WaitEnd(Anim.hit))
+                .add(new Task_WaitEnd(Actor.Anim.hit))
                 .add(new Task_Die());
         }
         else
@@ -64,7 +64,7 @@ internal class Loc1BirdController : AIController
             root[5] = new TaskGroup()
                 .add(new Task_TutorialStage(GameData.Player.TutorialStage.lv2_bird, true))
                 .add(new Task_PlaySound(sExplode))
-                .add(new Task_WaitEnd(Anim.death))
+                .add(new Task_WaitEnd(Actor.Anim.death))
                 .add(new Task_Die());
         }
     }

@@ -2,10 +2,8 @@
 
 using UnityEngine;
 
-using ttUtility;
 using AI;
 using Core;
-using ttMoreStdExt;
 
 #endregion // Using Directives
 
@@ -51,7 +49,7 @@ class Loc1Rope : MonoBehaviour, IAIWorld {
             }
         };
 
-        bird.init(this);
+        bird.init(this, 0, 0, false, bird.autoMirrorX);
         bird.respawn();
     }
 #endregion // Interface 'GameObject'

@@ -23,7 +23,7 @@ internal class Loc2LoverController : AIController
             .add(new Task_Wait(hiddenTimeMin + 3, hiddenTimeMax + 3, true, false, false).waitTutorialEnd())
             .add(new Task_OpenWindow())
             .add(new Task_Appear())
-            .add(new Task_WaitEnd(Anim.action))
+            .add(new Task_WaitEnd(Actor.Anim.action))
             .add(new Task_Hide())
             .add(new Task_CloseWindow());
 

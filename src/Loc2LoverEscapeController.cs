@@ -22,18 +22,18 @@ internal class Loc2LoverEscapeController : AIController
         root[0] = new TaskGroup()
             .add(new Task_Wait(jumpStartDelay))
             .add(new Task_OpenWindow())
-            .add(new Task_MoveByPath(Anim.jump, false, false).forceVisible())
-            .add(new Task_MoveByPath(Anim.walk, true, false).sound(sClimbDown))
-            .add(new Task_MoveByPath(Anim.run, false, false))
+            .add(new Task_MoveByPath(Actor.Anim.jump, false, false).forceVisible())
+            .add(new Task_MoveByPath(Actor.Anim.walk, true, false).sound(sClimbDown))
+            .add(new Task_MoveByPath(Actor.Anim.run, false, false))
             .add(new Task_Die());
 
         // death
         root[5] = new TaskGroup()
             .add(new Task_PlaySound(sFallingDown))
-            .add(new Task_MoveByPath(Anim.drop, false, false, true))
+            .add(new Task_MoveByPath(Actor.Anim.drop, false, false, true))
             .add(new Task_PlayFx(GameManager.S.prefabs.explosionFx))
-            .add(new Task_WaitEnd(Anim.wound))
-            .add(new Task_MoveByPath(Anim.run))
+            .add(new Task_WaitEnd(Actor.Anim.wound))
+            .add(new Task_MoveByPath(Actor.Anim.run, false))
             .add(new Task_Die());
     }
 

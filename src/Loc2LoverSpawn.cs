@@ -68,7 +68,7 @@ class Loc2LoverSpawn : MonoBehaviour, IAIWorld
         _actor = escapeLover;
 
         // The escape actor is started with zeros for the two extra init values.
-        escapeLover.init(this, 0, 0);
+        escapeLover.init(this, 0, 0, false, false);
         escapeLover.respawn();
 
         sheet.setVisible(true);
@@ -83,7 +83,7 @@ class Loc2LoverSpawn : MonoBehaviour, IAIWorld
             _isStarted = true;
             _actor = normalLover;
 
-            normalLover.init(this);
+            normalLover.init(this, 0, 0, false, normalLover.autoMirrorX);
             normalLover.respawn();
         }
     }

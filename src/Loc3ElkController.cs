@@ -27,14 +27,14 @@ internal class Loc3ElkController : AIController
             .add(new Task_SendEvent("_selectRndPath"))
             .add(new Task_Wait(path1Wait, -1f, false, false, false))
             .add(new Task_PlaySound(SLRun, true))
-            .add(new Task_MoveByPath(Anim.run).pingPongDir())
+            .add(new Task_MoveByPath(Actor.Anim.run, false).pingPongDir())
             .add(new Task_StopLoopedSound());
 
         root[1] = new TaskGroup()
             .add(new Task_SendEvent("_selectRndPath"))
             .add(new Task_Wait(path2Wait, -1f, false, false, false))
             .add(new Task_PlaySound(SLRun, true))
-            .add(new Task_MoveByPath(Anim.run).pingPongDir())
+            .add(new Task_MoveByPath(Actor.Anim.run, false).pingPongDir())
             .add(new Task_StopLoopedSound());
     }
 

@@ -20,16 +20,16 @@ internal class Loc3ElkPlaceController : AIController
     {
         // idle
         root[0] = new TaskGroup()
-            .add(new Task_Idle(Anim.idle));
+            .add(new Task_Idle(Actor.Anim.idle));
 
         // normal
         root[2] = new TaskGroup(AIMode.normal)
-            .add(new Task_WaitEnd(Anim.wound));
+            .add(new Task_WaitEnd(Actor.Anim.wound));
 
         // death
         root[5] = new TaskGroup()
-            .add(new Task_WaitEnd(Anim.hit))
-            .add(new Task_Idle(Anim.idle2));
+            .add(new Task_WaitEnd(Actor.Anim.hit))
+            .add(new Task_Idle(Actor.Anim.idle2));
     }
 
     public override void onShoot()

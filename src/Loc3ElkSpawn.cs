@@ -34,7 +34,7 @@ class Loc3ElkSpawn : MonoBehaviour, IAIWorld
 
     public void doSpawn()
     {
-        elk.init(this);
+        elk.init(this, 0, 0, false, false);
         elk.respawn();
     }
 

@@ -20,16 +20,16 @@ internal class Loc3OwlController : AIController
     {
         // idle
         root[0] = new TaskGroup()
-            .add(new Task_Idle(Anim.idle));
+            .add(new Task_Idle(Actor.Anim.idle));
 
         // normal
         root[2] = new TaskGroup(AIMode.normal)
-            .add(new Task_WaitEnd(Anim.wound));
+            .add(new Task_WaitEnd(Actor.Anim.wound));
 
         // action
         root[1] = new TaskGroup()
-            .add(new Task_WaitEnd(Anim.action))
-            .add(new Task_ScaleWithFade(Anim.run, true, false))
+            .add(new Task_WaitEnd(Actor.Anim.action))
+            .add(new Task_ScaleWithFade(Actor.Anim.run, true, false))
             .add(new Task_Die());
     }
 

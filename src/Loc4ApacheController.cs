@@ -24,21 +24,21 @@ internal class Loc4ApacheController : AIController
     {
         // idle
         root[0] = new TaskGroup()
-            .add(new Task_Set(Anim.idle))
+            .add(new Task_Set(Actor.Anim.idle))
             .add(new Task_Wait(idleTimeMin, idleTimeMax, false, false, true))
-            .add(new Task_Set(Anim.idle2))
+            .add(new Task_Set(Actor.Anim.idle2))
             .add(new Task_Wait(idleTimeMin, idleTimeMax, false, false, true))
-            .add(new Task_WaitEnd(Anim.action, true));
+            .add(new Task_WaitEnd(Actor.Anim.action, true));
 
         // normal
         root[2] = new TaskGroup(AIMode.normal)
             .add(new Task_PlaySound(SFire))
-            .add(new Task_WaitEnd(Anim.fire));
+            .add(new Task_WaitEnd(Actor.Anim.fire));
     }
 
     public override void onShoot()
     {
         // hitPlayer's result decides whether the next laugh is the big one.
-        isBigLaughNext = Level.S.hitPlayer();
+        isBigLaughNext = Level.S.hitPlayer(1);
     }
 }

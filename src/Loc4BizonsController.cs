@@ -24,11 +24,11 @@ internal class Loc4BizonsController : AIController
         // idle
         root[0] = new TaskGroup()
             .add(new Task_Wait(idleTimeMin, idleTimeMax, true, false, true))
-            .add(new Task_WaitEnd(Anim.action, true));
+            .add(new Task_WaitEnd(Actor.Anim.action, true));
 
         // normal
         root[2] = new TaskGroup(AIMode.normal)
-            .add(new Task_WaitEnd(Anim.wound));
+            .add(new Task_WaitEnd(Actor.Anim.wound));
     }
 
     public override void onShoot()

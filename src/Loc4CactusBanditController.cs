@@ -25,20 +25,20 @@ internal class Loc4CactusBanditController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         root[0] = new TaskGroup()
-            .add(new Task_Set(Anim.idle2))
+            .add(new Task_Set(Actor.Anim.idle2))
             .add(new Task_Wait(startupTimeMin + 3, startupTimeMax + 3, false, true, false))
-            .add(new Task_WaitEnd(Anim.appear))
+            .add(new Task_WaitEnd(Actor.Anim.appear))
             .add(new Task_Anchor())
             .add(new Task_Wait(visibleTimeMin, visibleTimeMax))
             .add(new Task_Fire())
             .add(new Task_Wait(visibleTimeMin, visibleTimeMax))
-            .add(new Task_WaitEnd(Anim.hide))
+            .add(new Task_WaitEnd(Actor.Anim.hide))
             .add(new Task_Wait(invisibleTimeMin, invisibleTimeMax, false, false, false));
 
         // Normal mode resumes from Task_Anchor, so the wound animation plays only once he has
         // appeared.
         root[2] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
-            .add(new Task_WaitEnd(Anim.wound));
+            .add(new Task_WaitEnd(Actor.Anim.wound));
 
         root[5] = TaskGroup.death(new Task_Hit());
     }
@@ -46,6 +46,6 @@ internal class Loc4CactusBanditController : AIController
     public override void onShoot()
     {
         // Every return shot hits the player, with no weapon or state check.
-        Level.S.hitPlayer();
+        Level.S.hitPlayer(1);
     }
 }

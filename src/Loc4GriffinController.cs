@@ -32,15 +32,15 @@ internal class Loc4GriffinController : AIController
         // idle
         root[0] = new TaskGroup()
             .add(new Task_Wait(idleTimeMin, idleTimeMax, true, false, true))
-            .add(new Task_RandomSingle(Anim.dance1, Anim.dance3, UnityEngine.Random.seed));
+            .add(new Task_RandomSingle(Actor.Anim.dance1, Actor.Anim.dance3, UnityEngine.Random.seed));
 
         // normal
         root[1] = new TaskGroup(AIMode.normal)
-            .add(new Task_WaitEnd(Anim.wound));
+            .add(new Task_WaitEnd(Actor.Anim.wound));
 
         // death
         root[5] = new TaskGroup()
-            .add(new Task_WaitEnd(Anim.hit))
+            .add(new Task_WaitEnd(Actor.Anim.hit))
             .add(new Task_Die());
     }
 

@@ -19,8 +19,8 @@ internal class Loc4MgPlayerController : AIController
     {
         // idle
         root[0] = new TaskGroup()
-            .add(new Task_MoveByPath(Anim.run))
-            .add(new Task_WaitEnd(Anim.appear, true))
+            .add(new Task_MoveByPath(Actor.Anim.run, false))
+            .add(new Task_WaitEnd(Actor.Anim.appear, true))
             .add(new Task_Die());
     }
 

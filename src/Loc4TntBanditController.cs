@@ -22,20 +22,20 @@ internal class Loc4TntBanditController : AIController
         root[0] = new TaskGroup(AIMode.action)
             .add(new Task_Appear())
             .add(new Task_Anchor())
-            .add(new Task_WaitEnd(Anim.action, -1f, true, true))
-            .add(new Task_WaitEnd(Anim.action, -1f, true, true))
-            .add(new Task_WaitEnd(Anim.action, -1f, true, true))
-            .add(new Task_WaitEnd(Anim.action, -1f, true, true))
+            .add(new Task_WaitEnd(Actor.Anim.action, -1f, true, true))
+            .add(new Task_WaitEnd(Actor.Anim.action, -1f, true, true))
+            .add(new Task_WaitEnd(Actor.Anim.action, -1f, true, true))
+            .add(new Task_WaitEnd(Actor.Anim.action, -1f, true, true))
             .add(new Task_Hide());
 
         // normal
         root[2] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
-            .add(new Task_WaitEnd(Anim.wound));
+            .add(new Task_WaitEnd(Actor.Anim.wound));
 
         // action
         root[1] = new TaskGroup()
             .add(new Task_SetVisible(false))
-            .add(new Task_Idle(Anim.idle));
+            .add(new Task_Idle(Actor.Anim.idle));
 
         // death
         root[5] = new TaskGroup()

@@ -25,25 +25,25 @@ internal class Loc4WantedController : AIController
         // idle
         root[0] = new TaskGroup()
             .add(new Task_Wait(idleTimeMin, idleTimeMax, true, false, true))
-            .add(new Task_WaitEnd(Anim.action, laughTime, true))
-            .add(new Task_WaitEnd(Anim.fire, true))
-            .add(new Task_WaitEnd(Anim.action, laughTime, true));
+            .add(new Task_WaitEnd(Actor.Anim.action, laughTime, true))
+            .add(new Task_WaitEnd(Actor.Anim.fire, true))
+            .add(new Task_WaitEnd(Actor.Anim.action, laughTime, true));
 
         // normal
-        if (GameManager.S.player.currentWeapon == GameData.Weapon.revolver)
+        if (GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
         {
             root[2] = new TaskGroup(AIMode.normal)
                 .add(new Task_TutorialStage(GameData.Player.TutorialStage.lv7_wanted, true))
-                .add(new Task_WaitEnd(Anim.hit))
-                .add(new Task_Wait(idleTimeMin, idleTimeMax, Anim.idle2, false, true))
-                .add(new Task_WaitEnd(Anim.appear));
+                .add(new Task_WaitEnd(Actor.Anim.hit))
+                .add(new Task_Wait(idleTimeMin, idleTimeMax, Actor.Anim.idle2, false, true))
+                .add(new Task_WaitEnd(Actor.Anim.appear));
         }
         else
         {
             root[2] = new TaskGroup(AIMode.normal)
-                .add(new Task_WaitEnd(Anim.hit))
-                .add(new Task_Wait(idleTimeMin, idleTimeMax, Anim.idle2, false, true))
-                .add(new Task_WaitEnd(Anim.appear));
+                .add(new Task_WaitEnd(Actor.Anim.hit))
+                .add(new Task_Wait(idleTimeMin, idleTimeMax, Actor.Anim.idle2, false, true))
+                .add(new Task_WaitEnd(Actor.Anim.appear));
         }
     }
 

@@ -29,7 +29,7 @@ internal class NPCFullController : AIController
             .add(new Task_JumpUp(true))
             .add(new Task_JumpFly(true))
             .add(new Task_JumpDown())
-            .addWithJokes(new Task_WaitEnd(Anim.action))
+            .addWithJokes(new Task_WaitEnd(Actor.Anim.action))
             .add(new Task_WaitTutorial())
             .add(new Task_JumpUp(false))
             .add(new Task_JumpFly(false))
@@ -40,7 +40,7 @@ internal class NPCFullController : AIController
 
         // cheer
         root[4] = new TaskGroup()
-            .add(new Task_WaitSignal(Anim.cheer))
+            .add(new Task_WaitSignal(Actor.Anim.cheer))
             .add(new Task_JumpUp(false))
             .add(new Task_JumpFly(false))
             .add(new Task_JumpDown())
@@ -50,7 +50,7 @@ internal class NPCFullController : AIController
 
         // laugh
         root[3] = new TaskGroup()
-            .add(new Task_WaitSignal(Anim.laugh))
+            .add(new Task_WaitSignal(Actor.Anim.laugh))
             .add(new Task_JumpUp(false))
             .add(new Task_JumpFly(false))
             .add(new Task_JumpDown())

@@ -23,7 +23,7 @@ internal class NPCHalfController : AIController
         root[0] = new TaskGroup()
             .add(new Task_OpenWindow())
             .add(new Task_Appear())
-            .addWithJokes(new Task_WaitEnd(Anim.action))
+            .addWithJokes(new Task_WaitEnd(Actor.Anim.action))
             .add(new Task_WaitTutorial())
             .add(new Task_Hide())
             .add(new Task_CloseWindow())
@@ -31,14 +31,14 @@ internal class NPCHalfController : AIController
 
         // cheer
         root[4] = new TaskGroup()
-            .add(new Task_WaitSignal(Anim.cheer))
+            .add(new Task_WaitSignal(Actor.Anim.cheer))
             .add(new Task_Hide())
             .add(new Task_CloseWindow())
             .add(new Task_Die());
 
         // laugh
         root[3] = new TaskGroup()
-            .add(new Task_WaitSignal(Anim.laugh))
+            .add(new Task_WaitSignal(Actor.Anim.laugh))
             .add(new Task_Hide())
             .add(new Task_CloseWindow())
             .add(new Task_Die());

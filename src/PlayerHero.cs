@@ -163,7 +163,7 @@ abstract class PlayerHero : MonoBehaviour, ISoundCharacter
 		if (shootSound == null || shootSound.Length == 0)
 			return;
 
-	    GameManager.S.audio.PlayOneShot(shootSound);
+	    GameManager.S.prefabs.playOneShot(shootSound);
 	}
 
 	public void setBigLaughNext(bool v)

@@ -20,7 +20,7 @@ internal class RobberController : AIController
         // startup
         root[0] = new TaskGroup()
             .add(new Task_OpenWindow())
-            .add(new Task_MoveByPath(Anim.walk, true, false, false))
+            .add(new Task_MoveByPath(Actor.Anim.walk, true, false, false))
             .add(new Task_Die());
 
         // death

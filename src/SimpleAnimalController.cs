@@ -36,14 +36,14 @@ internal class SimpleAnimalController : AIController
             TaskGroup idleGroup = new TaskGroup();
             if (sAppear != null)
                 idleGroup.add(new Task_PlaySound(sAppear));
-            idleGroup.add(new Task_Idle(Anim.idle));
+            idleGroup.add(new Task_Idle(Actor.Anim.idle));
             root[0] = idleGroup;
         }
 
         // death
         root[5] = new TaskGroup()
             .add(hasHitAnim ? new Task_Hit() : null)
-            .add(new Task_Move(Anim.run))
+            .add(new Task_Move(Actor.Anim.run))
             .add(new Task_Die());
     }
 

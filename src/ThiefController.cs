@@ -19,16 +19,16 @@ internal class ThiefController : AIController
     {
         // startup
         root[0] = new TaskGroup()
-            .add(new Task_Move(Anim.walk))
+            .add(new Task_Move(Actor.Anim.walk))
             .add(new Task_Die());
 
         // A revolver hit makes him run off; with any other weapon he gets the rifle hit and is
         // removed at once.
-        if (GameManager.S.player.currentWeapon == GameData.Weapon.revolver)
+        if (GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
         {
             root[5] = new TaskGroup()
                 .add(new Task_Hit())
-                .add(new Task_Move(Anim.run))
+                .add(new Task_Move(Actor.Anim.run))
                 .add(new Task_Die());
         }
         else

@@ -61,7 +61,7 @@ class Waterpipe : MonoBehaviour , IUserIntractive {
         // nothing.
         Level.S.tutorial.completeStage(GameData.Player.TutorialStage.lv2_water);
 
-        if (weapon == Weapon.none) {
+        if (weapon == Weapon.pistol) {
             stream.play(false, -1.0f);
             _canPlay = false;
         } else if (weapon == Weapon.rifle) {

@@ -3,7 +3,6 @@
 using System;
 using UnityEngine;
 
-using ttUtility;
 using GameData;
 using Core;
 using ttCore;
@@ -88,7 +87,7 @@ class Windmill : MonoBehaviour, IUserIntractive {
 #region Interface 'IUserIntractive'
 
     public void onHitTest(Vector3 point, GameData.Weapon weapon, GameObject obj) {
-        if (weapon == Weapon.none) {
+        if (weapon == Weapon.pistol) {
             _speedupTimer = fastRotateTime;
             this.stopLoopedSound2D();
             GameManager.S.prefabs.playOneShot(sHit);

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Core;
 
 class Window_Credits : BaseWindow {
 

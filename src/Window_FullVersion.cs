@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Core;
 
 /// <summary>
 /// Promo window that closes on click or after visibleTimer seconds and then opens the end-game

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Linq;
-using ttPlatformCore;
 
-using ttUI;
 
 /// <summary>
 /// In-game HUD: ammo, score and lives, the level-start cloud with its countdown number, and the

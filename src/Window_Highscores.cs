@@ -1,10 +1,7 @@
 using UnityEngine;
-using ttPlatformCore;
 using Core;
 
-using Core.ClientTime;
 
-using ttUI;
 
 class Window_Highscores: Core.BaseWindow
 {

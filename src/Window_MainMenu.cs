@@ -1,7 +1,5 @@
 using UnityEngine;
-using ttPlatformCore;
 
-using ttUI;
 
 class Window_MainMenu: Core.BaseWindow
 {

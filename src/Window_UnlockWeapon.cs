@@ -1,5 +1,4 @@
 using UnityEngine;
-using ttPlatformCore;
 
 class Window_UnlockWeapon: Core.BaseWindow
 {

@@ -34,7 +34,7 @@ namespace GameStates
 
             if (_operation.isDone)
             {
-                GameManager.S.prefabs.loadLocalized();
+                GameManager.S.prefabs.loadLocalized(false);
                 Resources.UnloadUnusedAssets();
                 _operation = null;
 

@@ -43,7 +43,7 @@ namespace GameStates
                 if (_isExiting == false && windowManager.TopWindowId == WindowManager.Window.MainMenu)
                 {
                     var w = windowManager.GetTopWindow();
-                    if (w.onBackButton() == true)
+                    if (w.onBackButton() == false)
                     {
                         _isExiting = true;
 
