@@ -300,8 +300,8 @@ abstract class Actor : MonoBehaviour, AI.IAIActor, IUserIntractive, ISoundCharac
 		// first one the alive time falls under picks its multiplier from BANDIT_SCORE_MULT. A
 		// negative entry matches any time. With scoreCount 100, a matching multiplier of 2 and a
 		// level scoreMultiply of 1.5, the award is floor(300) = 300. If no entry matches, the base
-		// count is used.
-		if(_aliveTime >= 0)
+		// count is used. Only an actor that was shot scores.
+		if(_aliveTime >= 0 && _wasHit)
 		{
 			float alt = scoreCount;
 			for(int i = 0; i < GameConstants.BANDIT_SCORE_TIME.Length; i++)
@@ -753,6 +753,7 @@ abstract class Actor : MonoBehaviour, AI.IAIActor, IUserIntractive, ISoundCharac
 		else
 			_animator.PlayFrom(c.clip, 0);
 
+		_animTimer = -1;
 		if(c.data.length > 0)
 			_animTimer = c.data.length;
 

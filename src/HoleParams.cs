@@ -49,7 +49,6 @@ class HoleParams : MonoBehaviour {
 			sfx.spawnFragmentsSmall(hole.transform.position, SfxManager.SpawnPosition.sfxLayer, smallParticlesMin, smallParticlesMax, partsScale);
 			break;
 		}
-		
-		
+		holes.Add(hole);
 	}
 }

@@ -679,9 +679,10 @@ class Level : MonoBehaviour
 		}
 		
 		// Invulnerability keeps counting while the level logic is paused by allLevelPaused or the
-		// tutorial. The state machine does not.
-		if (allLevelPaused || 
+		// tutorial. The state machine does not, except the end of hero mode and of the hero's death.
+		if ((allLevelPaused || 
 			(TutorialPanel.S != null && TutorialPanel.S.tutorialVisible))
+			&& _state != State.startHeroMode && _state != State.playerDeath)
 			return;
 		
 		switch (_state)

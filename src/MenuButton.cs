@@ -75,12 +75,12 @@ class MenuButton : MonoBehaviour {
 		_uiItem.OnClick += delegate() {
 
             if(clickSound != null) {
-                GameManager.S.prefabs.playOneShot(clickSound);
+                GameManager.S.prefabs.playOneShot(clickSound, true);
             } else
             if (GameManager.S.uiFxWeapon == GameData.Weapon.rifle) {
-                GameManager.S.prefabs.playOneShot(GameManager.S.prefabs.sUIClickRifle);
+                GameManager.S.prefabs.playOneShot(GameManager.S.prefabs.sUIClickRifle, true);
             } else {
-                GameManager.S.prefabs.playOneShot(GameManager.S.prefabs.sUIClickPistol);
+                GameManager.S.prefabs.playOneShot(GameManager.S.prefabs.sUIClickPistol, true);
             }
 
 			if (toggleButton) {

@@ -22,6 +22,8 @@ class Window_EndGame : BaseWindow {
     private bool _socialVisible;
     private bool _hasNextLevel;
     private int  _replayLevel;
+    private int  _replayCampaignLevel;
+    private bool _replayCampaignMode;
 
     /// <summary>
     /// Index 0 is the lose picture; 1 to 3 match pistol, rifle and machinegun wins.
@@ -108,6 +110,8 @@ class Window_EndGame : BaseWindow {
         // level.
         _socialMode     = GameManager.S.player.nextLevel == 8;
         _replayLevel    = GameManager.S.player.nextLevel;
+        _replayCampaignLevel = GameManager.S.player.nextCampaignLevel;
+        _replayCampaignMode  = GameManager.S.player.campaignMode;
 
         // The game is paused while this window is open; window updates get their own dt.
         ttCore.GameTime.gamePaused = true;
@@ -183,8 +187,10 @@ class Window_EndGame : BaseWindow {
     }
 
     private void btRestart_Click() {
-        // Restores the level recorded before onShow advanced it.
+        // Restores the level and campaign progress recorded before onShow advanced them.
         GameManager.S.player.nextLevel = _replayLevel;
+        GameManager.S.player.nextCampaignLevel = _replayCampaignLevel;
+        GameManager.S.player.campaignMode = _replayCampaignMode;
         ttCore.GameTime.gameTerminating = true;
         windowManager.popWindow(this, delegate {
             GameManager.S.switchState(GameManager.State.LoadingGame);

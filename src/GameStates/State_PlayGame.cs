@@ -65,6 +65,7 @@ namespace GameStates
                     GameManager.S.player.openJokes(Level.S.openedJokes);
                     // Jokes and score are kept even on a loss; only a win unlocks the level.
                     GameManager.S.player.scoreCount += Level.S.scoreCount;
+                    GameManager.S.player.save();
 
                     if (Level.S.IsWin)
                     {
