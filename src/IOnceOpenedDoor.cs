@@ -1,0 +1,5 @@
+// A door that stays open once opened (AmbarDoor); SpawnThiefPlace waits for it.
+interface IOnceOpenedDoor
+{
+    bool IsOpened { get; }
+}

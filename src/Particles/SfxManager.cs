@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Core;
+using ttCore;
+
+namespace Particles
+{
+    /// <summary>
+    /// Pooled effects: one ObjectPool per prefab, the copies under one "SfxLayer" object kept under
+    /// the GameManager, so they survive scene loads until clear() drops them.
+    /// </summary>
+    class SfxManager
+    {
+        /// <summary>
+        /// sfxLayer: at the given x, y on the effect layer in front of the scene; relative: at the
+        /// given position, depth included.
+        /// </summary>
+        public enum SpawnPosition { sfxLayer, relative }
+        /// <summary>
+        /// Parts of a broken object: fragLightFx, fragMedFx, fragDarkFx.
+        /// </summary>
+        public enum PartsColor { light, medium, dark }
+
+        const int MAX_HOLES = 100;
+        const int MAX_CELLS = 4;
+
+        GameObject _root;
+        Dictionary<GameObject, ObjectPool> _pools = new Dictionary<GameObject, ObjectPool>();
+        Queue<GameObject> _holes = new Queue<GameObject>();
+
+        /// <summary>
+        /// Before a scene load: every copy goes, those in use too (bullet holes, running effects).
+        /// </summary>
+        public void clear()
+        {
+            if (_root != null)
+                UnityEngine.Object.Destroy(_root);
+            _root = null;
+            _pools.Clear();
+            _holes.Clear();
+        }
+
+        public void cacheFx(GameObject prefab, int count)
+        {
+            if (prefab != null)
+                _pool(prefab, count);
+        }
+
+        public void spawnInstant(Vector3 pos, Quaternion rot, GameObject prefab, Vector3 scale,
+            SpawnPosition sp = SpawnPosition.sfxLayer, float timeScale = 1, bool updateWhilePaused = false)
+        {
+            if (prefab == null)
+                return;
+
+            ObjectPool pool = _pool(prefab, 1);
+            GameObject go = pool.lockObj();
+            if (sp == SpawnPosition.sfxLayer)
+            {
+                Camera cam = Camera.main;
+                if (cam != null)
+                    pos.z = cam.transform.position.z + cam.nearClipPlane + 10;
+            }
+            go.transform.position = pos;
+            go.transform.rotation = rot;
+            go.transform.localScale = scale;
+
+            BaseParticles p = go.GetComponent<BaseParticles>();
+            if (p == null)
+            {
+                Debug.LogError("SfxManager: " + prefab.name + " has no BaseParticles");
+                pool.unlockObj(go);
+                return;
+            }
+            FxParticles fx = p as FxParticles;
+            if (fx != null)
+                fx.timeScale = timeScale;
+            p.spawnInstant(updateWhilePaused);
+        }
+
+        public void spawnInstant(Transform parent, GameObject prefab, Vector3 scale, SpawnPosition sp)
+        {
+            spawnInstant(parent.position, parent.rotation, prefab, scale, sp);
+        }
+
+        /// <summary>
+        /// Past MAX_HOLES holes the oldest one goes back to the pool.
+        /// </summary>
+        public GameObject bulletHole(Vector3 point, Vector3 scale)
+        {
+            GameObject prefab = GameManager.S.prefabs.bulletHoleFx;
+            if (prefab == null)
+                return null;
+
+            ObjectPool pool = _pool(prefab, 1);
+            if (_holes.Count >= MAX_HOLES)
+                pool.unlockObj(_holes.Dequeue());
+            GameObject hole = pool.lockObj();
+            hole.transform.position = point;
+            hole.transform.rotation = Quaternion.identity;
+            hole.transform.localScale = scale;
+            hole.setVisible(true);
+            _holes.Enqueue(hole);
+            return hole;
+        }
+
+        public void spawnFragmentsSmall(Vector3 pos, SpawnPosition sp, int min, int max, float scale)
+        {
+            GameObject[] parts = GameManager.S.prefabs.fragSmallFx;
+            if (parts == null || parts.Length == 0)
+                return;
+
+            for (int n = UnityEngine.Random.Range(min, max + 1); n > 0; n--)
+                spawnInstant(pos, Quaternion.identity, parts.randomItem(), Vector3.one * scale, sp);
+        }
+
+        /// <summary>
+        /// Break effect of a scene object: in each EXPL_DENCITY cell of its collider (up to
+        /// MAX_CELLS a side) an explosion of its HoleParams.destroyType and a part of its colour,
+        /// and the type's sound. Effects started while paused run on real time.
+        /// </summary>
+        public void explode(GameObject obj)
+        {
+            PrefabRoot pr = GameManager.S.prefabs;
+            HoleParams hp = obj.GetComponent<HoleParams>();
+            HoleParams.DestroyType type = hp != null ? hp.destroyType : HoleParams.DestroyType.explode;
+            Vector3 fxScale = Vector3.one * (hp != null ? hp.explosionScale : 1);
+            Vector3 partScale = Vector3.one * (hp != null ? hp.partsScale : 1);
+            GameObject fx = type == HoleParams.DestroyType.explodeCactus ? pr.cactusExplosionFx
+                : type == HoleParams.DestroyType.explodeBottle ? pr.bottleExplosionFx : pr.explosionFx;
+            PartsColor color = hp != null ? hp.partsColor : PartsColor.medium;
+            GameObject[] parts = color == PartsColor.light ? pr.fragLightFx
+                : color == PartsColor.dark ? pr.fragDarkFx : pr.fragMedFx;
+
+            Vector2 cell = GameConstants.EXPL_DENCITY;
+            Collider c = obj.collider;
+            Bounds b = c != null ? c.bounds : new Bounds(obj.transform.position, cell);
+            int nx = Math.Min(Math.Max(Mathf.CeilToInt(b.size.x / cell.x), 1), MAX_CELLS);
+            int ny = Math.Min(Math.Max(Mathf.CeilToInt(b.size.y / cell.y), 1), MAX_CELLS);
+            bool paused = GameTime.gamePaused;
+
+            for (int i = 0; i < nx; i++)
+                for (int j = 0; j < ny; j++)
+                {
+                    Vector3 p = new Vector3(b.min.x + (i + UnityEngine.Random.value) * b.size.x / nx,
+                        b.min.y + (j + UnityEngine.Random.value) * b.size.y / ny, b.center.z);
+                    spawnInstant(p, Quaternion.identity, fx, fxScale, SpawnPosition.sfxLayer, 1, paused);
+                    if (parts != null && parts.Length > 0)
+                        spawnInstant(p, Quaternion.identity, parts.randomItem(), partScale, SpawnPosition.sfxLayer, 1, paused);
+                }
+
+            // While paused only the UI source plays (AudioListener.pause holds the main one).
+            switch (type)
+            {
+                case HoleParams.DestroyType.explode: pr.playOneShot(pr.sBExpl, paused); break;
+                case HoleParams.DestroyType.explodeWindow: pr.playOneShot(pr.sBExplWnd, paused); break;
+                case HoleParams.DestroyType.explodeCactus: pr.playOneShot(pr.sBExplCactus, paused); break;
+                case HoleParams.DestroyType.explodeBottle: pr.playOneShot(pr.sBExplLamp, paused); break;
+            }
+        }
+
+        ObjectPool _pool(GameObject prefab, int count)
+        {
+            // The layer is made again if something destroyed it (a load after clear()).
+            if (_root == null)
+            {
+                _pools.Clear();
+                _holes.Clear();
+                _root = new GameObject("SfxLayer");
+                if (GameManager.S != null)
+                    _root.transform.parent = GameManager.S.transform;
+            }
+
+            ObjectPool pool;
+            if (!_pools.TryGetValue(prefab, out pool))
+                _pools[prefab] = pool = new ObjectPool(prefab, _root.transform, count);
+            return pool;
+        }
+    }
+}

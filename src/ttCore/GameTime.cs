@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+
+namespace ttCore {
+    /// Game clock: pause and terminate flags, and a time scale that can ramp (slow motion).
+    static class GameTime {
+        static bool _paused, _terminating;
+        static float _scale = 1, _targetScale = 1, _rampSpeed, _dt, _dtUnscaled;
+
+        public static Action<bool> OnGamePaused;
+        public static Action OnGameTerminating;
+
+        public static bool gamePaused {
+            get { return _paused; }
+            set {
+                if (_paused == value) return;
+                _paused = value;
+                if (OnGamePaused != null) OnGamePaused(value);
+            }
+        }
+
+        public static bool gameTerminating {
+            get { return _terminating; }
+            set {
+                bool raise = value && !_terminating;
+                _terminating = value;
+                if (raise && OnGameTerminating != null) OnGameTerminating();
+            }
+        }
+
+        /// Scaled seconds of this frame; 0 while paused.
+        public static float deltaTime { get { return _paused ? 0 : _dt; } }
+
+        /// Real seconds of this frame.
+        public static float deltaTimeUnscaled { get { return _dtUnscaled; } }
+
+        /// speed 0 sets the scale at once, else it moves toward scale by speed units per second.
+        public static void setTimeScale(float scale, float speed = 0) {
+            _targetScale = scale;
+            _rampSpeed = speed;
+            if (speed <= 0) _scale = scale;
+        }
+
+        /// Once per frame, before any deltaTime read. The ramp stands still while paused.
+        public static void updateTimeScale() {
+            _dtUnscaled = Time.deltaTime;
+            if (!_paused && _scale != _targetScale) {
+                float step = _rampSpeed * _dtUnscaled;
+                _scale = Math.Abs(_targetScale - _scale) <= step ? _targetScale : _scale + Math.Sign(_targetScale - _scale) * step;
+            }
+            _dt = _dtUnscaled * _scale;
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ttCore {
+    /// Pool of copies of one prefab. Each copy carries a PoolObject pointing here; free copies are
+    /// inactive under the pool's parent.
+    class ObjectPool {
+        readonly GameObject _prefab;
+        readonly Transform _parent;
+        readonly Stack<GameObject> _free = new Stack<GameObject>();
+
+        public ObjectPool(GameObject prefab, Transform parent, int count) {
+            _prefab = prefab;
+            _parent = parent;
+            for (int i = 0; i < count; i++) _free.Push(_create());
+        }
+
+        /// A free copy (made if none), active, after its IPoolObject.onBeforeLock hooks.
+        public GameObject lockObj() {
+            GameObject go = null;
+            while (go == null && _free.Count > 0) go = _free.Pop();   // skips destroyed copies
+            if (go == null) go = _create();
+            go.SetActive(true);
+            callHooks(go, true);
+            return go;
+        }
+
+        /// Back to the free list: IPoolObject.onBeforeUnlock hooks, deactivated, under the pool's parent.
+        public void unlockObj(GameObject obj) {
+            if (obj == null || _free.Contains(obj)) return;
+            callHooks(obj, false);
+            obj.SetActive(false);
+            obj.transform.parent = _parent;
+            _free.Push(obj);
+        }
+
+        GameObject _create() {
+            var go = (GameObject)Object.Instantiate(_prefab);
+            go.transform.parent = _parent;
+            var po = go.GetComponent<PoolObject>();
+            if (po == null) po = go.AddComponent<PoolObject>();
+            po.pool = this;
+            go.SetActive(false);
+            return go;
+        }
+
+        internal static void callHooks(GameObject go, bool isLock) {
+            var hooks = go.GetComponentsI<IPoolObject>();
+            if (hooks == null) return;
+            foreach (var h in hooks) {
+                if (isLock) h.onBeforeLock();
+                else h.onBeforeUnlock();
+            }
+        }
+    }
+}
