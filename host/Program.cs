@@ -8,6 +8,7 @@
 //   key KEY       a key press (a KeyCode name, e.g. Escape)
 //   list          active objects with enabled colliders, with their screen points
 //   quit          end
+// Blank lines and lines starting with # are skipped.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -83,7 +84,7 @@ internal static class Host
     public static string run(string command)
     {
         string[] args = command.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-        if (args.Length == 0 || ended)
+        if (args.Length == 0 || args[0].StartsWith("#") || ended)
             return null;
         switch (args[0])
         {

@@ -19,7 +19,8 @@ class Destructable : MonoBehaviour, IUserIntractive
     public int hitPoints = 1;
 
     /// <summary>
-    /// true = the handler takes care of the object (no flight, no hiding); false = break as usual.
+    /// true = the handler takes care of the object (no flight, no hiding, it can break again);
+    /// false = break as usual.
     /// </summary>
     public Func<Destructable, bool> OnDestroy;
 
@@ -77,7 +78,12 @@ class Destructable : MonoBehaviour, IUserIntractive
             foreach (Func<Destructable, bool> h in OnDestroy.GetInvocationList())
                 handled |= h(this);
         if (handled)
+        {
+            // Kept whole: it can break again (a shot menu button that stays in its window).
+            _broken = false;
+            _damage = 0;
             return;
+        }
 
         if (collider != null)
             collider.enabled = false;

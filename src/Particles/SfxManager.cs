@@ -161,7 +161,7 @@ namespace Particles
 
         ObjectPool _pool(GameObject prefab, int count)
         {
-            // The layer is made again if something destroyed it (a load after clear()).
+            // Made again after clear() (or if its parent went).
             if (_root == null)
             {
                 _pools.Clear();

@@ -106,7 +106,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
         _playing = true;
         _run++;
         _time = Mathf.Max(0, clipStartTime);
-        _frame = Math.Max(-1, (int)(_time * clip.fps) - 1);    // the start frame's event fires
+        _frame = Math.Max(-1, (int)(_time * clip.fps + 1e-4f) - 1);    // the start frame's event fires
         advance(0);
     }
 
@@ -154,10 +154,11 @@ public class tk2dSpriteAnimator : MonoBehaviour
         int run = _run;
         int n = clip.frames != null ? clip.frames.Length : 0;
         _time += dt;
-        bool done = clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once && _time * clip.fps >= n;
+        float at = _time * clip.fps + 1e-4f;    // frame position; the margin absorbs float sums of frame times
+        bool done = clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once && at >= n;
         if (n > 0)
         {
-            int target = done ? n - 1 : Math.Max(0, (int)(_time * clip.fps));
+            int target = done ? n - 1 : Math.Max(0, (int)at);
             for (int f = Math.Max(_frame + 1, target - n + 1); f <= target; f++)
             {
                 _frame = f;
