@@ -15,23 +15,13 @@ namespace GameData
 
         public Data()
         {
-            TextAsset asset = Resources.Load("data/levels") as TextAsset;
-            if (asset == null)
-                throw new Exception("Cannot load data/levels");
-
+            TextAsset asset = (TextAsset)Resources.Load("data/levels");
             using (JsonDocument doc = JsonDocument.Parse(asset.text))
             {
                 JsonElement list = doc.RootElement.GetProperty("levels");
                 levels = new LevelData[list.GetArrayLength()];
                 for (int i = 0; i < levels.Length; i++)
-                {
-                    LevelData l = (LevelData)_read(list[i], typeof(LevelData));
-                    // Weapon names must parse and both modes must exist: the game reads them unchecked.
-                    if (l.location == null || l.normalMode == null || l.heroMode == null
-                        || l.WeaponType > Weapon.machinegun || l.WeaponUnlockType == Weapon.all)
-                        throw new Exception("Bad level data at index " + i);
-                    levels[i] = l;
-                }
+                    levels[i] = (LevelData)_read(list[i], typeof(LevelData));
             }
         }
 
@@ -50,8 +40,6 @@ namespace GameData
             foreach (JsonProperty p in e.EnumerateObject())
             {
                 FieldInfo f = type.GetField(p.Name);
-                if (f == null)
-                    throw new Exception("Unknown level data field: " + p.Name);
                 f.SetValue(o, _read(p.Value, f.FieldType));
             }
             return o;
