@@ -500,6 +500,9 @@ class Level : MonoBehaviour
 		// Each spawn subscribes once, and _onActorDead unsubscribes, so handlers never pile up on
 		// a reused place.
 		place.ActorDead += _onActorDead;
+		// A temporary extra added during cheer cheers with the others.
+		if (temporary && _state == State.cheer)
+			place.CheerModeRequired = true;
 		place.spawn(obj, 0f, temporary);
 		
 		if (OnBanditAppear != null)
@@ -540,14 +543,18 @@ class Level : MonoBehaviour
 	
 	void _trySpawn()
 	{
-		// The budget is spent only when a spawn really happens. At the bandit cap, or while the
-		// tutorial is showing, _wantSpawn stays set and the spawn is retried every frame.
+		// The budget is spent only when a spawn really happens. At the bandit cap, with no free
+		// place, or while the tutorial is showing, _wantSpawn stays set and the spawn is retried
+		// every frame.
 		if (activeSpawns >= _modeData.maxBanditCount || (TutorialPanel.S != null && TutorialPanel.S.tutorialVisible))
 			return;
 		
+		int used = activeSpawns;
+		_spawn();
+		if (activeSpawns == used)
+			return;
 		_banditsSpawnLeft--;
 		_wantSpawn = false;
-		_spawn();
 		_requestSpawn();
 		
 		// Spawns in hero mode do not advance the pause counters.

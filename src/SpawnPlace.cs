@@ -360,6 +360,9 @@ class SpawnPlace : MonoBehaviour, IAIWorld
 			if(_actor != null) {
 				_actor.worldAnimFinished(Actor.Anim.world_close);
 			}
+			if(_temporary && _actor != null) {
+				_actor.AIController.Mode = AIController.AIMode.dead;
+			}
 			return ;
 		}
 

@@ -29,4 +29,17 @@ static class Boot
         Assert.Equal(GameManager.State.MainMenu, GameManager.S.CurrentState);
         return dataDir;
     }
+
+    /// From the main menu into level index `level` as Select level starts it, run until play begins
+    /// (or for at most ten seconds of frames, where a tutorial panel holds the start).
+    public static void toLevel(int level, string dataDir = null)
+    {
+        toMainMenu(dataDir);
+        GameManager.S.player.nextLevel = level;
+        GameManager.S.windowManager.popAllWindows();
+        GameManager.S.switchState(GameManager.State.LoadingGame);
+        for (int i = 0; i < 300 && (Level.S == null || Level.S.LevelState != Level.State.play); i++)
+            Host.frames(1);
+        Assert.NotNull(Level.S);
+    }
 }

@@ -1,0 +1,188 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using Core;
+using GameData;
+using UnityEngine;
+using Xunit;
+using Joke = Core.GameConstants.JokeName;
+
+/// Job 25, locations 1 and 2: the joke objects a location scene holds are put under the level stand-in
+/// and shot with the weapon of a pistol level and of a rifle level; each reacts by its weapon branch
+/// and opens its joke, which the end of the level counts into the secrets percent.
+public class Location12Tests
+{
+    static GameObject put(string prefab, float x, float y)
+    {
+        GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab));
+        go.transform.parent = Level.S.transform;
+        go.transform.localPosition = new Vector3(x, y, 5);
+        return go;
+    }
+
+    static T child<T>(Component c, string name) where T : Component
+    {
+        return c.transform.FindChild(name).GetComponent<T>();
+    }
+
+    static bool until(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds / Host.frameTime && !done(); i++)
+            Host.frames(1);
+        return done();
+    }
+
+    // A tap on the object as a finger would give it; an empty gun is reloaded first.
+    static void shoot(Component target)
+    {
+        if (Level.S.playerHero.CurrentRounds == 0)
+            Host.run("tap sitdown");
+        Vector3 p = Host.screenPoint(target.gameObject);
+        Assert.Null(Host.run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y)));
+    }
+
+    // Degrees turned over n frames.
+    static float turn(Component c, int n)
+    {
+        float a = c.transform.localRotation.eulerAngles.z;
+        Host.frames(n);
+        return (c.transform.localRotation.eulerAngles.z - a + 360) % 360;
+    }
+
+    static bool seen(Component c)
+    {
+        return c.GetComponent<Renderer>().enabled;
+    }
+
+    // Ends the level and checks the secrets percent that EndGame counts up to: each joke of a weapon
+    // is 0.6 / 48 of it.
+    static void endWithSecrets(Weapon weapon, params Joke[] jokes)
+    {
+        Assert.Equal(jokes.OrderBy(j => j), Level.S.openedJokes.OrderBy(j => j));
+        Level.S.winLevel();
+        Host.run("wait 3");
+        Player player = GameManager.S.player;
+        Assert.Equal(jokes.OrderBy(j => j), player.openedJokes(weapon).OrderBy(j => j));
+        float percent = jokes.Length * 0.6f / 48;
+        Assert.Equal(percent, player.calculateJokePercent(), 4);
+        Assert.Equal(Mathf.CeilToInt(player.calculateJokePercent() * 100), GameManager.S.windowManager.GetTopWindowAs<Window_EndGame>().txtSecrets.Value);
+    }
+
+    /// Windmill (pistol: spins faster; rifle: flies off), water pipe (pistol: the stream grows the bush
+    /// and its lemons, a shot at the bush then cheers the bandits and drops a lemon; rifle: the pipes
+    /// burst under a rainbow), the barrel (pistol: one stream; rifle: all) calling the drunk bandit,
+    /// the bird on the rope (pistol: hit; rifle: blown up).
+    [Theory]
+    [InlineData(1)]
+    [InlineData(8)]
+    public void location1JokesReactByWeaponAndCountAsSecrets(int level)
+    {
+        UnityEngine.Random.seed = 5;
+        Boot.toLevel(level);
+        Weapon weapon = GameManager.S.player.currentWeapon;
+        bool pistol = weapon == Weapon.pistol;
+        Windmill mill = put("loc1/windmill", 120, 650).GetComponent<Windmill>();
+        Waterpipe pipe = put("loc1/waterpipe", 700, 450).GetComponent<Waterpipe>();
+        Loc1AlkPlace alk = put("loc1/alkPlace", 250, 420).GetComponent<Loc1AlkPlace>();
+        Loc1Bird bird = put("loc1/rope", 350, 620).GetComponent<Loc1Rope>().bird;
+        Host.frames(2);
+
+        float spin = turn(mill, 5);
+        shoot(mill);
+        if (pistol)
+            Assert.True(turn(mill, 5) > 2 * spin);
+        else
+            Assert.True(until(() => mill == null, 3));
+
+        shoot(pipe);
+        if (pistol)
+        {
+            Assert.True(until(() => pipe.bush.WasPlayed && !pipe.bush.IsPlaying && pipe.bush.GetComponent<Loc1Bush>().lemons.All(l => l.WasPlayed && !l.IsPlaying && seen(l)), 5));
+            shoot(pipe.bush);
+            Assert.Equal(Level.State.cheer, Level.S.LevelState);
+            Assert.Single(pipe.bush.GetComponent<Loc1Bush>().lemons, l => !l.GetComponent<Collider>().enabled);
+        }
+        else
+        {
+            Assert.True(pipe.pipes.WasPlayed && pipe.rainbow.IsPlaying);
+            Assert.False(pipe.stream.WasPlayed);
+        }
+
+        shoot(alk);
+        Assert.Equal(pistol ? 1 : 2, alk.stream.Count(s => s.GetComponent<tk2dSpriteAnimator>().Playing));
+        Assert.True(until(() => alk.bandit.ActorVisible && alk.bandit.State == (pistol ? Actor.Anim.idle2 : Actor.Anim.action), 5));
+
+        Assert.True(until(() => bird.ActorVisible && bird.State == Actor.Anim.appear, 20));
+        shoot(bird);
+        Assert.Equal(pistol ? Actor.Anim.hit : Actor.Anim.death, bird.State);
+        Assert.True(until(() => bird == null, 2));
+
+        var log = new System.Text.StringBuilder();
+        var b = alk.bandit;
+        for (int i = 0; i < 900 && b != null; i++) { log.Append(i + " " + b.State + " " + b.AIMode + " " + b.AIController + " hp=" + Level.S.hitPoints + " ls=" + Level.S.LevelState + "\n"); Host.frames(1); }
+        System.IO.File.WriteAllText("/tmp/w6_trace_" + level + ".txt", log.ToString());
+        endWithSecrets(weapon, Joke.loc1_windmill, Joke.loc1_waterpipe, Joke.loc1_alk_bandit, Joke.loc1_bird);
+    }
+
+    /// Barrels (pistol: the shot barrel's stream grows its bush; rifle: one stream and bush for both,
+    /// then the barrels take the shots themselves), the cart (pistol: the wheel breaks at its third hit
+    /// and the cart falls with its bandit; rifle: both break and the bandit runs off), the robber, the
+    /// lover in the window (shot, the escaping lover jumps out; shot on his way down, he falls and runs).
+    [Theory]
+    [InlineData(3)]
+    [InlineData(10)]
+    public void location2JokesReactByWeaponAndCountAsSecrets(int level)
+    {
+        UnityEngine.Random.seed = 5;
+        var ew = new System.IO.StreamWriter("/tmp/w6_err_" + level + ".txt") { AutoFlush = true }; Console.SetError(ew); Console.SetOut(ew);
+        Boot.toLevel(level);
+        Weapon weapon = GameManager.S.player.currentWeapon;
+        bool pistol = weapon == Weapon.pistol;
+        Loc2Barrels barrels = put("loc2/barrels", 400, 470).GetComponent<Loc2Barrels>();
+        Loc2Cart cart = put("loc2/cart", 700, 420).GetComponent<Loc2Cart>();
+        Loc2LoverSpawn lovers = put("loc2/loverSpawn", 150, 500).GetComponent<Loc2LoverSpawn>();
+        put("loc2/robberPlace", 1000, 200);
+        Host.frames(2);
+
+        shoot(barrels.barrel1);
+        Assert.True(until(() => (pistol ? barrels.bush1 : barrels.bushMulti).WasPlayed, 2));
+        Assert.False((pistol ? barrels.bushMulti : barrels.bush1).WasPlayed);
+        Assert.False(barrels.bush2.WasPlayed);
+        Assert.Equal(!pistol, until(() => !barrels.barrel1.EnableRedirect, 2));
+
+        CartBandit bandit = cart.bandit;
+        { Vector3 sp = Host.screenPoint(cart.wheel.gameObject); RaycastHit h; Physics.Raycast(Camera.main.ScreenPointToRay(sp), out h, 1000);
+          System.IO.File.WriteAllText("/tmp/w6_hit.txt", sp + " " + (h.collider == null ? "none" : h.collider.name) + " rounds=" + Level.S.playerHero.CurrentRounds + " en=" + cart.enabled + " redirect=" + cart.wheel.EnableRedirect + " dest=" + (cart.wheel.GetDestructable==null) + " " + Level.S.LevelState + " panel=" + TutorialPanel.S.tutorialVisible); }
+        for (int i = 0; i < (pistol ? 2 : 0); i++)
+        {
+            shoot(cart.wheel);
+            Assert.True(cart.enabled && cart.wheel.GetComponent<HitAnimation>().IsPlaying);
+        }
+        shoot(cart.wheel);
+        Console.WriteLine("AFTER rounds=" + Level.S.playerHero.CurrentRounds + " en=" + cart.enabled + " wheelcol=" + cart.wheel.GetComponent<Collider>().enabled + " state=" + Level.S.LevelState);
+        Assert.False(cart.enabled || cart.wheel.GetComponent<Collider>().enabled);
+        Assert.Equal(pistol, cart.cart.GetComponent<Collider>().enabled);
+        if (pistol)
+            Assert.False(bandit.ActorVisible || bandit.AIController.enabled);
+        else
+            Assert.True(until(() => bandit == null, 5));
+
+        Loc2Robber robber = null;
+        Assert.True(until(() => (robber = EngineHost.liveObjects().Select(g => g.GetComponent<Loc2Robber>()).FirstOrDefault(r => r != null)) != null && robber.IsAlive, 12));
+        Console.WriteLine("ROBBER before " + robber.AIController + " vis=" + robber.ActorVisible + " hp=" + robber.curHitPoints + " pos=" + robber.transform.position + " sp=" + Host.screenPoint(robber.gameObject));
+        shoot(robber);
+        Console.WriteLine("ROBBER after " + robber.AIController + " vis=" + robber.ActorVisible + " hp=" + robber.curHitPoints + " " + robber.State);
+        Assert.Equal(Actor.Anim.hit, robber.State);
+
+        Assert.True(until(() => lovers.normalLover.ActorVisible, 25));
+        shoot(lovers.normalLover);
+        Loc2LoverEscape escape = lovers.escapeLover;
+        Assert.True(until(() => escape.State == Actor.Anim.walk, 6));
+        Host.frames(10);
+        shoot(escape);
+        Assert.Equal(Actor.Anim.drop, escape.State);
+        Assert.True(until(() => escape == null, 8));
+
+        endWithSecrets(weapon, Joke.loc2_barrels, Joke.loc2_cart, Joke.loc2_robber, Joke.loc2_lover);
+    }
+}

@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Core;
+using UnityEngine;
+using Xunit;
+using W = Core.WindowManager.Window;
+
+/// Jobs 1-8 (menus and flow) and the player file check at boot (job 9), through the host's start
+/// scene, and the rules they rest on.
+public class MenuTests
+{
+    static WindowManager wm { get { return GameManager.S.windowManager; } }
+    static W top { get { return wm.TopWindowId; } }
+
+    static void click(string name)
+    {
+        Assert.Null(Host.run("click " + name));
+    }
+
+    static void runUntil(Func<bool> done, int maxFrames = 600)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++)
+            Host.frames(1);
+        Assert.True(done());
+    }
+
+    static AudioSource music { get { return GameManager.S.prefabs.transform.FindChild("music").GetComponent<AudioSource>(); } }
+
+    static void assertMusic(string clip)
+    {
+        Assert.True(music.isPlaying);
+        Assert.Equal(clip, music.clip.name);
+    }
+
+    static bool shown(string name)
+    {
+        return Host.find(name, false).GetComponent<MeshRenderer>().enabled;
+    }
+
+    static List<W> recordOpened()
+    {
+        var opened = new List<W>();
+        wm.onWindowOpened += d => opened.Add(d.name);
+        return opened;
+    }
+
+    [Fact]
+    public void bootOpensMainMenuWithMusicAndAnalytics()
+    {
+        TextWriter stdout = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Boot.toMainMenu();
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        Assert.Equal(W.MainMenu, top);
+        assertMusic("main_menu");
+        Assert.Contains("GoogleAnalytics.LogScreen: MainMenu", log.ToString());
+    }
+
+    [Fact]
+    public void continueCampaignPlaysIntroStoryOnlyAtLevelZero()
+    {
+        Boot.toMainMenu();
+        List<W> opened = recordOpened();
+        click("btStartGame");
+        Assert.Equal(W.Story, top);
+        Assert.Equal("intro_01", Host.find("imgStory", false).GetComponent<tk2dSprite>().spriteName);
+        Host.run("wait 10.1");
+        Assert.Equal("intro_02", Host.find("imgStory", false).GetComponent<tk2dSprite>().spriteName);
+        for (int i = 0; i < 5; i++)
+            click("bgClick");
+        runUntil(() => Level.S != null);
+        Assert.Equal(new[] { W.Story, W.Loading, W.Game }, opened);
+        Assert.Equal(0, Level.S.currentLevel);
+
+        Boot.toMainMenu();
+        GameManager.S.player.nextCampaignLevel = 3;
+        opened = recordOpened();
+        click("btStartGame");
+        runUntil(() => Level.S != null);
+        Assert.Equal(new[] { W.Loading, W.Game }, opened);
+        Assert.Equal(3, Level.S.currentLevel);
+    }
+
+    [Fact]
+    public void selectLevelWrapsShowsLockAndStartsOnlyOpenLevels()
+    {
+        Boot.toMainMenu();
+        click("btSelectLevel");
+        Assert.Equal(W.SelectLevel, top);
+        Assert.False(shown("imgLock"));
+        click("btLeft");
+        Assert.Equal(19, GameManager.S.player.nextLevel);
+        Assert.True(shown("imgLock"));
+        Assert.False(shown("btStart"));
+        click("btStart");
+        Assert.Equal(W.SelectLevel, top);
+        click("btRight");
+        Assert.Equal(0, GameManager.S.player.nextLevel);
+        click("btBack");
+        Assert.Equal(W.MainMenu, top);
+
+        click("btSelectLevel");
+        click("btStart");
+        runUntil(() => Level.S != null);
+        Assert.Equal(0, Level.S.currentLevel);
+        Assert.False(GameManager.S.player.campaignMode);
+    }
+
+    [Fact]
+    public void highscoresShowScoreAndSecretsPercent()
+    {
+        Boot.toMainMenu();
+        GameManager.S.player.scoreCount = 1234;
+        GameManager.S.player.openJoke((GameConstants.JokeName)0);   // 1 of 48 weapon jokes: 1.25 % -> 2
+        click("btHighscore");
+        Assert.Equal(W.Highscores, top);
+        Assert.Equal(1234, Host.find("txtScores", false).GetComponent<TextNumView>().Value);
+        Assert.Equal(2, Host.find("txtSecrets", false).GetComponent<TextNumView>().Value);
+        click("btMenu");
+        Assert.Equal(W.MainMenu, top);
+    }
+
+    [Fact]
+    public void creditsCloseAtScrollEndToMenu()
+    {
+        Boot.toMainMenu();
+        click("btCredits");
+        Assert.Equal(W.Credits, top);
+        assertMusic("credits");
+        Host.run("wait 14");
+        Assert.Equal(W.Credits, top);
+        Host.run("wait 1.5");
+        Assert.Equal(W.MainMenu, top);
+        assertMusic("main_menu");
+    }
+
+    [Fact]
+    public void creditsAfterGameEndingCloseOnClickToInit()
+    {
+        Boot.toMainMenu();
+        GameManager.S.player.nextCampaignLevel = 19;
+        click("btStartGame");
+        runUntil(() => top == W.Story);   // the last level (no buildings in the stand-in) is won at once
+        Assert.Equal("final_01", Host.find("imgStory", false).GetComponent<tk2dSprite>().spriteName);
+        for (int i = 0; i < 4; i++)
+            click("bgClick");
+        Assert.Equal(W.Credits, top);
+        Host.run("wait 15.5");
+        Assert.Equal(W.Credits, top);
+        Assert.True(shown("txtEndGame"));
+        click("bgClick");
+        Assert.Equal(GameManager.State.MainMenu, GameManager.S.CurrentState);
+        Assert.Equal(W.MainMenu, top);
+    }
+
+    [Fact]
+    public void mainMenuSocialCloudTimesOutAndBackClosesIt()
+    {
+        Boot.toMainMenu();
+        click("btSocial");
+        Host.run("wait 0.3");
+        Assert.NotNull(Host.find("btSocial_rate", true));
+        Host.run("wait 5");
+        Assert.Null(Host.find("btSocial_rate", true));
+        click("btSocial");
+        Host.run("wait 0.3");
+        Host.run("key Escape");
+        Assert.Null(Host.find("btSocial_rate", true));
+        Assert.False(EngineHost.quitRequested);
+        Assert.Equal(W.MainMenu, top);
+    }
+
+    [Fact]
+    public void ratePressAtLevelEndResumesCampaignFromNextMenu()
+    {
+        Boot.toMainMenu();
+        GameManager.S.player.nextCampaignLevel = 8;
+        click("btStartGame");
+        runUntil(() => Level.S != null && Level.S.LevelState == Level.State.play);
+        Level.S.winLevel();
+        runUntil(() => Host.find("btSocial_rate", true) != null);
+        Assert.Null(Host.find("btMenu", true));
+        click("btSocial_rate");
+        Assert.True(GlobalSettings.S.needAutoContinue);
+        Host.run("wait 0.5");
+        click("btMenu");
+        runUntil(() => Level.S != null && Level.S.currentLevel == 9);
+        Assert.False(GlobalSettings.S.needAutoContinue);
+    }
+
+    [Fact]
+    public void resetProgressWritesNewGameAndClearsMachinegun()
+    {
+        Boot.toMainMenu();
+        GameData.Player p = GameManager.S.player;
+        p.completeCurrentLevel();
+        p.switchNextLevel();
+        Assert.True(GlobalSettings.S.machinegunBought);
+        click("btResetProgress");
+        Assert.False(GlobalSettings.S.machinegunBought);
+        var saved = new GameData.Player();
+        saved.loadOrCreate();
+        Assert.True(saved.isNewGame);
+        Assert.Equal(0, saved.nextLevel);
+        Assert.False(saved.hasLevel(1));
+        Assert.False(saved.hasWeapon(GameData.Weapon.machinegun));
+    }
+
+    [Theory]
+    [InlineData("click btExit")]
+    [InlineData("key Escape")]
+    public void exitAndEscapeOnMainMenuQuit(string command)
+    {
+        Boot.toMainMenu();
+        Assert.Null(Host.run(command));
+        Assert.True(Host.ended);
+    }
+
+    [Fact]
+    public void badSignatureAtBootStartsNewGame()
+    {
+        string dir = Boot.engine();
+        var p = new GameData.Player();
+        p.loadOrCreate();
+        p.completeCurrentLevel();
+        p.switchNextLevel();
+        string file = Path.Combine(dir, "player.info");
+        byte[] bytes = File.ReadAllBytes(file);
+        bytes[bytes.Length - 1] ^= 1;
+        File.WriteAllBytes(file, bytes);
+        Boot.toMainMenu(dir);
+        Assert.True(GameManager.S.player.isNewGame);
+        Assert.False(GameManager.S.player.hasLevel(1));
+    }
+
+    [Fact]
+    public void windowStackPushPopAndErrors()
+    {
+        Boot.toMainMenu();
+        IWindow menu = wm.GetTopWindow();
+        Assert.Throws<Exception>(() => wm.pushWindow(W.MainMenu));
+        wm.pushWindow(W.Highscores);
+        Assert.Equal(W.Highscores, top);
+        Assert.Throws<Exception>(() => wm.popWindow(W.MainMenu));
+        Assert.Throws<Exception>(() => wm.popWindow(menu));
+        bool after = false;
+        wm.popWindow(null, () => after = true);
+        Assert.True(after);
+        Assert.Equal(W.MainMenu, top);
+        wm.pushWindow(W.Highscores);
+        wm.popAllWindows();
+        Assert.False(wm.HasWindows);
+        Host.frames(1);
+        Assert.Null(Host.find("btStartGame", false));
+        Assert.Throws<Exception>(() => wm.popWindow());
+        Assert.Throws<Exception>(() => wm.popWindow(W.MainMenu));
+        Assert.NotSame(menu, wm.pushWindow(W.MainMenu));
+    }
+
+    [Fact]
+    public void settingsDefaultOverEmptyPrefs()
+    {
+        Boot.engine();
+        Assert.True(GlobalSettings.S.musicEnabled);
+        Assert.True(GlobalSettings.S.machinegunBought);
+        Assert.False(GlobalSettings.S.needAutoContinue);
+        PlayerPrefs.SetInt("musicEnabled", 2);   // only 1 reads as on
+        Assert.False(GlobalSettings.S.musicEnabled);
+    }
+}

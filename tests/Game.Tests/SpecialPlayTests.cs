@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Core;
+using UnityEngine;
+using Xunit;
+
+/// Jobs 19-21: cheer and laugh modes, the NPCs, night mode; the scene objects a level would hold are
+/// added to the host's level stand-in.
+public class SpecialPlayTests
+{
+    static SpawnPlace[] places()
+    {
+        return Level.S.GetComponentsInChildren<SpawnPlace>();
+    }
+
+    static bool until(Func<bool> done, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++)
+            Host.frames(1);
+        return done();
+    }
+
+    static void tap(GameObject go)
+    {
+        Vector3 p = Host.screenPoint(go);
+        Assert.Null(Host.run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y)));
+    }
+
+    static GameObject put(GameObject go, float x, float y)
+    {
+        go.transform.parent = Level.S.transform;
+        go.transform.localPosition = new Vector3(x, y, 5);
+        return go;
+    }
+
+    static GameObject put(string prefab, float x, float y)
+    {
+        return put((GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab)), x, y);
+    }
+
+    static List<string> events(tk2dSpriteAnimator animator)
+    {
+        var list = new List<string>();
+        animator.AnimationEventTriggered += (a, c, f) => list.Add(c.frames[f].eventInfo);
+        return list;
+    }
+
+    /// Job 19: cheer (addCheerBandit, as the bush and candle jokes call it) and laugh (the hero's kaka
+    /// clip) add temporary bandits that cheer or laugh with the others, then leave at these places
+    /// without a window animator, with no points, no dead-bandit count and no cost to the budget.
+    [Theory]
+    [InlineData(true, 3)]
+    [InlineData(false, 2)]
+    public void cheerAndLaughAddTemporaryBandits(bool cheer, int extras)
+    {
+        Level.State state = cheer ? Level.State.cheer : Level.State.laugh;
+        AIController.AIMode mode = cheer ? AIController.AIMode.cheer : AIController.AIMode.laugh;
+        UnityEngine.Random.seed = 3;
+        Boot.toLevel(4);
+        Assert.True(until(() => Level.S.activeSpawns == 1, 300));
+        FieldInfo budget = typeof(Level).GetField("_banditsSpawnLeft", BindingFlags.NonPublic | BindingFlags.Instance);
+        object left = budget.GetValue(Level.S);
+        var temps = new List<Actor>();
+        int tempsDead = 0;
+        Level.S.OnBanditDead += a => tempsDead += temps.Contains(a) ? 1 : 0;
+
+        if (cheer)
+            Level.S.addCheerBandit(4, 1.5f);
+        else
+            Level.S.playerHero.doKakaAnim();
+        Assert.Equal(state, Level.S.LevelState);
+        temps.AddRange(places().Where(p => p.isTemporary && p.CurrentActor != null).Select(p => p.CurrentActor));
+        Assert.Equal(extras, temps.Count);
+        Assert.Equal(left, budget.GetValue(Level.S));
+
+        var joined = new HashSet<Actor>();
+        Assert.True(until(() => {
+            joined.UnionWith(temps.Where(a => a.AIMode == mode));
+            return Level.S.LevelState == Level.State.play;
+        }, 300));
+        Assert.Equal(extras, joined.Count);
+        Assert.True(until(() => !places().Any(p => p.isTemporary && p.CurrentActor != null), 300));
+        Assert.Equal(0, tempsDead);
+        Assert.Equal(0, Level.S.scoreCount);
+    }
+
+    /// Job 20: with its probability at 100 (the tutorial's override) the next spawn that fits is the
+    /// NPC; shot, it fires back at the hero (the lady also drops his pants), then leaves.
+    [Theory]
+    [InlineData("lady")]
+    [InlineData("apache")]
+    [InlineData("apacheHalf")]
+    public void npcSpawnsAndShootsBackWhenShot(string npc)
+    {
+        UnityEngine.Random.seed = 1;
+        Boot.toLevel(2);
+        SpawnPlace place = null;
+        Assert.True(until(() => {
+            if (npc == "lady")
+                Level.S.ladyProbabilityNext = 100;
+            else
+                Level.S.apacheProbabilityNext = 100;
+            return (place = places().FirstOrDefault(p => p.ActorVisible && p.CurrentActor.name == npc)) != null;
+        }, 900));
+        Actor actor = place.CurrentActor;
+        List<string> npcEvents = events(actor.Animator);
+        List<string> heroEvents = events(Level.S.playerHero.GetComponentInChildren<tk2dSpriteAnimator>());
+
+        tap(actor.gameObject);
+        Assert.True(until(() => place.CurrentActor != actor, 300));
+        Assert.Contains("fire", npcEvents);
+        Assert.Equal(npc == "lady", heroEvents.Contains("sHeroPantsDown"));
+    }
+
+    /// The location 4 apache stands in the scene; shot, he fires back and goes on idling.
+    [Fact]
+    public void loc4ApacheShootsBackAndStays()
+    {
+        Boot.toLevel(6);
+        Actor apache = put("actors/loc4Apache", 512, 300).GetComponent<Actor>();
+        Host.frames(2);
+        List<string> fired = events(apache.Animator);
+        tap(apache.gameObject);
+        Assert.True(until(() => fired.Contains("fire"), 60));
+        Assert.True(until(() => apache.AIMode == AIController.AIMode.normal, 60));
+        Assert.True(apache.ActorVisible);
+    }
+
+    /// Job 21: the clock joke: its hint shows at level index 2; a pistol shot winds the clock to night
+    /// (colour correction and night-only objects on, the night joke opened), the next one to day.
+    [Fact]
+    public void clockShotSwitchesNightAndDay()
+    {
+        Boot.toLevel(2);
+        GameObject clock = put("props/nightClocks", 512, 420);
+        GameObject lamp = put(new GameObject("lamp"), 100, 600);
+        lamp.AddComponent<NightModeEnable>();
+        GameObject sign = put(new GameObject("sign"), 900, 600);
+        sign.AddComponent<NightModeEnable>().nightModeEnabled = false;
+        var tint = Camera.main.GetComponent<ttColorCorrectionTinted>();
+        Assert.True(until(() => TutorialPanel.S.tutorialVisible, 150));
+        Assert.False(lamp.activeSelf);
+        Assert.True(sign.activeSelf);
+
+        tap(clock);
+        Assert.True(until(() => Level.S.IsNight, 30));
+        Assert.True(GameManager.S.player.isCompleted(GameData.Player.TutorialStage.lv3_clocks));
+        Assert.True(tint.enabled);
+        Assert.True(lamp.activeSelf);
+        Assert.False(sign.activeSelf);
+        Assert.Contains(GameConstants.JokeName.loc2_night, Level.S.openedJokes);
+
+        Host.frames(15);
+        tap(clock);
+        Assert.True(until(() => !Level.S.IsNight, 30));
+        Assert.False(tint.enabled);
+        Assert.False(lamp.activeSelf);
+        Assert.True(sign.activeSelf);
+    }
+
+    /// Level indexes 11 and 15 start at night (the tutorial manager sets it), others by day; a rifle
+    /// shot flips the clock's time at once and breaks it.
+    [Theory]
+    [InlineData(10, false)]
+    [InlineData(11, true)]
+    [InlineData(15, true)]
+    public void nightLevelsAndRifleShotAtClock(int level, bool night)
+    {
+        Boot.toLevel(level);
+        Assert.Equal(night, Level.S.IsNight);
+        Assert.Equal(night, Camera.main.GetComponent<ttColorCorrectionTinted>().enabled);
+        GameObject clock = put("props/nightClocks", 512, 420);
+        Host.frames(2);
+        tap(clock);
+        Assert.Equal(!night, Level.S.IsNight);
+        Assert.False(clock.GetComponent<Collider>().enabled);
+    }
+}
