@@ -20,11 +20,6 @@ public class Location12Tests
         return go;
     }
 
-    static T child<T>(Component c, string name) where T : Component
-    {
-        return c.transform.FindChild(name).GetComponent<T>();
-    }
-
     static bool until(Func<bool> done, float seconds)
     {
         for (int i = 0; i < seconds / Host.frameTime && !done(); i++)
@@ -32,10 +27,11 @@ public class Location12Tests
         return done();
     }
 
-    // A tap on the object as a finger would give it; an empty gun is reloaded first.
+    // A tap on the object as a finger would give it; an empty gun is reloaded first (sitting down is
+    // refused while a tutorial hint shows).
     static void shoot(Component target)
     {
-        if (Level.S.playerHero.CurrentRounds == 0)
+        for (int i = 0; i < 30 && Level.S.playerHero.CurrentRounds == 0; i++)
             Host.run("tap sitdown");
         Vector3 p = Host.screenPoint(target.gameObject);
         Assert.Null(Host.run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y)));
@@ -47,11 +43,6 @@ public class Location12Tests
         float a = c.transform.localRotation.eulerAngles.z;
         Host.frames(n);
         return (c.transform.localRotation.eulerAngles.z - a + 360) % 360;
-    }
-
-    static bool seen(Component c)
-    {
-        return c.GetComponent<Renderer>().enabled;
     }
 
     // Ends the level and checks the secrets percent that EndGame counts up to: each joke of a weapon
@@ -73,8 +64,8 @@ public class Location12Tests
     /// burst under a rainbow), the barrel (pistol: one stream; rifle: all) calling the drunk bandit,
     /// the bird on the rope (pistol: hit; rifle: blown up).
     [Theory]
-    [InlineData(1)]
-    [InlineData(8)]
+    [InlineData(1)] // pistol
+    [InlineData(8)] // rifle
     public void location1JokesReactByWeaponAndCountAsSecrets(int level)
     {
         UnityEngine.Random.seed = 5;
@@ -97,7 +88,7 @@ public class Location12Tests
         shoot(pipe);
         if (pistol)
         {
-            Assert.True(until(() => pipe.bush.WasPlayed && !pipe.bush.IsPlaying && pipe.bush.GetComponent<Loc1Bush>().lemons.All(l => l.WasPlayed && !l.IsPlaying && seen(l)), 5));
+            Assert.True(until(() => pipe.bush.WasPlayed && !pipe.bush.IsPlaying && pipe.bush.GetComponent<Loc1Bush>().lemons.All(l => l.WasPlayed && !l.IsPlaying && l.GetComponent<Renderer>().enabled), 5));
             shoot(pipe.bush);
             Assert.Equal(Level.State.cheer, Level.S.LevelState);
             Assert.Single(pipe.bush.GetComponent<Loc1Bush>().lemons, l => !l.GetComponent<Collider>().enabled);
@@ -117,10 +108,6 @@ public class Location12Tests
         Assert.Equal(pistol ? Actor.Anim.hit : Actor.Anim.death, bird.State);
         Assert.True(until(() => bird == null, 2));
 
-        var log = new System.Text.StringBuilder();
-        var b = alk.bandit;
-        for (int i = 0; i < 900 && b != null; i++) { log.Append(i + " " + b.State + " " + b.AIMode + " " + b.AIController + " hp=" + Level.S.hitPoints + " ls=" + Level.S.LevelState + "\n"); Host.frames(1); }
-        System.IO.File.WriteAllText("/tmp/w6_trace_" + level + ".txt", log.ToString());
         endWithSecrets(weapon, Joke.loc1_windmill, Joke.loc1_waterpipe, Joke.loc1_alk_bandit, Joke.loc1_bird);
     }
 
@@ -129,12 +116,11 @@ public class Location12Tests
     /// and the cart falls with its bandit; rifle: both break and the bandit runs off), the robber, the
     /// lover in the window (shot, the escaping lover jumps out; shot on his way down, he falls and runs).
     [Theory]
-    [InlineData(3)]
-    [InlineData(10)]
+    [InlineData(3)] // pistol
+    [InlineData(10)] // rifle
     public void location2JokesReactByWeaponAndCountAsSecrets(int level)
     {
         UnityEngine.Random.seed = 5;
-        var ew = new System.IO.StreamWriter("/tmp/w6_err_" + level + ".txt") { AutoFlush = true }; Console.SetError(ew); Console.SetOut(ew);
         Boot.toLevel(level);
         Weapon weapon = GameManager.S.player.currentWeapon;
         bool pistol = weapon == Weapon.pistol;
@@ -151,27 +137,25 @@ public class Location12Tests
         Assert.Equal(!pistol, until(() => !barrels.barrel1.EnableRedirect, 2));
 
         CartBandit bandit = cart.bandit;
-        { Vector3 sp = Host.screenPoint(cart.wheel.gameObject); RaycastHit h; Physics.Raycast(Camera.main.ScreenPointToRay(sp), out h, 1000);
-          System.IO.File.WriteAllText("/tmp/w6_hit.txt", sp + " " + (h.collider == null ? "none" : h.collider.name) + " rounds=" + Level.S.playerHero.CurrentRounds + " en=" + cart.enabled + " redirect=" + cart.wheel.EnableRedirect + " dest=" + (cart.wheel.GetDestructable==null) + " " + Level.S.LevelState + " panel=" + TutorialPanel.S.tutorialVisible); }
         for (int i = 0; i < (pistol ? 2 : 0); i++)
         {
             shoot(cart.wheel);
             Assert.True(cart.enabled && cart.wheel.GetComponent<HitAnimation>().IsPlaying);
         }
         shoot(cart.wheel);
-        Console.WriteLine("AFTER rounds=" + Level.S.playerHero.CurrentRounds + " en=" + cart.enabled + " wheelcol=" + cart.wheel.GetComponent<Collider>().enabled + " state=" + Level.S.LevelState);
         Assert.False(cart.enabled || cart.wheel.GetComponent<Collider>().enabled);
         Assert.Equal(pistol, cart.cart.GetComponent<Collider>().enabled);
         if (pistol)
             Assert.False(bandit.ActorVisible || bandit.AIController.enabled);
         else
+        {
+            Assert.Equal(AIController.AIMode.action, bandit.AIMode);
             Assert.True(until(() => bandit == null, 5));
+        }
 
         Loc2Robber robber = null;
         Assert.True(until(() => (robber = EngineHost.liveObjects().Select(g => g.GetComponent<Loc2Robber>()).FirstOrDefault(r => r != null)) != null && robber.IsAlive, 12));
-        Console.WriteLine("ROBBER before " + robber.AIController + " vis=" + robber.ActorVisible + " hp=" + robber.curHitPoints + " pos=" + robber.transform.position + " sp=" + Host.screenPoint(robber.gameObject));
         shoot(robber);
-        Console.WriteLine("ROBBER after " + robber.AIController + " vis=" + robber.ActorVisible + " hp=" + robber.curHitPoints + " " + robber.State);
         Assert.Equal(Actor.Anim.hit, robber.State);
 
         Assert.True(until(() => lovers.normalLover.ActorVisible, 25));

@@ -116,7 +116,7 @@ public class SceneryTests
 
     // Extra jokes of the minigun levels: the tutorial of index 16 holds the level while it spawns its
     // bandits and sweeps its pointer along the path; the runner of location 4 runs its path, shows
-    // itself and is gone until its next run.
+    // itself and is gone.
     [Fact]
     public void minigunTutorialAndRunner()
     {
@@ -139,6 +139,7 @@ public class SceneryTests
         for (int i = 0; i < 300 && runner != null; i++, Host.frames(1))
             x = runner.transform.position.x;
         Assert.Equal(400, x);
+        Assert.True(runner == null);
 
         Host.frames(60);
         Assert.False(Level.S.allLevelPaused);
@@ -213,16 +214,15 @@ public class SceneryTests
     [Fact]
     public void placesTakenByBrokenSceneryKeepTheBudget()
     {
-        GameObject[] fences = new GameObject[5];
+        var fences = new System.Collections.Generic.List<DestructableRoot>();
         level(2, s => {
-            for (int i = 0; i < 5; i++)
+            foreach (SpawnPlace p in s.GetComponentsInChildren<SpawnPlace>(true).Skip(1))
             {
-                fences[i] = prop("props/fence", s, 100 + 150 * i, 700);
-                fences[i].GetComponent<DestructableRoot>().destroyPlace = s.FindChild("place" + (i + 1)).GetComponent<SpawnPlace>();
+                fences.Add(prop("props/fence", s, 100 + 150 * fences.Count, 700).GetComponent<DestructableRoot>());
+                fences[fences.Count - 1].destroyPlace = p;
             }
         });
-        foreach (var f in fences)
-            f.GetComponent<DestructableRoot>().killAll();
+        fences.ForEach(f => f.killAll());
         SpawnPlace place = Level.S.GetComponentsInChildren<SpawnPlace>().Single(p => p.SpawnEnabled);
         int appeared = 0;
         Level.S.OnBanditAppear += a => appeared++;
@@ -230,7 +230,8 @@ public class SceneryTests
         {
             if (Level.S.playerHero.CurrentRounds == 0)
                 Host.run("tap sitdown");
-            else if (place.ActorVisible && place.CurrentActor.IsAlive && place.CurrentActor.AIController is BanditHalfController)
+            else if (place.ActorVisible && place.CurrentActor.IsAlive
+                && (place.CurrentActor is HalfBandit || place.CurrentActor is FullBandit))
                 tap(place.CurrentActor);
             Host.frames(1);
         }

@@ -116,7 +116,6 @@ public class ThiefTests
         birds();
         FlyingBird bird = null;
         Assert.True(until(() => (bird = find<FlyingBird>()) != null && Mathf.Abs(bird.transform.localPosition.x - 512) < 200));
-        Console.WriteLine("MAINBIRD " + bird.MirrorX);
         shoot(bird);
         Assert.Equal(Actor.Anim.death, bird.State);
         Assert.True(until(() => bird == null));
@@ -155,11 +154,12 @@ public class ThiefTests
     }
 
     /// Nobody shoots: the horse thief walks off the right edge with his horse, the bird crosses the
-    /// screen to the far edge; no points, and the place and the spawner send the next ones.
+    /// screen to the far edge (from the left here, from the right in the test above); no points, and
+    /// the place and the spawner send the next ones.
     [Fact]
     public void unshotThiefAndBirdLeaveWithoutPoints()
     {
-        UnityEngine.Random.seed = 5;
+        UnityEngine.Random.seed = 6;
         Boot.toLevel(3);
         thieves(700, 180, "thieves/horseThief");
         birds();
@@ -168,7 +168,7 @@ public class ThiefTests
         FlyingBird bird = null;
         Assert.True(until(() => (thief = find<AnimalThief>()) != null && (horse = find<DraggedHorse>()) != null
             && (bird = find<FlyingBird>()) != null));
-        bool fromLeft = bird.MirrorX; Console.WriteLine("UNSHOT " + fromLeft);
+        bool fromLeft = bird.MirrorX;
         float thiefX = 0, birdX = 0;
         Assert.True(until(() => {
             if (thief != null) thiefX = thief.transform.localPosition.x;
