@@ -16,14 +16,9 @@ class Building : MonoBehaviour, IUserIntractive
 
     public void onHitTest(Vector3 point, GameData.Weapon weapon, GameObject obj)
     {
-        if (_hits >= hitPoints)
-            return;
-
         if (++_hits < hitPoints)
         {
-            HitAnimation anim = GetComponent<HitAnimation>();
-            if (anim != null)
-                anim.play();
+            GetComponent<HitAnimation>().play();
             return;
         }
 

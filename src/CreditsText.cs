@@ -13,17 +13,17 @@ class CreditsText : MonoBehaviour
     public Action OnScrollEnd;
 
     Vector3 _start;
-    bool _hasStart;
     float _offset = -1;
+
+    void Awake()
+    {
+        _start = transform.localPosition;
+    }
 
     public void play()
     {
-        if (!_hasStart)
-            _start = transform.localPosition;
-        _hasStart = true;
         _offset = 0;
         transform.localPosition = _start;
-        this.setVisible(true);
     }
 
     void Update()

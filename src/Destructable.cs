@@ -5,11 +5,9 @@ using GameData;
 using ttCore;
 
 /// <summary>
-/// Breakable scene piece. A shot (pistol only with hitByPistol) on a piece under a DestructableRoot
-/// goes to the root, which picks the piece to break; else it costs a hit point (a rifle shot all of
-/// them). Breaking plays the explosion of its HoleParams (SfxManager.explode), raises OnDestroy and
-/// then, unless a handler returned true, throws the piece off (Particles.PartFlight) and hides it,
-/// deactivated at the end with autodisable.
+/// Breakable scene piece: a shot goes to its DestructableRoot if it has one, else costs a hit point
+/// (a rifle shot all of them). Broken, it explodes, raises OnDestroy and, unless a handler returned
+/// true, flies off and hides.
 /// </summary>
 class Destructable : MonoBehaviour, IUserIntractive
 {

@@ -1,10 +1,9 @@
-using System.Collections.Generic;
 using UnityEngine;
 using ttCore;
 
 /// <summary>
-/// Dust clouds (its DustFx children) hidden until doShow; they fade in, stay until showTime has
-/// passed since doShow, fade out and are killed.
+/// Dust clouds (its inactive DustFx children) shown by doShow; they fade in, stay until showTime
+/// has passed since doShow, fade out and are killed.
 /// </summary>
 class DustFxRoot : MonoBehaviour
 {
@@ -13,17 +12,8 @@ class DustFxRoot : MonoBehaviour
     DustFx[] _dust;
     float _timer = -1;
 
-    void Start()
-    {
-        if (_dust == null)
-            this.setVisible(false);
-    }
-
     public void doShow()
     {
-        if (_dust != null)
-            return;
-
         _dust = GetComponentsInChildren<DustFx>(true);
         foreach (DustFx d in _dust)
         {
@@ -45,7 +35,6 @@ class DustFxRoot : MonoBehaviour
         _timer -= GameTime.deltaTime;
         if (_timer < 0)
             foreach (DustFx d in _dust)
-                if (d != null)
-                    d.doHide();
+                d.doHide();
     }
 }

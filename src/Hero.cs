@@ -9,7 +9,7 @@ using UnityEngine;
 class Hero : PlayerHero
 {
 	public tk2dSprite hat;
-	// Muzzle point of the fire effects; the hero's own position if unset.
+	// Muzzle point of the fire effects.
 	public Transform firePosition;
 	// Shots per second of a held minigunFire burst.
 	public float fireRate = 10f;
@@ -100,9 +100,8 @@ class Hero : PlayerHero
 		GameObject flash = minigunFire ? (sideways ? p.playerMgSideFx : p.playerMgFx) : (sideways ? p.playerFireSideFx : p.playerFireFx);
 		GameObject sleeve = minigunFire ? p.playerMgSleeve
 			: GameManager.S.player.currentWeapon == GameData.Weapon.rifle ? p.playerRifleSleeve : null;
-		Vector3 pos = (firePosition != null ? firePosition : transform).position;
-		if (flash != null)
-			GameManager.S.sfxManager.spawnInstant(pos, Quaternion.Euler(0, 0, angleDeg), flash, Vector3.one);
+		Vector3 pos = firePosition.position;
+		GameManager.S.sfxManager.spawnInstant(pos, Quaternion.Euler(0, 0, angleDeg), flash, Vector3.one);
 		if (sleeve != null)
 			GameManager.S.sfxManager.spawnInstant(pos, Quaternion.identity, sleeve, Vector3.one);
 
@@ -156,9 +155,7 @@ class Hero : PlayerHero
 			Actor.Anim clip = !_sitting ? value
 				: value == Actor.Anim.idle ? Actor.Anim.seatIdle
 				: value == Actor.Anim.hit ? Actor.Anim.seatHit : value;
-			tk2dSpriteAnimationClip c = _animator.GetClipByName(clip.ToString());
-			if (c != null)
-				_animator.PlayFrom(c, 0);
+			_animator.PlayFrom(_animator.GetClipByName(clip.ToString()), 0);
 		}
 	}
 }

@@ -15,7 +15,7 @@ class Loc3Layer : MonoBehaviour
 
     public void onHit(Vector3 point)
     {
-        if (_hits >= hitPoints || ++_hits < hitPoints)
+        if (++_hits < hitPoints)
             return;
 
         PrefabRoot pr = GameManager.S.prefabs;

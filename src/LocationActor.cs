@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Scene character of locations 3 and 4 with plain clip names (owl, griffin, bizons, wanted poster,
 /// cactus and TNT bandits); removes itself when dead.

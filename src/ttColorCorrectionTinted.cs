@@ -1,7 +1,6 @@
 using UnityEngine;
 
-/// Camera image effect that tints the picture (night mode) while `enabled`. The renderer is not
-/// rebuilt here, so it only holds its state: enabled and the tint colour.
+/// Camera image effect that tints the picture (night mode) while `enabled`; the effect itself is
+/// not rendered here.
 class ttColorCorrectionTinted : MonoBehaviour {
-    public Color tint = new Color(0.45f, 0.5f, 0.9f);
 }

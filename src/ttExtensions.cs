@@ -3,14 +3,9 @@ using UnityEngine;
 
 /// Project statics and extension methods on Unity types.
 static class ttExtensions {
-    /// A live copy of the Resources prefab at path (its Awake has run); null if missing.
+    /// A copy of the Resources prefab at path.
     public static GameObject createInstance(string resourcePath) {
-        var prefab = Resources.Load(resourcePath);
-        if (prefab == null) {
-            Debug.LogError("Cannot load resource: " + resourcePath);
-            return null;
-        }
-        return (GameObject)Object.Instantiate(prefab);
+        return (GameObject)Object.Instantiate(Resources.Load(resourcePath));
     }
 
     public static bool randomBool() { return Random.Range(0, 2) == 1; }
@@ -63,22 +58,16 @@ static class ttExtensions {
         return null;
     }
 
-    /// null when none.
     public static T[] GetComponentsI<T>(this GameObject go) where T : class {
         var list = new List<T>();
         foreach (var c in go.GetComponents<Component>()) {
             var r = c as T;
             if (r != null) list.Add(r);
         }
-        return list.Count > 0 ? list.ToArray() : null;
+        return list.ToArray();
     }
 
-    /// The component T on c's object, which must be there.
-    public static T GetExistingComponent<T>(this Component c) where T : Component {
-        var r = c.GetComponent<T>();
-        if (r == null) throw new System.InvalidOperationException(typeof(T).Name + " missing on " + c.name);
-        return r;
-    }
+    public static T GetExistingComponent<T>(this Component c) where T : Component { return c.GetComponent<T>(); }
 
     // Transform shortcuts: local, or world for Global.
     public static void setX(this Transform t, float x) { var p = t.localPosition; p.x = x; t.localPosition = p; }

@@ -1,11 +1,10 @@
 using System;
 using UnityEngine;
 
-/// Drops the object straight down under gravity (units/s^2, game time) from startSpeed until it has
-/// fallen `distance` units, then raises OnFallEnd.
+/// Drops the object straight down under gravity (units/s^2, game time) until it has fallen
+/// `distance` units, then raises OnFallEnd.
 class ttFallDown : MonoBehaviour {
     public float gravity = 2000;
-    public float startSpeed = 0;
     public float distance = 500;
 
     public Action OnFallEnd;
@@ -14,14 +13,10 @@ class ttFallDown : MonoBehaviour {
     float _speed, _fallen;
     Vector3 _startPos;
 
-    /// true: fall from here; false: stop and go back to where the last fall began.
+    /// true: fall from here.
     public void doFall(bool fall) {
-        if (fall) {
-            _startPos = transform.localPosition;
-            _speed = startSpeed;
-            _fallen = 0;
-        } else if (_falling)
-            transform.localPosition = _startPos;
+        _startPos = transform.localPosition;
+        _speed = _fallen = 0;
         _falling = fall;
     }
 

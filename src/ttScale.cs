@@ -27,7 +27,7 @@ class ttScale : MonoBehaviour {
     void Update() {
         if (!_isEnabled) return;
         _elapsed += Time.deltaTime;
-        float k = time > 0 ? _elapsed / time : 1;
+        float k = _elapsed / time;
         if (k < 1) { _apply(k); return; }
         _apply(1);
         _isEnabled = false;

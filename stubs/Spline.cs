@@ -18,8 +18,6 @@ public class Spline : MonoBehaviour
     public Vector3 GetPositionOnSpline(float param)
     {
         int n = transform.childCount;
-        if (n == 0)
-            return transform.position;
         float rest = Mathf.Clamp01(param) * Length;
         for (int i = 1; i < n; i++)
         {

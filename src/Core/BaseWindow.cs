@@ -3,12 +3,11 @@ using UnityEngine;
 
 namespace Core
 {
-    // Base of the Window_* classes. A window shows at once and counts as shown from its next frame
-    // (after the subclass's onShow has run); it hides at once. While shown, its own Update drives
-    // _onUpdate with real time, so windows run while the game is paused.
+    // Base of the Window_* classes. A window counts as shown from the frame after onShow; while
+    // shown, _onUpdate runs on real time, so windows run while the game is paused.
     abstract class BaseWindow : MonoBehaviour, IWindow
     {
-        // Optional pictures of the current weapon, indexed by GameData.Weapon (pistol, rifle, machinegun).
+        // Pictures of the current weapon, indexed by GameData.Weapon.
         public GameObject[] weaponViews;
 
         public Action<bool> OnBeforeSetVisible;
@@ -35,19 +34,18 @@ namespace Core
             _showPending = true;
             if (OnBeforeSetVisible != null)
                 OnBeforeSetVisible(true);
-            // A window with music of its own starts it here; false leaves the current music playing.
+            // A window with music of its own starts it here.
             _playWindowMusic();
         }
 
         public virtual void onHide(Action executeOnHide)
         {
-            bool wasShown = windowVisible || _showPending;
             windowVisible = false;
             _showPending = false;
-            if (wasShown && OnBeforeSetVisible != null)
+            if (OnBeforeSetVisible != null)
                 OnBeforeSetVisible(false);
             gameObject.SetActive(false);
-            if (wasShown && OnAfterSetVisible != null)
+            if (OnAfterSetVisible != null)
                 OnAfterSetVisible(false);
             if (executeOnHide != null)
                 executeOnHide();
@@ -79,25 +77,18 @@ namespace Core
 
         void _setWeaponView(int index)
         {
-            if (weaponViews == null)
-                return;
             for (int i = 0; i < weaponViews.Length; i++)
-            {
-                if (weaponViews[i] != null)
-                    weaponViews[i].SetActive(i == index);
-            }
+                weaponViews[i].SetActive(i == index);
         }
 
-        // Social buttons (sent by tk2dUIItem). There is no store or network here: the press is only reported.
+        // Social buttons (sent by tk2dUIItem): no store or network here, the press is only reported.
         protected void btSocial_rate_Click()
         {
-            Debug.Log("Rate: no store page on this platform");
             _socialButtonPressed();
         }
 
         protected void btSocial_share_Click()
         {
-            Debug.Log("Share: no social network on this platform");
             _socialButtonPressed();
         }
 

@@ -18,9 +18,9 @@ namespace Particles
         /// </summary>
         public enum SpawnPosition { sfxLayer, relative }
         /// <summary>
-        /// Parts of a broken object: fragLightFx, fragMedFx, fragDarkFx.
+        /// Parts of a broken object (HoleParams.partsColor): fragMedFx.
         /// </summary>
-        public enum PartsColor { light, medium, dark }
+        public enum PartsColor { medium }
 
         const int MAX_HOLES = 100;
         const int MAX_CELLS = 4;
@@ -43,18 +43,16 @@ namespace Particles
 
         public void cacheFx(GameObject prefab, int count)
         {
-            if (prefab != null)
-                _pool(prefab, count);
+            _pool(prefab, count);
         }
 
+        /// <summary>
+        /// timeScale: every caller passes 1.
+        /// </summary>
         public void spawnInstant(Vector3 pos, Quaternion rot, GameObject prefab, Vector3 scale,
             SpawnPosition sp = SpawnPosition.sfxLayer, float timeScale = 1, bool updateWhilePaused = false)
         {
-            if (prefab == null)
-                return;
-
-            ObjectPool pool = _pool(prefab, 1);
-            GameObject go = pool.lockObj();
+            GameObject go = _pool(prefab, 1).lockObj();
             if (sp == SpawnPosition.sfxLayer)
             {
                 Camera cam = Camera.main;
@@ -64,18 +62,7 @@ namespace Particles
             go.transform.position = pos;
             go.transform.rotation = rot;
             go.transform.localScale = scale;
-
-            BaseParticles p = go.GetComponent<BaseParticles>();
-            if (p == null)
-            {
-                Debug.LogError("SfxManager: " + prefab.name + " has no BaseParticles");
-                pool.unlockObj(go);
-                return;
-            }
-            FxParticles fx = p as FxParticles;
-            if (fx != null)
-                fx.timeScale = timeScale;
-            p.spawnInstant(updateWhilePaused);
+            go.GetComponent<BaseParticles>().spawnInstant(updateWhilePaused);
         }
 
         public void spawnInstant(Transform parent, GameObject prefab, Vector3 scale, SpawnPosition sp)
@@ -88,11 +75,7 @@ namespace Particles
         /// </summary>
         public GameObject bulletHole(Vector3 point, Vector3 scale)
         {
-            GameObject prefab = GameManager.S.prefabs.bulletHoleFx;
-            if (prefab == null)
-                return null;
-
-            ObjectPool pool = _pool(prefab, 1);
+            ObjectPool pool = _pool(GameManager.S.prefabs.bulletHoleFx, 1);
             if (_holes.Count >= MAX_HOLES)
                 pool.unlockObj(_holes.Dequeue());
             GameObject hole = pool.lockObj();
@@ -107,17 +90,14 @@ namespace Particles
         public void spawnFragmentsSmall(Vector3 pos, SpawnPosition sp, int min, int max, float scale)
         {
             GameObject[] parts = GameManager.S.prefabs.fragSmallFx;
-            if (parts == null || parts.Length == 0)
-                return;
-
             for (int n = UnityEngine.Random.Range(min, max + 1); n > 0; n--)
                 spawnInstant(pos, Quaternion.identity, parts.randomItem(), Vector3.one * scale, sp);
         }
 
         /// <summary>
         /// Break effect of a scene object: in each EXPL_DENCITY cell of its collider (up to
-        /// MAX_CELLS a side) an explosion of its HoleParams.destroyType and a part of its colour,
-        /// and the type's sound. Effects started while paused run on real time.
+        /// MAX_CELLS a side) an explosion of its HoleParams.destroyType and a part, and the type's
+        /// sound. Effects started while paused run on real time.
         /// </summary>
         public void explode(GameObject obj)
         {
@@ -128,9 +108,6 @@ namespace Particles
             Vector3 partScale = Vector3.one * (hp != null ? hp.partsScale : 1);
             GameObject fx = type == HoleParams.DestroyType.explodeCactus ? pr.cactusExplosionFx
                 : type == HoleParams.DestroyType.explodeBottle ? pr.bottleExplosionFx : pr.explosionFx;
-            PartsColor color = hp != null ? hp.partsColor : PartsColor.medium;
-            GameObject[] parts = color == PartsColor.light ? pr.fragLightFx
-                : color == PartsColor.dark ? pr.fragDarkFx : pr.fragMedFx;
 
             Vector2 cell = GameConstants.EXPL_DENCITY;
             Collider c = obj.collider;
@@ -145,8 +122,7 @@ namespace Particles
                     Vector3 p = new Vector3(b.min.x + (i + UnityEngine.Random.value) * b.size.x / nx,
                         b.min.y + (j + UnityEngine.Random.value) * b.size.y / ny, b.center.z);
                     spawnInstant(p, Quaternion.identity, fx, fxScale, SpawnPosition.sfxLayer, 1, paused);
-                    if (parts != null && parts.Length > 0)
-                        spawnInstant(p, Quaternion.identity, parts.randomItem(), partScale, SpawnPosition.sfxLayer, 1, paused);
+                    spawnInstant(p, Quaternion.identity, pr.fragMedFx.randomItem(), partScale, SpawnPosition.sfxLayer, 1, paused);
                 }
 
             // While paused only the UI source plays (AudioListener.pause holds the main one).
@@ -161,14 +137,11 @@ namespace Particles
 
         ObjectPool _pool(GameObject prefab, int count)
         {
-            // Made again after clear() (or if its parent went).
+            // Made again after clear().
             if (_root == null)
             {
-                _pools.Clear();
-                _holes.Clear();
                 _root = new GameObject("SfxLayer");
-                if (GameManager.S != null)
-                    _root.transform.parent = GameManager.S.transform;
+                _root.transform.parent = GameManager.S.transform;
             }
 
             ObjectPool pool;

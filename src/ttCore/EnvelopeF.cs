@@ -42,12 +42,8 @@ namespace ttCore {
         public float Get() { return _value; }
         public bool IsFading() { return _fading; }
 
-        /// True once, after the TimePass that reached the target.
-        public bool JustFinished() {
-            bool r = _justFinished;
-            _justFinished = false;
-            return r;
-        }
+        /// True after the TimePass that reached the target.
+        public bool JustFinished() { return _justFinished; }
 
         public void FinishNow() {
             _value = _to;

@@ -22,9 +22,8 @@ namespace ttCore {
         public static bool gameTerminating {
             get { return _terminating; }
             set {
-                bool raise = value && !_terminating;
                 _terminating = value;
-                if (raise && OnGameTerminating != null) OnGameTerminating();
+                if (value && OnGameTerminating != null) OnGameTerminating();
             }
         }
 

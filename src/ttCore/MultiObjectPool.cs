@@ -26,9 +26,7 @@ namespace ttCore {
         public GameObject lockObj(GameObject prefab) {
             if (!_free.ContainsKey(prefab)) reserve(prefab, _initialCount);
             var free = _free[prefab];
-            GameObject go = null;
-            while (go == null && free.Count > 0) go = free.Pop();   // skips destroyed copies
-            if (go == null) go = _create(prefab);
+            var go = free.Count > 0 ? free.Pop() : _create(prefab);
             _used[go] = prefab;
             go.SetActive(true);
             ObjectPool.callHooks(go, true);
@@ -37,8 +35,7 @@ namespace ttCore {
 
         /// IPoolObject.onBeforeUnlock hooks, then inactive under root in its prefab's free list.
         public void unlockObj(GameObject obj) {
-            GameObject prefab;
-            if (obj == null || !_used.TryGetValue(obj, out prefab)) return;
+            var prefab = _used[obj];
             _used.Remove(obj);
             ObjectPool.callHooks(obj, false);
             obj.SetActive(false);

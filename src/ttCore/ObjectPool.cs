@@ -17,9 +17,7 @@ namespace ttCore {
 
         /// A free copy (made if none), active, after its IPoolObject.onBeforeLock hooks.
         public GameObject lockObj() {
-            GameObject go = null;
-            while (go == null && _free.Count > 0) go = _free.Pop();   // skips destroyed copies
-            if (go == null) go = _create();
+            var go = _free.Count > 0 ? _free.Pop() : _create();
             go.SetActive(true);
             callHooks(go, true);
             return go;
@@ -27,7 +25,7 @@ namespace ttCore {
 
         /// Back to the free list: IPoolObject.onBeforeUnlock hooks, deactivated, under the pool's parent.
         public void unlockObj(GameObject obj) {
-            if (obj == null || _free.Contains(obj)) return;
+            if (_free.Contains(obj)) return;   // a bullet hole handed back twice
             callHooks(obj, false);
             obj.SetActive(false);
             obj.transform.parent = _parent;
@@ -37,17 +35,13 @@ namespace ttCore {
         GameObject _create() {
             var go = (GameObject)Object.Instantiate(_prefab);
             go.transform.parent = _parent;
-            var po = go.GetComponent<PoolObject>();
-            if (po == null) po = go.AddComponent<PoolObject>();
-            po.pool = this;
+            go.AddComponent<PoolObject>().pool = this;
             go.SetActive(false);
             return go;
         }
 
         internal static void callHooks(GameObject go, bool isLock) {
-            var hooks = go.GetComponentsI<IPoolObject>();
-            if (hooks == null) return;
-            foreach (var h in hooks) {
+            foreach (var h in go.GetComponentsI<IPoolObject>()) {
                 if (isLock) h.onBeforeLock();
                 else h.onBeforeUnlock();
             }

@@ -90,18 +90,17 @@ namespace UnityEngine
     // with this machine's language ($LANG, else the current culture).
     public class AndroidJavaObject
     {
-        readonly string _className;
-        readonly object _value;
+        readonly string _className, _language; // _language: set on the Locale object that getDefault() returns
 
-        internal AndroidJavaObject(string className, object value)
+        internal AndroidJavaObject(string className, string language)
         {
             _className = className;
-            _value = value;
+            _language = language;
         }
 
         public T Call<T>(string methodName, params object[] args)
         {
-            if (_className == "java/util/Locale" && _value is string language && methodName == "getLanguage") return (T)(object)language;
+            if (_language != null && methodName == "getLanguage") return (T)(object)_language;
             throw new NotSupportedException("Java call " + _className + "." + methodName);
         }
 
@@ -128,7 +127,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 }

@@ -133,7 +133,6 @@ namespace UnityEngine
         internal static void destroy(Object o)
         {
             if (!Object.alive(o) || o._doomed) return;
-            if (o is Transform) { Debug.LogError("Can't destroy Transform component of " + o.name); return; }
             o._doomed = true;
             _destroyQueue.Add(o);
         }
@@ -169,13 +168,13 @@ namespace UnityEngine
                     foreach (var c in x._components) c._destroyed = true;
                 }
             }
-            else if (o is Component c)
+            else
             {
+                var c = (Component)o;
                 if (c._awoken) send(c, ON_DESTROY);
                 c._destroyed = true;
                 c._go._components.Remove(c);
             }
-            else o._destroyed = true;
         }
 
         static void gather(GameObject g, List<GameObject> into)

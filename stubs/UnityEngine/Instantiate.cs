@@ -12,15 +12,13 @@ namespace UnityEngine
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        // Copies the hierarchy of a GameObject (or of a component's object, returning the copied
-        // component); references into the copied hierarchy are remapped to the copy. The copy
-        // joins the world as a root at the original's world placement, then gets Awake if active.
+        // Copies the hierarchy of a GameObject; references into the copied hierarchy are remapped to
+        // the copy. The copy joins the world as a root at the original's world placement, then gets
+        // Awake if active.
         internal static Object instantiate(Object original)
         {
-            if (!Object.alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            var src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null) throw new NotSupportedException("Instantiate of " + original.GetType().Name);
-            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            var src = (GameObject)original;
+            var map = new Dictionary<Object, Object>(); // by reference: Object keeps the default Equals
             var pairs = new List<(Component, Component)>();
             var copy = copyNode(src, map, pairs);
             copy.transform.localPosition = src.transform.position;
@@ -28,10 +26,10 @@ namespace UnityEngine
             foreach (var (from, to) in pairs) copyFields(from, to, map);
             EngineHost.enterTree(copy);
             EngineHost.awakeTree(copy);
-            return (Object)map[original];
+            return copy;
         }
 
-        static GameObject copyNode(GameObject s, Dictionary<object, object> map, List<(Component, Component)> pairs)
+        static GameObject copyNode(GameObject s, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
             var g = new GameObject(s.name, false) { tag = s.tag };
             g._active = s._active;
@@ -51,43 +49,37 @@ namespace UnityEngine
             return g;
         }
 
-        // Every instance field declared below the engine's Component/Behaviour/MonoBehaviour, plus enabled.
-        static void copyFields(Component from, Component to, Dictionary<object, object> map)
+        // Every instance field declared below the engine's Component (so Behaviour.enabled too).
+        static void copyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
-            for (var t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(Fields)) f.SetValue(to, copy(f.GetValue(from), f.GetValue(to), map));
-            if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
         }
 
         // Unity objects: remapped into the copy when they belong to the copied hierarchy, else shared.
-        // Arrays, List<T> and plain game objects are copied (as Unity's serialization does); other
-        // framework collections and delegates keep the new component's own initial value.
-        static object copy(object v, object fresh, Dictionary<object, object> map)
+        // Arrays, List<T> and plain objects of the game are copied (as Unity's serialization does);
+        // delegates and other framework objects keep the new component's own initial value.
+        static object copy(object v, object fresh, Dictionary<Object, Object> map)
         {
             if (v == null || v is string) return v;
             if (v is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
             var t = v.GetType();
             if (t.IsValueType) return v;
-            if (v is Delegate) return fresh;
-            if (map.TryGetValue(v, out var done)) return done;
             if (v is Array a)
             {
                 var na = Array.CreateInstance(t.GetElementType(), a.Length);
-                map[v] = na;
                 for (int i = 0; i < a.Length; i++) na.SetValue(copy(a.GetValue(i), null, map), i);
                 return na;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var nl = (IList)Activator.CreateInstance(t);
-                map[v] = nl;
                 foreach (var x in (IList)v) nl.Add(copy(x, null, map));
                 return nl;
             }
-            if (t.Namespace != null && t.Namespace.StartsWith("System")) return v is IEnumerable ? fresh : v;
+            if (v is Delegate || t.Namespace?.StartsWith("System") == true) return fresh;
             var no = RuntimeHelpers.GetUninitializedObject(t);
-            map[v] = no;
-            for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
+            for (var bt = t; bt != typeof(object); bt = bt.BaseType)
                 foreach (var f in bt.GetFields(Fields)) f.SetValue(no, copy(f.GetValue(v), null, map));
             return no;
         }

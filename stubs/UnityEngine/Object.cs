@@ -8,10 +8,9 @@ namespace UnityEngine
 #pragma warning disable 660, 661 // == follows Unity (a destroyed object equals null); Equals stays by reference
     public class Object
     {
-        string _name;
         internal bool _destroyed, _doomed; // destroyed / Destroy() called, done at the end of the frame
 
-        public virtual string name { get => _name; set => _name = value; }
+        public virtual string name { get; set; }
 
         public static void Destroy(Object obj) => EngineHost.destroy(obj);
         public static Object Instantiate(Object original) => Cloner.instantiate(original);
@@ -24,7 +23,6 @@ namespace UnityEngine
             return la && lb ? ReferenceEquals(a, b) : la == lb;
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override string ToString() => name + " (" + GetType().FullName + ")";
     }
 #pragma warning restore 660, 661
 
@@ -33,19 +31,16 @@ namespace UnityEngine
         internal GameObject _go;
         internal bool _awoken, _started;
 
-        public override string name { get => _go?.name; set { if (_go != null) _go.name = value; } }
+        public override string name => _go.name;
         public GameObject gameObject => _go;
-        public Transform transform => _go?.transform;
+        public Transform transform => _go.transform;
         public AudioSource audio => _go.GetComponent<AudioSource>();
         public Collider collider => _go.GetComponent<Collider>();
 
         public T GetComponent<T>() => _go.GetComponent<T>();
-        public Component GetComponent(Type type) => _go.GetComponent(type);
-        public T[] GetComponents<T>() => _go.GetComponents<T>();
         public T GetComponentInChildren<T>() => _go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => _go.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => _go.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => _go.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -74,9 +69,9 @@ namespace UnityEngine
 
         public Transform transform => _transform;
         public GameObject gameObject => this;
-        public string tag { get; set; } = "Untagged";
+        public string tag { get; internal set; } = "Untagged";
         public bool activeSelf => _active;
-        public bool activeInHierarchy => _active && (_transform._parent == null || _transform._parent._go.activeInHierarchy);
+        internal bool activeInHierarchy => _active && (_transform._parent == null || _transform._parent._go.activeInHierarchy);
         internal bool live => _inWorld && !_destroyed && activeInHierarchy; // part of the running world
         public Collider collider => GetComponent<Collider>();
 
@@ -88,7 +83,7 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type componentType)
+        internal Component AddComponent(Type componentType)
         {
             var c = (Component)Activator.CreateInstance(componentType, true);
             c._go = this;
@@ -97,7 +92,7 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (var c in _components) if (type.IsInstanceOfType(c)) return c;
             return null;
@@ -111,7 +106,7 @@ namespace UnityEngine
         }
 
         public Component GetComponentInChildren(Type type) => activeInHierarchy ? findInChildren(type) : null;
-        public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
+        internal T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
         Component findInChildren(Type type)
         {
             var c = GetComponent(type);
@@ -122,7 +117,7 @@ namespace UnityEngine
         }
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        internal T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var l = new List<T>();
             if (includeInactive || activeInHierarchy) collect(l, includeInactive);
@@ -137,18 +132,14 @@ namespace UnityEngine
 
         // Unity's SendMessage: every MonoBehaviour of this object with a method of that name (any
         // access, parameterless or taking the value) gets the call.
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName, object value)
         {
-            bool received = false;
             foreach (var c in _components.ToArray())
             {
                 if (!(c is MonoBehaviour) || c._destroyed) continue;
                 var m = EngineHost.findMethod(c.GetType(), methodName, value);
-                if (m == null) continue;
-                received = true;
-                EngineHost.invoke(m, c, m.GetParameters().Length == 0 ? null : new[] { value });
+                if (m != null) EngineHost.invoke(m, c, m.GetParameters().Length == 0 ? null : new[] { value });
             }
-            if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
@@ -184,15 +175,15 @@ namespace UnityEngine
         // when scales are uniform in x/y, as Unity's own lossyScale is an approximation too).
         public Vector3 lossyScale => _parent == null ? _scale : Vector3.Scale(_parent.lossyScale, _scale);
 
-        public Vector3 TransformPoint(Vector3 p)
+        Vector3 TransformPoint(Vector3 p)
         {
-            var v = _pos + _rot * Vector3.Scale(_scale, p);
+            var v = _pos + Quaternion.rotate(_rot, Vector3.Scale(_scale, p));
             return _parent == null ? v : _parent.TransformPoint(v);
         }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        Vector3 InverseTransformPoint(Vector3 p)
         {
             if (_parent != null) p = _parent.InverseTransformPoint(p);
-            return divide(Quaternion.Inverse(_rot) * (p - _pos), _scale);
+            return divide(Quaternion.rotate(Quaternion.Inverse(_rot), p - _pos), _scale);
         }
         static Vector3 divide(Vector3 a, Vector3 b) =>
             new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
@@ -204,8 +195,6 @@ namespace UnityEngine
             set
             {
                 if (ReferenceEquals(value, _parent)) return;
-                for (var p = value; p != null; p = p._parent)
-                    if (ReferenceEquals(p, this)) throw new InvalidOperationException("cannot parent " + name + " under its own child");
                 Vector3 wp = position, ws = lossyScale;
                 Quaternion wr = rotation;
                 _parent?._children.Remove(this);

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
+        public bool enabled = true;      // a field (Unity: a property) so that prefabs set it like any field
     }
 
     public class MeshRenderer : Renderer { }
@@ -31,24 +31,21 @@ namespace UnityEngine
 
     public struct Ray
     {
-        Vector3 _direction;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
-            _direction = direction.normalized;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 origin { get; set; }
-        public Vector3 direction { get => _direction; set => _direction = value.normalized; }
-        public Vector3 GetPoint(float distance) => origin + _direction * distance;
+        public Vector3 origin { get; }
+        internal Vector3 direction { get; }
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
         public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
+        internal float distance { get; set; }
     }
 
     public static class Physics
@@ -66,7 +63,7 @@ namespace UnityEngine
                     if (comp is Collider c && c.enabled && entry(ray, c.bounds, out float t) && t <= maxDistance && (!hit || t < hitInfo.distance))
                     {
                         hit = true;
-                        hitInfo = new RaycastHit { point = ray.GetPoint(t), collider = c, distance = t };
+                        hitInfo = new RaycastHit { point = ray.origin + ray.direction * t, collider = c, distance = t };
                     }
             }
             return hit;
@@ -99,8 +96,8 @@ namespace UnityEngine
     // Orthographic, one world unit per screen pixel, the screen centre on the camera's position.
     public class Camera : Behaviour
     {
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
+        public float nearClipPlane { get; } = 0.3f;
+        public float farClipPlane { get; } = 1000f;
 
         public static Camera main
         {
@@ -119,7 +116,7 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position) =>
             new Ray(transform.position + new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, 0), Vector3.forward);
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
+        internal Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 c = transform.position;
             return new Vector3(position.x - c.x + Screen.width / 2f, position.y - c.y + Screen.height / 2f, position.z - c.z);

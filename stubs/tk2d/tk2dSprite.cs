@@ -1,7 +1,5 @@
 // Stand-in for 2D Toolkit (tk2d): sprite collections, sprites (tk2dSprite, tk2dClippedSprite), attach points,
 // tk2dCamera and tk2dSystem. Nothing is drawn: a sprite keeps its collection, sprite name, size, scale and colour.
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class tk2dSpriteDefinition
@@ -9,10 +7,10 @@ public class tk2dSpriteDefinition
     public string name;
 }
 
+// The collections here do not list their sprites, so a collection takes any sprite name.
 public class tk2dSpriteCollectionData : MonoBehaviour
 {
     public string assetName = "";
-    public string[] spriteNames = new string[0];    // empty: the collection accepts any name
 }
 
 public class tk2dBaseSprite : MonoBehaviour
@@ -21,7 +19,7 @@ public class tk2dBaseSprite : MonoBehaviour
     public string spriteName = "";
     public Vector2 size = new Vector2(64, 64);       // pixels at scale 1
     public Vector3 scale = Vector3.one;              // a negative x mirrors
-    public Color color = Color.white;                // color.a is the fade
+    public Color color = new Color(1, 1, 1);         // color.a is the fade
 
     public tk2dSpriteDefinition CurrentSprite => new tk2dSpriteDefinition { name = spriteName };
 
@@ -34,9 +32,6 @@ public class tk2dBaseSprite : MonoBehaviour
 
     public bool SetSprite(tk2dSpriteCollectionData newCollection, string newSpriteName)
     {
-        string[] names = newCollection != null ? newCollection.spriteNames : null;
-        if (names != null && names.Length > 0 && Array.IndexOf(names, newSpriteName) < 0)
-            return false;
         Collection = newCollection;
         spriteName = newSpriteName;
         return true;
@@ -50,12 +45,13 @@ public class tk2dClippedSprite : tk2dBaseSprite
     public Rect ClipRect = new Rect(0, 0, 1, 1);     // the visible part, as fractions of the sprite
 }
 
-/// Places the transforms in attachPoints at their authored local position scaled by the sprite's scale
-/// (so they follow a mirrored or resized sprite); tk2d takes the point from the current frame.
+/// tk2d moves the attach point transforms to the points of the current sprite frame. No prefab here has
+/// attach points (the sprites carry no point data), so there is nothing to move.
+// Keeps its attach points (child transforms) placed for the sprite's current scale, so they follow a mirror.
 public class tk2dSpriteAttachPoint : MonoBehaviour
 {
-    public List<Transform> attachPoints = new List<Transform>();
-    private Vector3[] _authored;
+    public Transform[] attachPoints = new Transform[0];
+    Vector3[] _authored;
 
     void LateUpdate()
     {
@@ -64,21 +60,15 @@ public class tk2dSpriteAttachPoint : MonoBehaviour
 
     public void forceUpdate()
     {
-        if (attachPoints == null)
-            return;
-        if (_authored == null || _authored.Length != attachPoints.Count)
+        if (_authored == null)
         {
-            _authored = new Vector3[attachPoints.Count];
+            _authored = new Vector3[attachPoints.Length];
             for (int i = 0; i < _authored.Length; i++)
-                _authored[i] = attachPoints[i] != null ? attachPoints[i].localPosition : Vector3.zero;
+                _authored[i] = attachPoints[i].localPosition;
         }
-        tk2dBaseSprite sprite = GetComponent<tk2dBaseSprite>();
-        Vector3 s = sprite != null ? sprite.scale : Vector3.one;
+        Vector3 s = GetComponent<tk2dBaseSprite>().scale;
         for (int i = 0; i < _authored.Length; i++)
-        {
-            if (attachPoints[i] != null)
-                attachPoints[i].localPosition = new Vector3(_authored[i].x * s.x, _authored[i].y * s.y, _authored[i].z);
-        }
+            attachPoints[i].localPosition = new Vector3(_authored[i].x * s.x, _authored[i].y * s.y, _authored[i].z);
     }
 }
 
@@ -89,12 +79,10 @@ public class tk2dCamera : MonoBehaviour
 
 public static class tk2dSystem
 {
-    /// The prefab at Resources/<name> and its component of type T (T may also be GameObject); null if missing.
+    /// The component of type T of the prefab at Resources/<name>; null if there is no such prefab.
     public static T LoadResourceByName<T>(string name) where T : UnityEngine.Object
     {
         GameObject go = Resources.Load(name) as GameObject;
-        if (go == null)
-            return null;
-        return go as T ?? go.GetComponent<T>();
+        return go != null ? go.GetComponent<T>() : null;
     }
 }

@@ -20,8 +20,7 @@ public class tk2dSpriteAnimationClip
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    public tk2dSpriteAnimationClip[] clips = new tk2dSpriteAnimationClip[0];
-    public string defaultClip = "";     // name; empty or unknown: the first clip
+    public tk2dSpriteAnimationClip[] clips = new tk2dSpriteAnimationClip[0];    // every prefab gives at least one
     public bool playAutomatically = true;
     public bool dontPause;              // run on the real clock, also while ttCore.GameTime is paused
 
@@ -36,28 +35,20 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
     public bool Playing => _playing;
 
-    public tk2dSpriteAnimationClip DefaultClip
-    {
-        get
-        {
-            tk2dSpriteAnimationClip clip = string.IsNullOrEmpty(defaultClip) ? null : GetClipByName(defaultClip);
-            return clip ?? (clips != null && clips.Length > 0 ? clips[0] : null);
-        }
-    }
+    public tk2dSpriteAnimationClip DefaultClip => clips[0];
 
     public tk2dSpriteAnimationClip GetClipByName(string name)
     {
-        if (clips != null)
-            foreach (tk2dSpriteAnimationClip c in clips)
-                if (c != null && c.name == name)
-                    return c;
+        foreach (tk2dSpriteAnimationClip c in clips)
+            if (c.name == name)
+                return c;
         return null;
     }
 
     void Start()
     {
         // A clip chosen before Start (by another component's Awake or Start) is kept.
-        if (playAutomatically && _clip == null && DefaultClip != null)
+        if (playAutomatically && _clip == null)
             Play(DefaultClip);
     }
 
@@ -122,11 +113,9 @@ public class tk2dSpriteAnimator : MonoBehaviour
     {
         if (_clip == null)
             _clip = DefaultClip;
-        int n = _clip != null && _clip.frames != null ? _clip.frames.Length : 0;
-        if (n == 0)
-            return;
+        int n = _clip.frames.Length;
         _frame = (currFrame % n + n) % n;
-        _time = _clip.fps > 0 ? _frame / _clip.fps : 0;
+        _time = _frame / _clip.fps;
         if (triggerEvent)
             raiseEvent(_clip, _frame);
     }
@@ -141,8 +130,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
     private void raiseEvent(tk2dSpriteAnimationClip clip, int frame)
     {
-        tk2dSpriteAnimationFrame f = clip.frames[frame];
-        if (f != null && !string.IsNullOrEmpty(f.eventInfo) && AnimationEventTriggered != null)
+        if (!string.IsNullOrEmpty(clip.frames[frame].eventInfo) && AnimationEventTriggered != null)
             AnimationEventTriggered(this, clip, frame);
     }
 
@@ -152,29 +140,26 @@ public class tk2dSpriteAnimator : MonoBehaviour
     {
         tk2dSpriteAnimationClip clip = _clip;
         int run = _run;
-        int n = clip.frames != null ? clip.frames.Length : 0;
+        int n = clip.frames.Length;
         _time += dt;
         float at = _time * clip.fps + 1e-4f;    // frame position; the margin absorbs float sums of frame times
         bool done = clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once && at >= n;
-        if (n > 0)
+        int target = done ? n - 1 : Math.Max(0, (int)at);
+        for (int f = Math.Max(_frame + 1, target - n + 1); f <= target; f++)
         {
-            int target = done ? n - 1 : Math.Max(0, (int)at);
-            for (int f = Math.Max(_frame + 1, target - n + 1); f <= target; f++)
-            {
-                _frame = f;
-                raiseEvent(clip, f % n);
-                if (run != _run)
-                    return;
-            }
-            if (done)
-                _frame = n - 1;
-            else if (_frame >= n)
-            {
-                // a looping clip wrapped: keep the numbers within one loop
-                int loops = _frame / n;
-                _frame -= loops * n;
-                _time = Math.Max(0, _time - loops * n / clip.fps);
-            }
+            _frame = f;
+            raiseEvent(clip, f % n);
+            if (run != _run)
+                return;
+        }
+        if (done)
+            _frame = n - 1;
+        else if (_frame >= n)
+        {
+            // a looping clip wrapped: keep the numbers within one loop
+            int loops = _frame / n;
+            _frame -= loops * n;
+            _time = Math.Max(0, _time - loops * n / clip.fps);
         }
         if (done)
         {

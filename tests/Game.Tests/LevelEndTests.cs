@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using Core;
 using GameData;
@@ -10,28 +9,11 @@ using Stage = GameData.Player.TutorialStage;
 /// through the host's level scene with taps, clicks and keys.
 public class LevelEndTests
 {
-    static WindowManager.Window top { get { return GameManager.S.windowManager.TopWindowId; } }
     static Player player { get { return GameManager.S.player; } }
 
     static T ui<T>() where T : Component
     {
         return EngineHost.liveObjects().Select(g => g.GetComponent<T>()).First(c => c != null && c.gameObject.activeInHierarchy);
-    }
-
-    static bool shown(Component c)
-    {
-        return c.GetComponent<Renderer>().enabled;
-    }
-
-    static void tap(Vector3 p)
-    {
-        Host.run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
-    }
-
-    static void runUntil(float seconds, System.Func<bool> until)
-    {
-        for (int i = 0; i < seconds * 30 && !until(); i++)
-            Host.frames(1);
     }
 
     static void level(int index, string dataDir = null)
@@ -50,7 +32,7 @@ public class LevelEndTests
             if (Level.S.playerHero.CurrentRounds == 0)
                 Host.run("tap sitdown");
             else if (a != null)
-                tap(Host.screenPoint(a));
+                Boot.tap(a.transform);
             else
                 Host.frames(6);
         }
@@ -66,7 +48,7 @@ public class LevelEndTests
         Assert.Equal(0, Level.S.activeSpawns);
         Assert.True(Level.S.IsWin);
         Host.frames(2);
-        Assert.Equal(WindowManager.Window.EndGame, top);
+        Assert.Equal(WindowManager.Window.EndGame, Boot.top);
         var end = GameManager.S.windowManager.GetTopWindowAs<Window_EndGame>();
         Assert.True(end.buttonsWin.activeSelf);
         Assert.False(end.buttonsLose.activeSelf);
@@ -77,9 +59,9 @@ public class LevelEndTests
         Assert.True(player.hasLevel(1));
 
         Host.run("click btContinue");
-        runUntil(10, () => Level.S != null && Level.S.LevelState == Level.State.play);
+        Boot.until(() => Level.S != null && Level.S.LevelState == Level.State.play, 10);
         Assert.Equal(1, Level.S.currentLevel);
-        Assert.Equal(WindowManager.Window.Game, top);
+        Assert.Equal(WindowManager.Window.Game, Boot.top);
     }
 
     // Restart replays the won level with the progress it had; Continue goes on; Menu and Exit leave.
@@ -96,7 +78,7 @@ public class LevelEndTests
         player.campaignMode = campaign;
         Level.S.winLevel();
         Host.frames(3);
-        Assert.Equal(WindowManager.Window.EndGame, top);
+        Assert.Equal(WindowManager.Window.EndGame, Boot.top);
         Host.run("click " + button);
         Host.frames(30);
         Assert.Equal(campaignLevel, player.nextCampaignLevel);
@@ -116,14 +98,14 @@ public class LevelEndTests
         level(7);
         Level.S.winLevel();
         Host.frames(3);
-        Assert.Equal(WindowManager.Window.UnlockWeapon, top);
+        Assert.Equal(WindowManager.Window.UnlockWeapon, Boot.top);
         Assert.True(player.hasWeapon(Weapon.rifle));
         Assert.Equal("you_got_a_shotgun", ui<Window_UnlockWeapon>().imgWeapon.spriteName);
         Host.run("click bgClick");
-        Assert.Equal(WindowManager.Window.UnlockWeapon, top);
+        Assert.Equal(WindowManager.Window.UnlockWeapon, Boot.top);
         Host.run("wait 3");
         Host.run("click bgClick");
-        Assert.Equal(WindowManager.Window.EndGame, top);
+        Assert.Equal(WindowManager.Window.EndGame, Boot.top);
         Assert.True(GameManager.S.windowManager.GetTopWindowAs<Window_EndGame>().buttonsWin.activeSelf);
     }
 
@@ -133,15 +115,15 @@ public class LevelEndTests
         // The stand-in has no buildings, so the minigun level is won as it starts.
         level(19);
         Host.frames(3);
-        Assert.Equal(WindowManager.Window.Story, top);
+        Assert.Equal(WindowManager.Window.Story, Boot.top);
         for (int i = 1; i <= 4; i++)
         {
             Assert.Equal("final_0" + i, ui<Window_Story>().imgStory.spriteName);
             Host.run("click bgClick");
         }
-        Assert.Equal(WindowManager.Window.Credits, top);
+        Assert.Equal(WindowManager.Window.Credits, Boot.top);
         Host.run("wait 16");
-        Assert.True(shown(ui<Window_Credits>().txtEndGame.transform));
+        Assert.True(Boot.shown(ui<Window_Credits>().txtEndGame.transform));
         Host.run("click bgClick");
         Host.frames(10);
         Assert.Equal(GameManager.State.MainMenu, GameManager.S.CurrentState);
@@ -157,9 +139,9 @@ public class LevelEndTests
         Assert.True(Level.S.IsLose);
         Assert.Equal(Level.State.playerDeath, Level.S.LevelState);
         // The death pause runs in game time, slowed by the death clip.
-        runUntil(30, () => top == WindowManager.Window.EndGame);
+        Boot.until(() => Boot.top == WindowManager.Window.EndGame, 30);
         Assert.False(Level.S.IsWin);
-        Assert.Equal(WindowManager.Window.EndGame, top);
+        Assert.Equal(WindowManager.Window.EndGame, Boot.top);
         var end = GameManager.S.windowManager.GetTopWindowAs<Window_EndGame>();
         Assert.True(end.buttonsLose.activeSelf);
         Assert.False(end.buttonsWin.activeSelf);
@@ -168,9 +150,9 @@ public class LevelEndTests
         // Pause is refused once the level has ended.
         Host.run("key Escape");
         Host.run("tap btPause");
-        Assert.Equal(WindowManager.Window.EndGame, top);
+        Assert.Equal(WindowManager.Window.EndGame, Boot.top);
         Host.run("click btRestart");
-        runUntil(10, () => Level.S != null && Level.S.LevelState == Level.State.play);
+        Boot.until(() => Level.S != null && Level.S.LevelState == Level.State.play, 10);
         Assert.Equal(15, Level.S.currentLevel);
         Assert.Equal(5, Level.S.hitPoints);
     }
@@ -181,7 +163,7 @@ public class LevelEndTests
         level(3);
         var hero = Level.S.playerHero;
         Host.run("key Escape");
-        Assert.Equal(WindowManager.Window.Pause, top);
+        Assert.Equal(WindowManager.Window.Pause, Boot.top);
         Assert.True(ttCore.GameTime.gamePaused);
         Assert.False(Level.S.CanUserInput);
         int spawns = Level.S.activeSpawns;
@@ -191,7 +173,7 @@ public class LevelEndTests
         Assert.Equal(hero.maxRounds, hero.CurrentRounds);
 
         Host.run("click btContinue");
-        Assert.Equal(WindowManager.Window.Game, top);
+        Assert.Equal(WindowManager.Window.Game, Boot.top);
         Assert.False(ttCore.GameTime.gamePaused);
         Host.run("tap 100 700");
         Assert.Equal(hero.maxRounds - 1, hero.CurrentRounds);
@@ -199,10 +181,10 @@ public class LevelEndTests
         Level old = Level.S;
         Host.run("click btPause");
         Host.run("click btRestart");
-        runUntil(10, () => Level.S != null && Level.S != old);
+        Boot.until(() => Level.S != null && Level.S != old, 10);
         Assert.Equal(3, Level.S.currentLevel);
         Host.frames(5);
-        Assert.Equal(WindowManager.Window.Game, top);
+        Assert.Equal(WindowManager.Window.Game, Boot.top);
         Host.run("click btPause");
         Host.run("click btMenu");
         Host.frames(10);
@@ -222,17 +204,17 @@ public class LevelEndTests
             Host.run("tap 100 700");
         Assert.Equal(3, hud.txtBullets.Value);
         Assert.True(hud.pBulletRoot.GetComponent<ttFlashColor>().IsEnabled);
-        Assert.True(shown(hud.imgReloadPistol.transform));
+        Assert.True(Boot.shown(hud.imgReloadPistol.transform));
 
         // Sitting, shots hit the cover; when it is gone, hero mode.
         Host.run("tap sitdown");
         for (int i = 0; i < 50 && Level.S.LevelState == Level.State.play; i++)
             Level.S.hitPlayer(1, true);
         Assert.Equal(Level.State.startHeroMode, Level.S.LevelState);
-        Assert.True(shown(hud.imgHeroMode));
+        Assert.True(Boot.shown(hud.imgHeroMode));
         Assert.Equal(5, hud.txtLife.Value);
-        runUntil(4, () => Level.S.LevelState == Level.State.play);
-        Assert.False(shown(hud.imgHeroMode));
+        Boot.until(() => Level.S.LevelState == Level.State.play, 4);
+        Assert.False(Boot.shown(hud.imgHeroMode));
 
         Level.S.hitPlayer(1, true);
         Assert.Equal(4, hud.txtLife.Value);
@@ -249,11 +231,11 @@ public class LevelEndTests
         level(0);
         var tutorial = Level.S.tutorial;
         var panel = TutorialPanel.S;
-        runUntil(10, () => tutorial.currentStage == Stage.lv1_firstBandit);
+        Boot.until(() => tutorial.currentStage == Stage.lv1_firstBandit, 10);
         Assert.True(panel.tutorialVisible);
         Actor bandit = Level.S.ActorRoot.GetComponentsInChildren<Actor>().Single();
         Assert.Equal(bandit.tutorialRoot.position.x, panel.transform.position.x);
-        Assert.True(shown(panel.imgFingerL) || shown(panel.imgFingerR));
+        Assert.True(Boot.shown(panel.imgFingerL) || Boot.shown(panel.imgFingerR));
         // Spawning waits while the panel shows (the level allows three bandits).
         Host.run("wait 4.5");
         Assert.Equal(1, Level.S.activeSpawns);
@@ -268,7 +250,7 @@ public class LevelEndTests
         Assert.Equal(Level.S.playerHero.maxRounds, Level.S.playerHero.CurrentRounds);
         Assert.True(player.isCompleted(Stage.lv1_tutReload));
 
-        runUntil(60, () => tutorial.currentStage == Stage.lv1_sitDown);
+        Boot.until(() => tutorial.currentStage == Stage.lv1_sitDown, 60);
         Assert.Equal(3, Level.S.activeSpawns);
         Assert.True(panel.tutorialVisible);
     }
@@ -285,11 +267,11 @@ public class LevelEndTests
         Assert.Equal(Stage.lvNone_hitPoints1, Level.S.tutorial.currentStage);
         Assert.True(panel.tutorialVisible);
         Assert.Equal(panel.pHealthTM.position.x, panel.transform.position.x);
-        Assert.False(shown(panel.imgFingerL) || shown(panel.imgFingerR));
+        Assert.False(Boot.shown(panel.imgFingerL) || Boot.shown(panel.imgFingerR));
         Host.run("wait 3.2");
         Assert.True(player.isCompleted(Stage.lvNone_hitPoints1));
         Level.S.hitPlayer(4, true);
-        runUntil(30, () => top == WindowManager.Window.EndGame);
+        Boot.until(() => Boot.top == WindowManager.Window.EndGame, 30);
 
         level(3, dir);
         Assert.True(player.isCompleted(Stage.lvNone_hitPoints1));

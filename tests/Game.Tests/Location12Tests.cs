@@ -1,5 +1,3 @@
-using System;
-using System.Globalization;
 using System.Linq;
 using Core;
 using GameData;
@@ -12,31 +10,6 @@ using Joke = Core.GameConstants.JokeName;
 /// and opens its joke, which the end of the level counts into the secrets percent.
 public class Location12Tests
 {
-    static GameObject put(string prefab, float x, float y)
-    {
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab));
-        go.transform.parent = Level.S.transform;
-        go.transform.localPosition = new Vector3(x, y, 5);
-        return go;
-    }
-
-    static bool until(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds / Host.frameTime && !done(); i++)
-            Host.frames(1);
-        return done();
-    }
-
-    // A tap on the object as a finger would give it; an empty gun is reloaded first (sitting down is
-    // refused while a tutorial hint shows).
-    static void shoot(Component target)
-    {
-        for (int i = 0; i < 30 && Level.S.playerHero.CurrentRounds == 0; i++)
-            Host.run("tap sitdown");
-        Vector3 p = Host.screenPoint(target.gameObject);
-        Assert.Null(Host.run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y)));
-    }
-
     // Degrees turned over n frames.
     static float turn(Component c, int n)
     {
@@ -72,24 +45,24 @@ public class Location12Tests
         Boot.toLevel(level);
         Weapon weapon = GameManager.S.player.currentWeapon;
         bool pistol = weapon == Weapon.pistol;
-        Windmill mill = put("loc1/windmill", 120, 650).GetComponent<Windmill>();
-        Waterpipe pipe = put("loc1/waterpipe", 700, 450).GetComponent<Waterpipe>();
-        Loc1AlkPlace alk = put("loc1/alkPlace", 250, 420).GetComponent<Loc1AlkPlace>();
-        Loc1Bird bird = put("loc1/rope", 350, 620).GetComponent<Loc1Rope>().bird;
+        Windmill mill = Boot.put("loc1/windmill", 120, 650).GetComponent<Windmill>();
+        Waterpipe pipe = Boot.put("loc1/waterpipe", 700, 450).GetComponent<Waterpipe>();
+        Loc1AlkPlace alk = Boot.put("loc1/alkPlace", 250, 420).GetComponent<Loc1AlkPlace>();
+        Loc1Bird bird = Boot.put("loc1/rope", 350, 620).GetComponent<Loc1Rope>().bird;
         Host.frames(2);
 
         float spin = turn(mill, 5);
-        shoot(mill);
+        Boot.shoot(mill);
         if (pistol)
             Assert.True(turn(mill, 5) > 2 * spin);
         else
-            Assert.True(until(() => mill == null, 3));
+            Assert.True(Boot.until(() => mill == null, 3));
 
-        shoot(pipe);
+        Boot.shoot(pipe);
         if (pistol)
         {
-            Assert.True(until(() => pipe.bush.WasPlayed && !pipe.bush.IsPlaying && pipe.bush.GetComponent<Loc1Bush>().lemons.All(l => l.WasPlayed && !l.IsPlaying && l.GetComponent<Renderer>().enabled), 5));
-            shoot(pipe.bush);
+            Assert.True(Boot.until(() => pipe.bush.WasPlayed && !pipe.bush.IsPlaying && pipe.bush.GetComponent<Loc1Bush>().lemons.All(l => l.WasPlayed && !l.IsPlaying && l.GetComponent<Renderer>().enabled), 5));
+            Boot.shoot(pipe.bush);
             Assert.Equal(Level.State.cheer, Level.S.LevelState);
             Assert.Single(pipe.bush.GetComponent<Loc1Bush>().lemons, l => !l.GetComponent<Collider>().enabled);
         }
@@ -99,14 +72,14 @@ public class Location12Tests
             Assert.False(pipe.stream.WasPlayed);
         }
 
-        shoot(alk);
+        Boot.shoot(alk);
         Assert.Equal(pistol ? 1 : 2, alk.stream.Count(s => s.GetComponent<tk2dSpriteAnimator>().Playing));
-        Assert.True(until(() => alk.bandit.ActorVisible && alk.bandit.State == (pistol ? Actor.Anim.idle2 : Actor.Anim.action), 5));
+        Assert.True(Boot.until(() => alk.bandit.ActorVisible && alk.bandit.State == (pistol ? Actor.Anim.idle2 : Actor.Anim.action), 5));
 
-        Assert.True(until(() => bird.ActorVisible && bird.State == Actor.Anim.appear, 20));
-        shoot(bird);
+        Assert.True(Boot.until(() => bird.ActorVisible && bird.State == Actor.Anim.appear, 20));
+        Boot.shoot(bird);
         Assert.Equal(pistol ? Actor.Anim.hit : Actor.Anim.death, bird.State);
-        Assert.True(until(() => bird == null, 2));
+        Assert.True(Boot.until(() => bird == null, 2));
 
         endWithSecrets(weapon, Joke.loc1_windmill, Joke.loc1_waterpipe, Joke.loc1_alk_bandit, Joke.loc1_bird);
     }
@@ -124,25 +97,25 @@ public class Location12Tests
         Boot.toLevel(level);
         Weapon weapon = GameManager.S.player.currentWeapon;
         bool pistol = weapon == Weapon.pistol;
-        Loc2Barrels barrels = put("loc2/barrels", 400, 470).GetComponent<Loc2Barrels>();
-        Loc2Cart cart = put("loc2/cart", 700, 420).GetComponent<Loc2Cart>();
-        Loc2LoverSpawn lovers = put("loc2/loverSpawn", 150, 500).GetComponent<Loc2LoverSpawn>();
-        put("loc2/robberPlace", 1000, 200);
+        Loc2Barrels barrels = Boot.put("loc2/barrels", 400, 470).GetComponent<Loc2Barrels>();
+        Loc2Cart cart = Boot.put("loc2/cart", 700, 420).GetComponent<Loc2Cart>();
+        Loc2LoverSpawn lovers = Boot.put("loc2/loverSpawn", 150, 500).GetComponent<Loc2LoverSpawn>();
+        Boot.put("loc2/robberPlace", 1000, 200);
         Host.frames(2);
 
-        shoot(barrels.barrel1);
-        Assert.True(until(() => (pistol ? barrels.bush1 : barrels.bushMulti).WasPlayed, 2));
+        Boot.shoot(barrels.barrel1);
+        Assert.True(Boot.until(() => (pistol ? barrels.bush1 : barrels.bushMulti).WasPlayed, 2));
         Assert.False((pistol ? barrels.bushMulti : barrels.bush1).WasPlayed);
         Assert.False(barrels.bush2.WasPlayed);
-        Assert.Equal(!pistol, until(() => !barrels.barrel1.EnableRedirect, 2));
+        Assert.Equal(!pistol, Boot.until(() => !barrels.barrel1.EnableRedirect, 2));
 
         CartBandit bandit = cart.bandit;
         for (int i = 0; i < (pistol ? 2 : 0); i++)
         {
-            shoot(cart.wheel);
+            Boot.shoot(cart.wheel);
             Assert.True(cart.enabled && cart.wheel.GetComponent<HitAnimation>().IsPlaying);
         }
-        shoot(cart.wheel);
+        Boot.shoot(cart.wheel);
         Assert.False(cart.enabled || cart.wheel.GetComponent<Collider>().enabled);
         Assert.Equal(pistol, cart.cart.GetComponent<Collider>().enabled);
         if (pistol)
@@ -150,22 +123,22 @@ public class Location12Tests
         else
         {
             Assert.Equal(AIController.AIMode.action, bandit.AIMode);
-            Assert.True(until(() => bandit == null, 5));
+            Assert.True(Boot.until(() => bandit == null, 5));
         }
 
         Loc2Robber robber = null;
-        Assert.True(until(() => (robber = EngineHost.liveObjects().Select(g => g.GetComponent<Loc2Robber>()).FirstOrDefault(r => r != null)) != null && robber.IsAlive, 12));
-        shoot(robber);
+        Assert.True(Boot.until(() => (robber = EngineHost.liveObjects().Select(g => g.GetComponent<Loc2Robber>()).FirstOrDefault(r => r != null)) != null && robber.IsAlive, 12));
+        Boot.shoot(robber);
         Assert.Equal(Actor.Anim.hit, robber.State);
 
-        Assert.True(until(() => lovers.normalLover.ActorVisible, 25));
-        shoot(lovers.normalLover);
+        Assert.True(Boot.until(() => lovers.normalLover.ActorVisible, 25));
+        Boot.shoot(lovers.normalLover);
         Loc2LoverEscape escape = lovers.escapeLover;
-        Assert.True(until(() => escape.State == Actor.Anim.walk, 6));
+        Assert.True(Boot.until(() => escape.State == Actor.Anim.walk, 6));
         Host.frames(10);
-        shoot(escape);
+        Boot.shoot(escape);
         Assert.Equal(Actor.Anim.drop, escape.State);
-        Assert.True(until(() => escape == null, 8));
+        Assert.True(Boot.until(() => escape == null, 8));
 
         endWithSecrets(weapon, Joke.loc2_barrels, Joke.loc2_cart, Joke.loc2_robber, Joke.loc2_lover);
     }

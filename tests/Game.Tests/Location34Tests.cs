@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using GameData;
 using UnityEngine;
@@ -12,30 +10,6 @@ using Joke = Core.GameConstants.JokeName;
 /// hands to the player and the secrets percent counts.
 public class Location34Tests
 {
-    static GameObject put(string prefab, float x, float y)
-    {
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab));
-        go.transform.parent = Level.S.transform;
-        go.transform.localPosition = new Vector3(x, y, 5);
-        return go;
-    }
-
-    static bool until(Func<bool> done, int maxFrames = 300)
-    {
-        for (int i = 0; i < maxFrames && !done(); i++)
-            Host.frames(1);
-        return done();
-    }
-
-    // A tap on the object; an empty gun is first reloaded by sitting down.
-    static void shoot(Component target)
-    {
-        if (Level.S.playerHero.CurrentRounds == 0)
-            Host.run("tap sitdown");
-        Vector3 p = Host.screenPoint(target.gameObject);
-        Assert.Null(Host.run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y)));
-    }
-
     static void start(int level, Weapon weapon)
     {
         UnityEngine.Random.seed = 5;
@@ -65,51 +39,51 @@ public class Location34Tests
     {
         Weapon weapon = pistol ? Weapon.pistol : Weapon.rifle;
         start(level, weapon);
-        Loc3Candles candles = put("loc3/candles", 200, 690).GetComponent<Loc3Candles>();
+        Loc3Candles candles = Boot.put("loc3/candles", 200, 690).GetComponent<Loc3Candles>();
         Loc3CandleLight[] lights = candles.GetComponentsInChildren<Loc3CandleLight>();
         bool fallen = false;
         candles.GetComponent<Destructable>().OnDestroy += d => { fallen = true; return false; };
-        Loc3Crock croc = put("loc3/crocodile", 680, 710).GetComponent<Loc3Crock>();
+        Loc3Crock croc = Boot.put("loc3/crocodile", 680, 710).GetComponent<Loc3Crock>();
         if (pistol)
             croc.candles = candles;
-        Loc3ElkPlace elk = put("loc3/elk", 880, 440).GetComponent<Loc3ElkPlace>();
+        Loc3ElkPlace elk = Boot.put("loc3/elk", 880, 440).GetComponent<Loc3ElkPlace>();
         Loc3Elk runner = elk.spawn.elk;
-        Actor owl = put("loc3/owl", 60, 660).GetComponent<Actor>();
+        Actor owl = Boot.put("loc3/owl", 60, 660).GetComponent<Actor>();
         Host.frames(2);
         Assert.Equal(!pistol, candles.GetComponent<Collider>().enabled);
         Assert.All(lights, l => Assert.Equal(pistol, l.GetComponent<Collider>().enabled));
 
         if (pistol)
         {
-            shoot(lights[0]);
-            Assert.True(until(() => Level.S.LevelState == Level.State.cheer, 60));
+            Boot.shoot(lights[0]);
+            Assert.True(Boot.until(() => Level.S.LevelState == Level.State.cheer, 2));
             Assert.False(lights[0].GetComponent<Renderer>().enabled);
             Assert.True(lights[1].GetComponent<Renderer>().enabled);
         }
         else
         {
-            shoot(candles);
-            Assert.True(until(() => lights.All(l => !l.GetComponent<Renderer>().enabled), 60));
+            Boot.shoot(candles);
+            Assert.True(Boot.until(() => lights.All(l => !l.GetComponent<Renderer>().enabled), 2));
             Assert.False(fallen);
-            shoot(candles);
+            Boot.shoot(candles);
         }
-        shoot(croc);
-        Assert.True(until(() => fallen, 120));
+        Boot.shoot(croc);
+        Assert.True(Boot.until(() => fallen, 4));
         Assert.Equal(590, candles.transform.localPosition.y, 1);
 
         Assert.False(runner.ActorVisible);
-        shoot(elk);
+        Boot.shoot(elk);
         if (pistol)
         {
             Assert.Equal(AIController.AIMode.wound, elk.AIMode);
-            shoot(elk);
+            Boot.shoot(elk);
         }
         Assert.Equal(AIController.AIMode.death, elk.AIMode);
-        Assert.True(until(() => runner.ActorVisible, 60));
+        Assert.True(Boot.until(() => runner.ActorVisible, 2));
         float x = runner.transform.position.x;
-        Assert.True(until(() => runner.transform.position.x != x, 200));
+        Assert.True(Boot.until(() => runner.transform.position.x != x, 200 / 30f));
 
-        shoot(owl);
+        Boot.shoot(owl);
         endLevel(weapon, Joke.loc3_candles, Joke.loc3_crocodile, Joke.loc3_elk, Joke.loc3_owl);
     }
 
@@ -126,14 +100,14 @@ public class Location34Tests
         Weapon weapon = pistol ? Weapon.pistol : Weapon.rifle;
         start(level, weapon);
         SpawnPlace rear = null;
-        Assert.True(until(() => (rear = Level.S.GetComponentsInChildren<SpawnPlace>().FirstOrDefault(p => p.ActorVisible)) != null, 600));
-        Actor griffin = put("loc4/griffin", 50, 380).GetComponent<Actor>();
+        Assert.True(Boot.until(() => (rear = Level.S.GetComponentsInChildren<SpawnPlace>().FirstOrDefault(p => p.ActorVisible)) != null, 20));
+        Actor griffin = Boot.put("loc4/griffin", 50, 380).GetComponent<Actor>();
         griffin.GetComponent<Loc4GriffinController>().RearPlace = rear;
-        Actor wanted = put("loc4/wanted", 60, 560).GetComponent<Actor>();
-        Actor bizons = put("loc4/bizons", 300, 715).GetComponent<Actor>();
-        Actor cactus2 = put("loc4/cactusBandit", 960, 440).GetComponent<Actor>();
-        Actor tnt = put("loc4/tntBandit", 700, 720).GetComponent<Actor>();
-        DestructableRoot cover = put("loc4/cactus", 850, 700).GetComponent<DestructableRoot>();
+        Actor wanted = Boot.put("loc4/wanted", 60, 560).GetComponent<Actor>();
+        Actor bizons = Boot.put("loc4/bizons", 300, 715).GetComponent<Actor>();
+        Actor cactus2 = Boot.put("loc4/cactusBandit", 960, 440).GetComponent<Actor>();
+        Actor tnt = Boot.put("loc4/tntBandit", 700, 720).GetComponent<Actor>();
+        DestructableRoot cover = Boot.put("loc4/cactus", 850, 700).GetComponent<DestructableRoot>();
         Actor bandit = cover.GetComponentInChildren<CactusBandit>();
         var banditClips = new List<Actor.Anim>();
         bandit.OnAnimationStart += a => banditClips.Add(a);
@@ -143,32 +117,32 @@ public class Location34Tests
         for (int i = 0; i < 300 && griffin.AIMode != AIController.AIMode.action; i++)
         {
             if (rear.CurrentActor == rearBandit && rear.ActorVisible)
-                shoot(rearBandit);
+                Boot.shoot(rearBandit);
             else
                 Host.frames(1);
         }
         Assert.Equal(Actor.Anim.wound, griffin.State);
-        shoot(griffin);
-        Assert.True(until(() => griffin == null, 60));
+        Boot.shoot(griffin);
+        Assert.True(Boot.until(() => griffin == null, 2));
 
-        shoot(wanted);
-        shoot(bizons);
+        Boot.shoot(wanted);
+        Boot.shoot(bizons);
         Assert.Equal(AIController.AIMode.wound, wanted.AIMode);
         Assert.Equal(AIController.AIMode.wound, bizons.AIMode);
         Assert.Equal(pistol, GameManager.S.player.isCompleted(Player.TutorialStage.lv7_wanted));
-        shoot(cactus2);
-        Assert.True(until(() => cactus2 == null, 60));
+        Boot.shoot(cactus2);
+        Assert.True(Boot.until(() => cactus2 == null, 2));
 
-        Assert.True(until(() => tnt.State == Actor.Anim.action, 60));
+        Assert.True(Boot.until(() => tnt.State == Actor.Anim.action, 2));
         Assert.True(tnt.ActorVisible);
-        shoot(tnt);
-        Assert.True(until(() => tnt == null, 30));
+        Boot.shoot(tnt);
+        Assert.True(Boot.until(() => tnt == null, 1));
 
         int shots = 0;
         for (; shots < 3 && cover.RemainItems > 0; shots++)
-            shoot(cover.GetComponentsInChildren<Destructable>().First(d => d.GetComponent<Collider>().enabled));
+            Boot.shoot(cover.GetComponentsInChildren<Destructable>().First(d => d.GetComponent<Collider>().enabled));
         Assert.Equal(pistol ? 2 : 1, shots);
-        Assert.True(until(() => bandit == null, 150));
+        Assert.True(Boot.until(() => bandit == null, 5));
         Assert.Contains(pistol ? Actor.Anim.open_pistol : Actor.Anim.open_rifle, banditClips);
         Assert.Contains(Actor.Anim.run, banditClips);
 

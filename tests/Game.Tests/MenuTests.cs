@@ -11,18 +11,10 @@ using W = Core.WindowManager.Window;
 public class MenuTests
 {
     static WindowManager wm { get { return GameManager.S.windowManager; } }
-    static W top { get { return wm.TopWindowId; } }
 
     static void click(string name)
     {
         Assert.Null(Host.run("click " + name));
-    }
-
-    static void runUntil(Func<bool> done, int maxFrames = 600)
-    {
-        for (int i = 0; i < maxFrames && !done(); i++)
-            Host.frames(1);
-        Assert.True(done());
     }
 
     static AudioSource music { get { return GameManager.S.prefabs.transform.FindChild("music").GetComponent<AudioSource>(); } }
@@ -31,11 +23,6 @@ public class MenuTests
     {
         Assert.True(music.isPlaying);
         Assert.Equal(clip, music.clip.name);
-    }
-
-    static bool shown(string name)
-    {
-        return Host.find(name, false).GetComponent<MeshRenderer>().enabled;
     }
 
     static List<W> recordOpened()
@@ -59,7 +46,7 @@ public class MenuTests
         {
             Console.SetOut(stdout);
         }
-        Assert.Equal(W.MainMenu, top);
+        Assert.Equal(W.MainMenu, Boot.top);
         assertMusic("main_menu");
         Assert.Contains("GoogleAnalytics.LogScreen: MainMenu", log.ToString());
     }
@@ -70,13 +57,13 @@ public class MenuTests
         Boot.toMainMenu();
         List<W> opened = recordOpened();
         click("btStartGame");
-        Assert.Equal(W.Story, top);
+        Assert.Equal(W.Story, Boot.top);
         Assert.Equal("intro_01", Host.find("imgStory", false).GetComponent<tk2dSprite>().spriteName);
         Host.run("wait 10.1");
         Assert.Equal("intro_02", Host.find("imgStory", false).GetComponent<tk2dSprite>().spriteName);
         for (int i = 0; i < 5; i++)
             click("bgClick");
-        runUntil(() => Level.S != null);
+        Assert.True(Boot.until(() => Level.S != null, 20));
         Assert.Equal(new[] { W.Story, W.Loading, W.Game }, opened);
         Assert.Equal(0, Level.S.currentLevel);
 
@@ -84,7 +71,7 @@ public class MenuTests
         GameManager.S.player.nextCampaignLevel = 3;
         opened = recordOpened();
         click("btStartGame");
-        runUntil(() => Level.S != null);
+        Assert.True(Boot.until(() => Level.S != null, 20));
         Assert.Equal(new[] { W.Loading, W.Game }, opened);
         Assert.Equal(3, Level.S.currentLevel);
     }
@@ -94,22 +81,22 @@ public class MenuTests
     {
         Boot.toMainMenu();
         click("btSelectLevel");
-        Assert.Equal(W.SelectLevel, top);
-        Assert.False(shown("imgLock"));
+        Assert.Equal(W.SelectLevel, Boot.top);
+        Assert.False(Boot.shown(Host.find("imgLock", false).transform));
         click("btLeft");
         Assert.Equal(19, GameManager.S.player.nextLevel);
-        Assert.True(shown("imgLock"));
-        Assert.False(shown("btStart"));
+        Assert.True(Boot.shown(Host.find("imgLock", false).transform));
+        Assert.False(Boot.shown(Host.find("btStart", false).transform));
         click("btStart");
-        Assert.Equal(W.SelectLevel, top);
+        Assert.Equal(W.SelectLevel, Boot.top);
         click("btRight");
         Assert.Equal(0, GameManager.S.player.nextLevel);
         click("btBack");
-        Assert.Equal(W.MainMenu, top);
+        Assert.Equal(W.MainMenu, Boot.top);
 
         click("btSelectLevel");
         click("btStart");
-        runUntil(() => Level.S != null);
+        Assert.True(Boot.until(() => Level.S != null, 20));
         Assert.Equal(0, Level.S.currentLevel);
         Assert.False(GameManager.S.player.campaignMode);
     }
@@ -121,11 +108,11 @@ public class MenuTests
         GameManager.S.player.scoreCount = 1234;
         GameManager.S.player.openJoke((GameConstants.JokeName)0);   // 1 of 48 weapon jokes: 1.25 % -> 2
         click("btHighscore");
-        Assert.Equal(W.Highscores, top);
+        Assert.Equal(W.Highscores, Boot.top);
         Assert.Equal(1234, Host.find("txtScores", false).GetComponent<TextNumView>().Value);
         Assert.Equal(2, Host.find("txtSecrets", false).GetComponent<TextNumView>().Value);
         click("btMenu");
-        Assert.Equal(W.MainMenu, top);
+        Assert.Equal(W.MainMenu, Boot.top);
     }
 
     [Fact]
@@ -133,12 +120,12 @@ public class MenuTests
     {
         Boot.toMainMenu();
         click("btCredits");
-        Assert.Equal(W.Credits, top);
+        Assert.Equal(W.Credits, Boot.top);
         assertMusic("credits");
         Host.run("wait 14");
-        Assert.Equal(W.Credits, top);
+        Assert.Equal(W.Credits, Boot.top);
         Host.run("wait 1.5");
-        Assert.Equal(W.MainMenu, top);
+        Assert.Equal(W.MainMenu, Boot.top);
         assertMusic("main_menu");
     }
 
@@ -148,17 +135,17 @@ public class MenuTests
         Boot.toMainMenu();
         GameManager.S.player.nextCampaignLevel = 19;
         click("btStartGame");
-        runUntil(() => top == W.Story);   // the last level (no buildings in the stand-in) is won at once
+        Assert.True(Boot.until(() => Boot.top == W.Story, 20));   // the last level (no buildings in the stand-in) is won at once
         Assert.Equal("final_01", Host.find("imgStory", false).GetComponent<tk2dSprite>().spriteName);
         for (int i = 0; i < 4; i++)
             click("bgClick");
-        Assert.Equal(W.Credits, top);
+        Assert.Equal(W.Credits, Boot.top);
         Host.run("wait 15.5");
-        Assert.Equal(W.Credits, top);
-        Assert.True(shown("txtEndGame"));
+        Assert.Equal(W.Credits, Boot.top);
+        Assert.True(Boot.shown(Host.find("txtEndGame", false).transform));
         click("bgClick");
         Assert.Equal(GameManager.State.MainMenu, GameManager.S.CurrentState);
-        Assert.Equal(W.MainMenu, top);
+        Assert.Equal(W.MainMenu, Boot.top);
     }
 
     [Fact]
@@ -175,7 +162,7 @@ public class MenuTests
         Host.run("key Escape");
         Assert.Null(Host.find("btSocial_rate", true));
         Assert.False(EngineHost.quitRequested);
-        Assert.Equal(W.MainMenu, top);
+        Assert.Equal(W.MainMenu, Boot.top);
     }
 
     [Fact]
@@ -184,15 +171,15 @@ public class MenuTests
         Boot.toMainMenu();
         GameManager.S.player.nextCampaignLevel = 8;
         click("btStartGame");
-        runUntil(() => Level.S != null && Level.S.LevelState == Level.State.play);
+        Assert.True(Boot.until(() => Level.S != null && Level.S.LevelState == Level.State.play, 20));
         Level.S.winLevel();
-        runUntil(() => Host.find("btSocial_rate", true) != null);
+        Assert.True(Boot.until(() => Host.find("btSocial_rate", true) != null, 20));
         Assert.Null(Host.find("btMenu", true));
         click("btSocial_rate");
         Assert.True(GlobalSettings.S.needAutoContinue);
         Host.run("wait 0.5");
         click("btMenu");
-        runUntil(() => Level.S != null && Level.S.currentLevel == 9);
+        Assert.True(Boot.until(() => Level.S != null && Level.S.currentLevel == 9, 20));
         Assert.False(GlobalSettings.S.needAutoContinue);
     }
 
@@ -248,13 +235,13 @@ public class MenuTests
         IWindow menu = wm.GetTopWindow();
         Assert.Throws<Exception>(() => wm.pushWindow(W.MainMenu));
         wm.pushWindow(W.Highscores);
-        Assert.Equal(W.Highscores, top);
+        Assert.Equal(W.Highscores, Boot.top);
         Assert.Throws<Exception>(() => wm.popWindow(W.MainMenu));
         Assert.Throws<Exception>(() => wm.popWindow(menu));
         bool after = false;
         wm.popWindow(null, () => after = true);
         Assert.True(after);
-        Assert.Equal(W.MainMenu, top);
+        Assert.Equal(W.MainMenu, Boot.top);
         wm.pushWindow(W.Highscores);
         wm.popAllWindows();
         Assert.False(wm.HasWindows);

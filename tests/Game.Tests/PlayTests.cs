@@ -18,28 +18,9 @@ public class PlayTests
         Boot.toLevel(level);
     }
 
-    // Runs frames until done holds, for at most `seconds` of frames.
-    static bool runUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds / Host.frameTime && !done(); i++)
-            Host.frames(1);
-        return done();
-    }
-
-    static void tap(Component target)
-    {
-        Vector3 p = Host.screenPoint(target.gameObject);
-        Host.run(FormattableString.Invariant($"tap {p.x} {p.y}"));
-    }
-
     static T hud<T>(string name) where T : Component
     {
         return Host.find(name, false).GetComponent<T>();
-    }
-
-    static bool shown(string name)
-    {
-        return hud<MeshRenderer>(name).enabled;
     }
 
     static int coverPieces()
@@ -56,9 +37,9 @@ public class PlayTests
         GameManager.S.switchState(GameManager.State.LoadingGame);
         Host.frames(1);
         Assert.Equal(WindowManager.Window.Loading, GameManager.S.windowManager.TopWindowId);
-        Assert.True(runUntil(() => Level.S != null && Level.S.LevelState == Level.State.startupPause, 5));
+        Assert.True(Boot.until(() => Level.S != null && Level.S.LevelState == Level.State.startupPause, 5));
         Assert.Equal(WindowManager.Window.Game, GameManager.S.windowManager.TopWindowId);
-        Assert.True(shown("startCloud"));
+        Assert.True(Boot.shown(hud<Transform>("startCloud")));
 
         int countdown = 0;
         while (Level.S.LevelState == Level.State.startupPause && countdown++ < 200)
@@ -106,19 +87,19 @@ public class PlayTests
         play(level);
         Actor bandit = null;
         Level.S.OnBanditAppear += a => bandit = bandit ?? a;
-        Assert.True(runUntil(() => bandit != null && bandit.ActorVisible, 5));
+        Assert.True(Boot.until(() => bandit != null && bandit.ActorVisible, 5));
         Assert.Equal(rounds, Level.S.playerHero.CurrentRounds);
-        tap(bandit);
+        Boot.tap(bandit);
         Assert.Equal(rounds - 1, Level.S.playerHero.CurrentRounds);
         Assert.Equal(AIController.AIMode.death, bandit.AIController.Mode);
-        Assert.True(runUntil(() => bandit.IsDead, 2));
+        Assert.True(Boot.until(() => bandit.IsDead, 2));
         Assert.True(Level.S.scoreCount > 0);
 
         Host.run("tap sitdown");
         Assert.Equal(rounds, Level.S.playerHero.CurrentRounds);
 
         Func<string, int> count = name => EngineHost.liveObjects().Count(g => g.name == name && g.activeInHierarchy);
-        tap(Host.find("backdrop", true).transform);
+        Boot.tap(Host.find("backdrop", true).transform);
         Assert.Equal(1, count("bulletHole"));
         Vector3 ground = new Vector3(100, 100, 0);   // the ground, left of the sit-down area
         EngineHost.setPointer(ground, true);
@@ -139,10 +120,10 @@ public class PlayTests
         play();
         Actor bandit = null;
         Level.S.OnBanditAppear += a => bandit = bandit ?? a;
-        Assert.True(runUntil(() => bandit != null, 5));
+        Assert.True(Boot.until(() => bandit != null, 5));
         Host.frames(framesBeforeShot);
-        tap(bandit);
-        Assert.True(runUntil(() => bandit.IsDead, 2));
+        Boot.tap(bandit);
+        Assert.True(Boot.until(() => bandit.IsDead, 2));
         Assert.Equal(score, Level.S.scoreCount);
         Assert.Equal(score, hud<TextNumView>("txtScores").Value);
     }
@@ -151,13 +132,13 @@ public class PlayTests
     public void banditsShootBackUntilTheHeroDiesAndTheLevelIsLost()
     {
         play();
-        Assert.True(runUntil(() => Level.S.hitPoints < 5, 200));
+        Assert.True(Boot.until(() => Level.S.hitPoints < 5, 200));
         Assert.Equal(4, Level.S.hitPoints);
         Assert.Equal(4, hud<TextNumView>("txtLife").Value);
-        Assert.True(runUntil(() => Level.S.hitPoints == 0, 400));
+        Assert.True(Boot.until(() => Level.S.hitPoints == 0, 400));
         Assert.Equal(Level.State.playerDeath, Level.S.LevelState);
         Assert.False(Level.S.playerHero.IsAlive);
-        Assert.True(runUntil(() => Level.S.LevelState == Level.State.endGame, 20));
+        Assert.True(Boot.until(() => Level.S.LevelState == Level.State.endGame, 20));
         Assert.True(Level.S.IsLose);
     }
 
@@ -193,20 +174,20 @@ public class PlayTests
         play();
         Host.run("tap sitdown");
         Assert.False(Level.S.playerHero.canHit());
-        Assert.True(runUntil(() => !Level.S.PlayerPlace.IsAlive, 600));
+        Assert.True(Boot.until(() => !Level.S.PlayerPlace.IsAlive, 600));
         Assert.Equal(5, Level.S.hitPoints);
         Assert.Equal(0, coverPieces());
         Assert.Equal(Level.State.startHeroMode, Level.S.LevelState);
         Assert.Same(Level.S.Data.heroMode, Level.S.ModeData);
         Host.frames(10);
         Assert.InRange(ttCore.GameTime.deltaTime, 0.001f, 0.005f);   // slow motion
-        Assert.True(shown("imgHeroMode"));
+        Assert.True(Boot.shown(hud<Transform>("imgHeroMode")));
         Host.run("tap sitdown");
         Assert.True(Level.S.playerHero.canHit());   // stood up for good
-        Assert.True(runUntil(() => Level.S.LevelState == Level.State.play, 3.1f));
+        Assert.True(Boot.until(() => Level.S.LevelState == Level.State.play, 3.1f));
         Host.frames(10);
         Assert.Equal(Host.frameTime, ttCore.GameTime.deltaTime, 4);
-        Assert.True(runUntil(() => Level.S.activeSpawns == 3, 30));   // hero-mode tuning
+        Assert.True(Boot.until(() => Level.S.activeSpawns == 3, 30));   // hero-mode tuning
     }
 
     // heroDefenceHP 12 over 6 pieces: a piece falls every second hit.
@@ -231,10 +212,10 @@ public class PlayTests
         play();
         Transform backdrop = Host.find("backdrop", true).transform;
         for (int i = 0; i < 6; i++)
-            tap(backdrop);
+            Boot.tap(backdrop);
         Assert.Equal(0, Level.S.playerHero.CurrentRounds);
         Assert.Equal(0, hud<TextNumView>("txtBullets").Value);
-        Assert.True(shown("imgReloadPistol"));
+        Assert.True(Boot.shown(hud<Transform>("imgReloadPistol")));
 
         Vector3 p = Host.screenPoint(backdrop.gameObject);
         EngineHost.setPointer(p, true);
@@ -247,7 +228,7 @@ public class PlayTests
         Host.run("tap sitdown");
         Assert.Equal(6, Level.S.playerHero.CurrentRounds);
         Assert.Equal(6, hud<TextNumView>("txtBullets").Value);
-        Assert.False(shown("imgReloadPistol"));
+        Assert.False(Boot.shown(hud<Transform>("imgReloadPistol")));
     }
 
     // A mode change waits until the running task agrees to stop: opening the window does not.
@@ -264,7 +245,7 @@ public class PlayTests
         bandit.kill();
         Assert.Equal(AIController.AIMode.normal, bandit.AIController.Mode);
         Assert.False(bandit.IsAlive);
-        Assert.True(runUntil(() => bandit.AIController.Mode == AIController.AIMode.death, 1));
-        Assert.True(runUntil(() => Level.S.activeSpawns == 0, 2));
+        Assert.True(Boot.until(() => bandit.AIController.Mode == AIController.AIMode.death, 1));
+        Assert.True(Boot.until(() => Level.S.activeSpawns == 0, 2));
     }
 }

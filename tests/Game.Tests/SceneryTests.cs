@@ -59,11 +59,6 @@ public class SceneryTests
         Host.frames(1);
     }
 
-    static void tap(Component target)
-    {
-        Host.run("tap " + screen(target).x + " " + screen(target).y);
-    }
-
     static bool broken(Component c)
     {
         return !c.GetComponent<Collider>().enabled;
@@ -166,10 +161,10 @@ public class SceneryTests
         Assert.Null(Level.S.ActorRoot.GetComponentInChildren<BaseThief>());
 
         Destructable board2 = child<Destructable>(door, "board2");
-        tap(board2);
+        Boot.tap(board2);
         Assert.True(broken(child<Destructable>(door, "board1")));
         Assert.False(broken(board2));
-        tap(board2);
+        Boot.tap(board2);
         Assert.True(broken(board2));
         Assert.True(GameManager.S.player.isCompleted(Player.TutorialStage.lv2_ambar));
         AmbarDoor ambar = door.GetComponent<AmbarDoor>();
@@ -232,7 +227,7 @@ public class SceneryTests
                 Host.run("tap sitdown");
             else if (place.ActorVisible && place.CurrentActor.IsAlive
                 && (place.CurrentActor is HalfBandit || place.CurrentActor is FullBandit))
-                tap(place.CurrentActor);
+                Boot.tap(place.CurrentActor);
             Host.frames(1);
         }
         Assert.True(Level.S.IsWin);

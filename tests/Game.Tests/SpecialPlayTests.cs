@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Core;
@@ -16,29 +14,11 @@ public class SpecialPlayTests
         return Level.S.GetComponentsInChildren<SpawnPlace>();
     }
 
-    static bool until(Func<bool> done, int maxFrames)
-    {
-        for (int i = 0; i < maxFrames && !done(); i++)
-            Host.frames(1);
-        return done();
-    }
-
-    static void tap(GameObject go)
-    {
-        Vector3 p = Host.screenPoint(go);
-        Assert.Null(Host.run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y)));
-    }
-
     static GameObject put(GameObject go, float x, float y)
     {
         go.transform.parent = Level.S.transform;
         go.transform.localPosition = new Vector3(x, y, 5);
         return go;
-    }
-
-    static GameObject put(string prefab, float x, float y)
-    {
-        return put((GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab)), x, y);
     }
 
     static List<string> events(tk2dSpriteAnimator animator)
@@ -60,7 +40,7 @@ public class SpecialPlayTests
         AIController.AIMode mode = cheer ? AIController.AIMode.cheer : AIController.AIMode.laugh;
         UnityEngine.Random.seed = 3;
         Boot.toLevel(4);
-        Assert.True(until(() => Level.S.activeSpawns == 1, 300));
+        Assert.True(Boot.until(() => Level.S.activeSpawns == 1, 10));
         FieldInfo budget = typeof(Level).GetField("_banditsSpawnLeft", BindingFlags.NonPublic | BindingFlags.Instance);
         object left = budget.GetValue(Level.S);
         var temps = new List<Actor>();
@@ -77,12 +57,12 @@ public class SpecialPlayTests
         Assert.Equal(left, budget.GetValue(Level.S));
 
         var joined = new HashSet<Actor>();
-        Assert.True(until(() => {
+        Assert.True(Boot.until(() => {
             joined.UnionWith(temps.Where(a => a.AIMode == mode));
             return Level.S.LevelState == Level.State.play;
-        }, 300));
+        }, 10));
         Assert.Equal(extras, joined.Count);
-        Assert.True(until(() => !places().Any(p => p.isTemporary && p.CurrentActor != null), 300));
+        Assert.True(Boot.until(() => !places().Any(p => p.isTemporary && p.CurrentActor != null), 10));
         Assert.Equal(0, tempsDead);
         Assert.Equal(0, Level.S.scoreCount);
     }
@@ -98,19 +78,19 @@ public class SpecialPlayTests
         UnityEngine.Random.seed = 1;
         Boot.toLevel(2);
         SpawnPlace place = null;
-        Assert.True(until(() => {
+        Assert.True(Boot.until(() => {
             if (npc == "lady")
                 Level.S.ladyProbabilityNext = 100;
             else
                 Level.S.apacheProbabilityNext = 100;
             return (place = places().FirstOrDefault(p => p.ActorVisible && p.CurrentActor.name == npc)) != null;
-        }, 900));
+        }, 30));
         Actor actor = place.CurrentActor;
         List<string> npcEvents = events(actor.Animator);
         List<string> heroEvents = events(Level.S.playerHero.GetComponentInChildren<tk2dSpriteAnimator>());
 
-        tap(actor.gameObject);
-        Assert.True(until(() => place.CurrentActor != actor, 300));
+        Boot.tap(actor);
+        Assert.True(Boot.until(() => place.CurrentActor != actor, 10));
         Assert.Contains("fire", npcEvents);
         Assert.Equal(npc == "lady", heroEvents.Contains("sHeroPantsDown"));
     }
@@ -120,12 +100,12 @@ public class SpecialPlayTests
     public void loc4ApacheShootsBackAndStays()
     {
         Boot.toLevel(6);
-        Actor apache = put("actors/loc4Apache", 512, 300).GetComponent<Actor>();
+        Actor apache = Boot.put("actors/loc4Apache", 512, 300).GetComponent<Actor>();
         Host.frames(2);
         List<string> fired = events(apache.Animator);
-        tap(apache.gameObject);
-        Assert.True(until(() => fired.Contains("fire"), 60));
-        Assert.True(until(() => apache.AIMode == AIController.AIMode.normal, 60));
+        Boot.tap(apache);
+        Assert.True(Boot.until(() => fired.Contains("fire"), 2));
+        Assert.True(Boot.until(() => apache.AIMode == AIController.AIMode.normal, 2));
         Assert.True(apache.ActorVisible);
     }
 
@@ -135,18 +115,18 @@ public class SpecialPlayTests
     public void clockShotSwitchesNightAndDay()
     {
         Boot.toLevel(2);
-        GameObject clock = put("props/nightClocks", 512, 420);
+        GameObject clock = Boot.put("props/nightClocks", 512, 420);
         GameObject lamp = put(new GameObject("lamp"), 100, 600);
         lamp.AddComponent<NightModeEnable>();
         GameObject sign = put(new GameObject("sign"), 900, 600);
         sign.AddComponent<NightModeEnable>().nightModeEnabled = false;
         var tint = Camera.main.GetComponent<ttColorCorrectionTinted>();
-        Assert.True(until(() => TutorialPanel.S.tutorialVisible, 150));
+        Assert.True(Boot.until(() => TutorialPanel.S.tutorialVisible, 5));
         Assert.False(lamp.activeSelf);
         Assert.True(sign.activeSelf);
 
-        tap(clock);
-        Assert.True(until(() => Level.S.IsNight, 30));
+        Boot.tap(clock.transform);
+        Assert.True(Boot.until(() => Level.S.IsNight, 1));
         Assert.True(GameManager.S.player.isCompleted(GameData.Player.TutorialStage.lv3_clocks));
         Assert.True(tint.enabled);
         Assert.True(lamp.activeSelf);
@@ -154,8 +134,8 @@ public class SpecialPlayTests
         Assert.Contains(GameConstants.JokeName.loc2_night, Level.S.openedJokes);
 
         Host.frames(15);
-        tap(clock);
-        Assert.True(until(() => !Level.S.IsNight, 30));
+        Boot.tap(clock.transform);
+        Assert.True(Boot.until(() => !Level.S.IsNight, 1));
         Assert.False(tint.enabled);
         Assert.False(lamp.activeSelf);
         Assert.True(sign.activeSelf);
@@ -172,9 +152,9 @@ public class SpecialPlayTests
         Boot.toLevel(level);
         Assert.Equal(night, Level.S.IsNight);
         Assert.Equal(night, Camera.main.GetComponent<ttColorCorrectionTinted>().enabled);
-        GameObject clock = put("props/nightClocks", 512, 420);
+        GameObject clock = Boot.put("props/nightClocks", 512, 420);
         Host.frames(2);
-        tap(clock);
+        Boot.tap(clock.transform);
         Assert.Equal(!night, Level.S.IsNight);
         Assert.False(clock.GetComponent<Collider>().enabled);
     }

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -39,13 +37,6 @@ public class ThiefTests
         return Level.S.GetComponentInChildren<T>();
     }
 
-    static bool until(Func<bool> done, int maxFrames = 300)
-    {
-        for (int i = 0; i < maxFrames && !done(); i++)
-            Host.frames(1);
-        return done();
-    }
-
     // The points paid from now on, one entry per payment.
     static List<int> points()
     {
@@ -53,12 +44,6 @@ public class ThiefTests
         int score = Level.S.scoreCount;
         Level.S.OnScoresChanged += s => { paid.Add(s - score); score = s; };
         return paid;
-    }
-
-    static void shoot(Component target)
-    {
-        Vector3 p = Host.screenPoint(target.gameObject);
-        Assert.Null(Host.run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y)));
     }
 
     /// Job 24: the bag thief, shot, loses hat and bag, the pig falls out of the bag, the thief runs off;
@@ -72,30 +57,30 @@ public class ThiefTests
         Boot.toLevel(3);
         thieves(560, 180, "thieves/bagThief").stopOnPistol = true;
         BagThief thief = null;
-        Assert.True(until(() => (thief = find<BagThief>()) != null));
+        Assert.True(Boot.until(() => (thief = find<BagThief>()) != null, 10));
         Host.frames(10);
         Assert.Equal(Actor.Anim.walk, thief.State);
         Assert.True(thief.transform.localPosition.x > 580);
         MeshRenderer hat = thief.hat.GetComponent<MeshRenderer>(), bag = thief.bag.GetComponent<MeshRenderer>();
         Assert.False(hat.enabled || bag.enabled);
 
-        shoot(thief);
+        Boot.shoot(thief);
         Assert.True(hat.enabled && bag.enabled);
         Assert.Same(Level.S.ActorRoot.transform, bag.transform.parent);
         Pig pig = find<Pig>();
         Assert.Equal(Actor.Anim.idle, pig.State);
-        Assert.True(until(() => thief.State == Actor.Anim.run));
+        Assert.True(Boot.until(() => thief.State == Actor.Anim.run, 10));
         List<int> paid = points();
-        shoot(pig);
+        Boot.shoot(pig);
         Assert.Equal(Actor.Anim.run, pig.State);
-        Assert.True(until(() => thief == null && pig == null && bag == null));
+        Assert.True(Boot.until(() => thief == null && pig == null && bag == null, 10));
         Assert.Equal(new[] { 165, 55 }, paid);
         paid.Clear();
 
         thieves(200, 180, "thieves/cowThief");
         AnimalThief dragger = null;
         DraggedCow cow = null;
-        Assert.True(until(() => (dragger = find<AnimalThief>()) != null && (cow = find<DraggedCow>()) != null));
+        Assert.True(Boot.until(() => (dragger = find<AnimalThief>()) != null && (cow = find<DraggedCow>()) != null, 10));
         // The cow keeps its rope point at the rope's end (within the frame it starts later) and the
         // thief's pace; the rope points at it.
         Host.frames(5);
@@ -105,22 +90,22 @@ public class ThiefTests
         Assert.Equal(Actor.Anim.walk, cow.State);
         Assert.Equal(gap, cow.transform.localPosition.x - dragger.transform.localPosition.x, 3);
         Assert.InRange(dragger.rope.transform.rotation.eulerAngles.z, 172.5f, 173.5f);
-        shoot(cow);
+        Boot.shoot(cow);
         Assert.False(dragger.rope.GetComponent<MeshRenderer>().enabled);
         Assert.True(cow.MirrorX);
         Assert.Equal(Actor.Anim.run, cow.State);
-        Assert.True(until(() => dragger == null && cow == null));
+        Assert.True(Boot.until(() => dragger == null && cow == null, 10));
         Assert.Equal(new[] { 0, 220 }, paid);
         paid.Clear();
 
         birds();
         FlyingBird bird = null;
-        Assert.True(until(() => (bird = find<FlyingBird>()) != null && Mathf.Abs(bird.transform.localPosition.x - 512) < 200));
-        shoot(bird);
+        Assert.True(Boot.until(() => (bird = find<FlyingBird>()) != null && Mathf.Abs(bird.transform.localPosition.x - 512) < 200, 10));
+        Boot.shoot(bird);
         Assert.Equal(Actor.Anim.death, bird.State);
-        Assert.True(until(() => bird == null));
+        Assert.True(Boot.until(() => bird == null, 10));
         Assert.Equal(new[] { 110 }, paid);
-        Assert.True(until(() => find<FlyingBird>() != null));
+        Assert.True(Boot.until(() => find<FlyingBird>() != null, 10));
     }
 
     /// The thief's death group follows the level's weapon: with the pistol the hat is knocked off, the
@@ -136,18 +121,18 @@ public class ThiefTests
         Boot.toLevel(level);
         thieves(560, 180, "thieves/chickenThief").stopOnPistol = true;
         ChickenThief thief = null;
-        Assert.True(until(() => (thief = find<ChickenThief>()) != null));
+        Assert.True(Boot.until(() => (thief = find<ChickenThief>()) != null, 10));
         Host.frames(5);
         MeshRenderer hat = thief.hat.GetComponent<MeshRenderer>();
         var states = new List<Actor.Anim>();
         thief.OnAnimationStart += states.Add;
 
-        shoot(thief);
+        Boot.shoot(thief);
         Assert.Equal(pistol, hat.enabled);
         Loc1Bird chicken = find<Loc1Bird>();
         Assert.Equal(Actor.Anim.hit, chicken.State);
-        Assert.True(until(() => chicken.State == Actor.Anim.run));
-        Assert.True(until(() => thief == null && chicken == null));
+        Assert.True(Boot.until(() => chicken.State == Actor.Anim.run, 10));
+        Assert.True(Boot.until(() => thief == null && chicken == null, 10));
         Assert.Equal(pistol ? new[] { Actor.Anim.hit, Actor.Anim.run } : new[] { Actor.Anim.hit_rifle }, states);
         Host.frames(45);
         Assert.Equal(!pistol, find<ChickenThief>() != null);
@@ -166,18 +151,18 @@ public class ThiefTests
         AnimalThief thief = null;
         DraggedHorse horse = null;
         FlyingBird bird = null;
-        Assert.True(until(() => (thief = find<AnimalThief>()) != null && (horse = find<DraggedHorse>()) != null
-            && (bird = find<FlyingBird>()) != null));
+        Assert.True(Boot.until(() => (thief = find<AnimalThief>()) != null && (horse = find<DraggedHorse>()) != null
+            && (bird = find<FlyingBird>()) != null, 10));
         bool fromLeft = bird.MirrorX;
         float thiefX = 0, birdX = 0;
-        Assert.True(until(() => {
+        Assert.True(Boot.until(() => {
             if (thief != null) thiefX = thief.transform.localPosition.x;
             if (bird != null) birdX = bird.transform.localPosition.x;
             return thief == null && horse == null && bird == null;
-        }));
+        }, 10));
         Assert.True(thiefX > 1024);
         Assert.True(fromLeft ? birdX > 1024 : birdX < 0);
         Assert.Equal(0, Level.S.scoreCount);
-        Assert.True(until(() => find<AnimalThief>() != null && find<FlyingBird>() != null, 60));
+        Assert.True(Boot.until(() => find<AnimalThief>() != null && find<FlyingBird>() != null, 2));
     }
 }
