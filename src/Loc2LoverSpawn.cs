@@ -67,7 +67,7 @@ class Loc2LoverSpawn : MonoBehaviour, IAIWorld
         Debug.Log("doSpawn");
         _actor = escapeLover;
 
-        // The escape actor is started with zeros for the two extra init values.
+        // The escape actor is started with no offset, no side spawn and no mirroring.
         escapeLover.init(this, 0, 0, false, false);
         escapeLover.respawn();
 

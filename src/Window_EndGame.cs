@@ -63,7 +63,7 @@ class Window_EndGame : BaseWindow {
             }
         };
 
-        foreach (Destructable d in pStars.GetComponentsInChildren<Destructable>()) {
+        foreach (Destructable d in pStars.GetComponentsInChildren<Destructable>(true)) {
             // Shooting any rating star only records a rate click; returning false keeps the star.
             d.OnDestroy += delegate(Destructable d1) {
                 _wasRateClick = true;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 
-
 /// <summary>
 /// In-game HUD: ammo, score and lives, the level-start cloud with its countdown number, and the
 /// hero-mode banner.

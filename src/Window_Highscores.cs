@@ -1,8 +1,6 @@
 using UnityEngine;
 using Core;
 
-
-
 class Window_Highscores: Core.BaseWindow
 {
     public TextNumView txtScores;

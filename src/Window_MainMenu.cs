@@ -1,6 +1,5 @@
 using UnityEngine;
 
-
 class Window_MainMenu: Core.BaseWindow
 {
     public tk2dSprite	textGame;

@@ -1,8 +1,10 @@
 using System;
 using UnityEngine;
 
+/// <summary>
 /// Drops the object straight down under gravity (units/s^2, game time) until it has fallen
 /// `distance` units, then raises OnFallEnd.
+/// </summary>
 class ttFallDown : MonoBehaviour {
     public float gravity = 2000;
     public float distance = 500;
@@ -13,7 +15,9 @@ class ttFallDown : MonoBehaviour {
     float _speed, _fallen;
     Vector3 _startPos;
 
+    /// <summary>
     /// true: fall from here.
+    /// </summary>
     public void doFall(bool fall) {
         _startPos = transform.localPosition;
         _speed = _fallen = 0;
@@ -21,13 +25,16 @@ class ttFallDown : MonoBehaviour {
     }
 
     void Update() {
-        if (!_falling) return;
+        if (!_falling)
+            return;
         float dt = ttCore.GameTime.deltaTime;
         _speed += gravity * dt;
         _fallen = Math.Min(distance, _fallen + _speed * dt);
         transform.setY(_startPos.y - _fallen);
-        if (_fallen < distance) return;
+        if (_fallen < distance)
+            return;
         _falling = false;
-        if (OnFallEnd != null) OnFallEnd();
+        if (OnFallEnd != null)
+            OnFallEnd();
     }
 }

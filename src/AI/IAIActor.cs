@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace AI
 {
-    // The actor an AIController drives (Actor).
+    /// <summary>
+    /// The actor an AIController drives (Actor).
+    /// </summary>
     interface IAIActor
     {
         Actor.Anim State { get; set; }

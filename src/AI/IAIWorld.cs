@@ -2,14 +2,22 @@ using UnityEngine;
 
 namespace AI
 {
-    // The place an actor lives in: window, door, path or spawner.
+    /// <summary>
+    /// The place an actor lives in: window, door, path or spawner.
+    /// </summary>
     interface IAIWorld
     {
-        // Null: a path move never ends.
+        /// <summary>
+        /// Null: a path move never ends.
+        /// </summary>
         Spline Path { get; }
-        // Actor scale from x at the path start to y at its end.
+        /// <summary>
+        /// Actor scale from x at the path start to y at its end.
+        /// </summary>
         Vector2 PathScale { get; }
-        // Both end with actor.worldAnimFinished(world_open / world_close).
+        /// <summary>
+        /// Both end with actor.worldAnimFinished(world_open / world_close).
+        /// </summary>
         void openWindow();
         void closeWindow(bool autoclose);
         void onActorDead();

@@ -1,16 +1,26 @@
 namespace AI
 {
-    // One step of a TaskGroup, run with game time.
+    /// <summary>
+    /// One step of a TaskGroup, run with game time.
+    /// </summary>
     interface ITask
     {
         void start(TaskContext ctx);
-        // Step left (finished, interrupted or mode changed): clean up.
+        /// <summary>
+        /// Step left (finished, interrupted or mode changed): clean up.
+        /// </summary>
         void stop(TaskContext ctx);
-        // Before a mode change; false = cannot stop now.
+        /// <summary>
+        /// Before a mode change; false = cannot stop now.
+        /// </summary>
         bool tryStop(TaskContext ctx);
-        // An animation or the world's window open/close ended; true = step done.
+        /// <summary>
+        /// An animation or the world's window open/close ended; true = step done.
+        /// </summary>
         bool stateFinished(TaskContext ctx, Actor.Anim state);
-        // Each frame; true = step done.
+        /// <summary>
+        /// Each frame; true = step done.
+        /// </summary>
         bool process(TaskContext ctx, float dt);
     }
 }

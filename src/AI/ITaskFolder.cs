@@ -1,6 +1,8 @@
 namespace AI
 {
-    // A task wrapping another one (TaskGroup looks through it for its jump target).
+    /// <summary>
+    /// A task wrapping another one (TaskGroup looks through it for its jump target).
+    /// </summary>
     interface ITaskFolder
     {
         ITask Task { get; }

@@ -66,9 +66,10 @@ namespace AI
         }
         public virtual void stop(TaskContext ctx) { ctx.owner.EnableHitAnimation = false; }
         /// <summary>
-        /// Any finished animation ends this task, not only _state.
+        /// Any finished animation ends this task, not only _state, once _state has been started;
+        /// while it is held back for the tutorial panel, none does.
         /// </summary>
-        public virtual bool stateFinished(TaskContext ctx, Actor.Anim state) { return true; }
+        public virtual bool stateFinished(TaskContext ctx, Actor.Anim state) { return !_waitingTutorial; }
         public virtual bool process(TaskContext ctx, float dt) {
             if (_waitingTutorial && !TutorialPanel.S.tutorialVisible) {
                 _waitingTutorial = false;

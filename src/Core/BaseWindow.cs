@@ -3,11 +3,15 @@ using UnityEngine;
 
 namespace Core
 {
-    // Base of the Window_* classes. A window counts as shown from the frame after onShow; while
-    // shown, _onUpdate runs on real time, so windows run while the game is paused.
+    /// <summary>
+    /// Base of the Window_* classes. A window counts as shown from the frame after onShow; while
+    /// shown, _onUpdate runs on real time, so windows run while the game is paused.
+    /// </summary>
     abstract class BaseWindow : MonoBehaviour, IWindow
     {
-        // Pictures of the current weapon, indexed by GameData.Weapon.
+        /// <summary>
+        /// Pictures of the current weapon, indexed by GameData.Weapon.
+        /// </summary>
         public GameObject[] weaponViews;
 
         public Action<bool> OnBeforeSetVisible;
@@ -81,24 +85,18 @@ namespace Core
                 weaponViews[i].SetActive(i == index);
         }
 
-        // Social buttons (sent by tk2dUIItem): no store or network here, the press is only reported.
+        /// <summary>
+        /// Social rate button (sent by tk2dUIItem): no store or network here, the press is only reported.
+        /// </summary>
         protected void btSocial_rate_Click()
-        {
-            _socialButtonPressed();
-        }
-
-        protected void btSocial_share_Click()
-        {
-            _socialButtonPressed();
-        }
-
-        void _socialButtonPressed()
         {
             if (OnSocialButtonPress != null)
                 OnSocialButtonPress();
         }
 
-        // Protected so that the engine finds it on every subclass.
+        /// <summary>
+        /// Protected so that the engine finds it on every subclass.
+        /// </summary>
         protected void Update()
         {
             if (_showPending)

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Core
 {
-    // Takes a shot or tap that GameInput's hit test found on this object's collider.
+    /// <summary>
+    /// Takes a shot or tap that GameInput's hit test found on this object's collider.
+    /// </summary>
     interface IUserIntractive
     {
         void onHitTest(Vector3 point, GameData.Weapon weapon, GameObject obj);

@@ -2,15 +2,21 @@ using System;
 
 namespace Core
 {
-    // A window of WindowManager's stack.
+    /// <summary>
+    /// A window of WindowManager's stack.
+    /// </summary>
     interface IWindow
     {
         void setManager(WindowManager manager);
         void onCreate();
         void onShow(params object[] args);
-        // Calls executeOnHide exactly once, when the window is hidden.
+        /// <summary>
+        /// Calls executeOnHide exactly once, when the window is hidden.
+        /// </summary>
         void onHide(Action executeOnHide);
-        // True = the back press was handled.
+        /// <summary>
+        /// True = the back press was handled.
+        /// </summary>
         bool onBackButton();
     }
 }

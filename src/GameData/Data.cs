@@ -5,8 +5,10 @@ using UnityEngine;
 
 namespace GameData
 {
-    // Game database: the level table, read from Resources/data/levels.json
-    // ({"levels": [ {LevelData fields}, ... ]}, GameModeData as objects, Vector2 ranges as [min, max]).
+    /// <summary>
+    /// Game database: the level table, read from Resources/data/levels.json
+    /// ({"levels": [ {LevelData fields}, ... ]}, GameModeData as objects, Vector2 ranges as [min, max]).
+    /// </summary>
     class Data
     {
         public static Data S { get; set; }

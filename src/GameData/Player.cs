@@ -185,14 +185,15 @@ namespace GameData
         public float calculateJokePercent()
         {
             // 48 pistol and rifle jokes make 60%; each of the four extra jokes adds 10%, so 24
-            // jokes plus two extras give 0.5*0.6+0.2 = 0.5.
-            float pistolRifleJokePercent = (openedJokes(Weapon.pistol).Count + openedJokes(Weapon.rifle).Count) / 48.0f;
+            // jokes plus two extras give 30+20 = 50%, 0.5. Summed in whole percents, which floats
+            // hold exactly, so an exact percent times 100 is not rounded up to the next one.
+            float pistolRifleJokePercent = (openedJokes(Weapon.pistol).Count + openedJokes(Weapon.rifle).Count) * 60 / 48.0f;
 
-            return pistolRifleJokePercent * 0.6f +
-                (_extraJokes.IndexOf(GameConstants.JokeName.mg_level17) >= 0 ? 0.1f : 0.0f) +
-                (_extraJokes.IndexOf(GameConstants.JokeName.mg_level18) >= 0 ? 0.1f : 0.0f) +
-                (_extraJokes.IndexOf(GameConstants.JokeName.mg_level19) >= 0 ? 0.1f : 0.0f) +
-                (_extraJokes.IndexOf(GameConstants.JokeName.mg_level20) >= 0 ? 0.1f : 0.0f);
+            return (pistolRifleJokePercent +
+                (_extraJokes.IndexOf(GameConstants.JokeName.mg_level17) >= 0 ? 10.0f : 0.0f) +
+                (_extraJokes.IndexOf(GameConstants.JokeName.mg_level18) >= 0 ? 10.0f : 0.0f) +
+                (_extraJokes.IndexOf(GameConstants.JokeName.mg_level19) >= 0 ? 10.0f : 0.0f) +
+                (_extraJokes.IndexOf(GameConstants.JokeName.mg_level20) >= 0 ? 10.0f : 0.0f)) * 0.01f;
         }
 
         public bool hasWeapon(Weapon w)

@@ -1,7 +1,9 @@
 namespace GameData
 {
-    // pistol, rifle and machinegun index Player's per-weapon arrays and are saved as int.
-    // none = a level unlocks nothing; all = any weapon (Loc3Crock).
+    /// <summary>
+    /// pistol, rifle and machinegun index Player's per-weapon arrays and are saved as int.
+    /// none = a level unlocks nothing; all = any weapon (Loc3Crock).
+    /// </summary>
     enum Weapon
     {
         pistol = 0,

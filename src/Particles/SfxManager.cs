@@ -22,12 +22,10 @@ namespace Particles
         /// </summary>
         public enum PartsColor { medium }
 
-        const int MAX_HOLES = 100;
         const int MAX_CELLS = 4;
 
         GameObject _root;
         Dictionary<GameObject, ObjectPool> _pools = new Dictionary<GameObject, ObjectPool>();
-        Queue<GameObject> _holes = new Queue<GameObject>();
 
         /// <summary>
         /// Before a scene load: every copy goes, those in use too (bullet holes, running effects).
@@ -38,7 +36,6 @@ namespace Particles
                 UnityEngine.Object.Destroy(_root);
             _root = null;
             _pools.Clear();
-            _holes.Clear();
         }
 
         public void cacheFx(GameObject prefab, int count)
@@ -71,19 +68,15 @@ namespace Particles
         }
 
         /// <summary>
-        /// Past MAX_HOLES holes the oldest one goes back to the pool.
+        /// The hole goes back to the pool with its surface (HoleParams) or at the scene load (clear).
         /// </summary>
         public GameObject bulletHole(Vector3 point, Vector3 scale)
         {
-            ObjectPool pool = _pool(GameManager.S.prefabs.bulletHoleFx, 1);
-            if (_holes.Count >= MAX_HOLES)
-                pool.unlockObj(_holes.Dequeue());
-            GameObject hole = pool.lockObj();
+            GameObject hole = _pool(GameManager.S.prefabs.bulletHoleFx, 1).lockObj();
             hole.transform.position = point;
             hole.transform.rotation = Quaternion.identity;
             hole.transform.localScale = scale;
             hole.setVisible(true);
-            _holes.Enqueue(hole);
             return hole;
         }
 

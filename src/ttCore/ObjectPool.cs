@@ -2,20 +2,25 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace ttCore {
+    /// <summary>
     /// Pool of copies of one prefab. Each copy carries a PoolObject pointing here; free copies are
     /// inactive under the pool's parent.
+    /// </summary>
     class ObjectPool {
-        readonly GameObject _prefab;
-        readonly Transform _parent;
-        readonly Stack<GameObject> _free = new Stack<GameObject>();
+        GameObject _prefab;
+        Transform _parent;
+        Stack<GameObject> _free = new Stack<GameObject>();
 
         public ObjectPool(GameObject prefab, Transform parent, int count) {
             _prefab = prefab;
             _parent = parent;
-            for (int i = 0; i < count; i++) _free.Push(_create());
+            for (int i = 0; i < count; i++)
+                _free.Push(_create());
         }
 
+        /// <summary>
         /// A free copy (made if none), active, after its IPoolObject.onBeforeLock hooks.
+        /// </summary>
         public GameObject lockObj() {
             var go = _free.Count > 0 ? _free.Pop() : _create();
             go.SetActive(true);
@@ -23,9 +28,10 @@ namespace ttCore {
             return go;
         }
 
+        /// <summary>
         /// Back to the free list: IPoolObject.onBeforeUnlock hooks, deactivated, under the pool's parent.
+        /// </summary>
         public void unlockObj(GameObject obj) {
-            if (_free.Contains(obj)) return;   // a bullet hole handed back twice
             callHooks(obj, false);
             obj.SetActive(false);
             obj.transform.parent = _parent;
@@ -42,8 +48,10 @@ namespace ttCore {
 
         internal static void callHooks(GameObject go, bool isLock) {
             foreach (var h in go.GetComponentsI<IPoolObject>()) {
-                if (isLock) h.onBeforeLock();
-                else h.onBeforeUnlock();
+                if (isLock)
+                    h.onBeforeLock();
+                else
+                    h.onBeforeUnlock();
             }
         }
     }

@@ -117,7 +117,7 @@ namespace UnityEngine
         }
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        internal T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var l = new List<T>();
             if (includeInactive || activeInHierarchy) collect(l, includeInactive);

@@ -225,6 +225,18 @@ public class LevelEndTests
         Assert.True(hud.pHeart.IsEnabled);
     }
 
+    // The hit picture flashes once and ends transparent.
+    [Fact]
+    public void hitPictureFlashesOnceAndClears()
+    {
+        level(2);
+        var hit = ui<Window_Game>().imgPlayerHit;
+        Level.S.hitPlayer(1, true);
+        Assert.True(hit.IsEnabled);
+        Assert.True(Boot.until(() => !hit.IsEnabled, 3));
+        Assert.Equal(0, hit.GetComponent<tk2dSprite>().color.a);
+    }
+
     [Fact]
     public void tutorialStagesOfLevel0()
     {

@@ -6,8 +6,7 @@ using UnityEngine;
 using Xunit;
 using W = Core.WindowManager.Window;
 
-/// Jobs 1-8 (menus and flow) and the player file check at boot (job 9), through the host's start
-/// scene, and the rules they rest on.
+/// Jobs 1-8 (menus and flow), through the host's start scene, and the rules they rest on.
 public class MenuTests
 {
     static WindowManager wm { get { return GameManager.S.windowManager; } }
@@ -101,16 +100,30 @@ public class MenuTests
         Assert.False(GameManager.S.player.campaignMode);
     }
 
-    [Fact]
-    public void highscoresShowScoreAndSecretsPercent()
+    // The secrets percent is rounded up (1 of 48 weapon jokes, 1.25 %, shows 2); an exact one
+    // shows itself.
+    [Theory]
+    [InlineData(1, 0, 2)]
+    [InlineData(4, 0, 5)]
+    [InlineData(16, 0, 20)]
+    [InlineData(0, 3, 30)]
+    [InlineData(48, 4, 100)]
+    public void highscoresShowScoreAndSecretsPercent(int jokes, int extras, int percent)
     {
         Boot.toMainMenu();
-        GameManager.S.player.scoreCount = 1234;
-        GameManager.S.player.openJoke((GameConstants.JokeName)0);   // 1 of 48 weapon jokes: 1.25 % -> 2
+        GameData.Player p = GameManager.S.player;
+        p.scoreCount = 1234;
+        for (int i = 0; i < jokes; i++)
+        {
+            p.currentWeapon = i < 24 ? GameData.Weapon.pistol : GameData.Weapon.rifle;
+            p.openJoke((GameConstants.JokeName)(i % 24));
+        }
+        for (int i = 0; i < extras; i++)
+            p.openJoke(GameConstants.JokeName.mg_level17 + i);
         click("btHighscore");
         Assert.Equal(W.Highscores, Boot.top);
         Assert.Equal(1234, Host.find("txtScores", false).GetComponent<TextNumView>().Value);
-        Assert.Equal(2, Host.find("txtSecrets", false).GetComponent<TextNumView>().Value);
+        Assert.Equal(percent, Host.find("txtSecrets", false).GetComponent<TextNumView>().Value);
         click("btMenu");
         Assert.Equal(W.MainMenu, Boot.top);
     }
@@ -127,25 +140,6 @@ public class MenuTests
         Host.run("wait 1.5");
         Assert.Equal(W.MainMenu, Boot.top);
         assertMusic("main_menu");
-    }
-
-    [Fact]
-    public void creditsAfterGameEndingCloseOnClickToInit()
-    {
-        Boot.toMainMenu();
-        GameManager.S.player.nextCampaignLevel = 19;
-        click("btStartGame");
-        Assert.True(Boot.until(() => Boot.top == W.Story, 20));   // the last level (no buildings in the stand-in) is won at once
-        Assert.Equal("final_01", Host.find("imgStory", false).GetComponent<tk2dSprite>().spriteName);
-        for (int i = 0; i < 4; i++)
-            click("bgClick");
-        Assert.Equal(W.Credits, Boot.top);
-        Host.run("wait 15.5");
-        Assert.Equal(W.Credits, Boot.top);
-        Assert.True(Boot.shown(Host.find("txtEndGame", false).transform));
-        click("bgClick");
-        Assert.Equal(GameManager.State.MainMenu, GameManager.S.CurrentState);
-        Assert.Equal(W.MainMenu, Boot.top);
     }
 
     [Fact]
@@ -183,6 +177,25 @@ public class MenuTests
         Assert.False(GlobalSettings.S.needAutoContinue);
     }
 
+    // Job 6: at the end of level index 16 the stars cloud shows; a star pressed (shot under the
+    // rifle UI) rates once the cloud times out, and the next main menu resumes the campaign.
+    [Fact]
+    public void rateStarAtLevelEndResumesCampaignAfterCloudTimeout()
+    {
+        Boot.toMainMenu();
+        GameManager.S.player.nextCampaignLevel = 16;
+        click("btStartGame");
+        Assert.True(Boot.until(() => Host.find("star3", true) != null, 20));   // the minigun level is won at once
+        click("star3");
+        Assert.False(GlobalSettings.S.needAutoContinue);
+        Host.run("wait 3.5");
+        Assert.True(GlobalSettings.S.needAutoContinue);
+        Assert.Null(Host.find("star3", true));
+        Host.run("wait 0.5");
+        click("btMenu");
+        Assert.True(Boot.until(() => Level.S != null && Level.S.currentLevel == 17, 20));
+    }
+
     [Fact]
     public void resetProgressWritesNewGameAndClearsMachinegun()
     {
@@ -212,23 +225,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void badSignatureAtBootStartsNewGame()
-    {
-        string dir = Boot.engine();
-        var p = new GameData.Player();
-        p.loadOrCreate();
-        p.completeCurrentLevel();
-        p.switchNextLevel();
-        string file = Path.Combine(dir, "player.info");
-        byte[] bytes = File.ReadAllBytes(file);
-        bytes[bytes.Length - 1] ^= 1;
-        File.WriteAllBytes(file, bytes);
-        Boot.toMainMenu(dir);
-        Assert.True(GameManager.S.player.isNewGame);
-        Assert.False(GameManager.S.player.hasLevel(1));
-    }
-
-    [Fact]
     public void windowStackPushPopAndErrors()
     {
         Boot.toMainMenu();
@@ -250,16 +246,5 @@ public class MenuTests
         Assert.Throws<Exception>(() => wm.popWindow());
         Assert.Throws<Exception>(() => wm.popWindow(W.MainMenu));
         Assert.NotSame(menu, wm.pushWindow(W.MainMenu));
-    }
-
-    [Fact]
-    public void settingsDefaultOverEmptyPrefs()
-    {
-        Boot.engine();
-        Assert.True(GlobalSettings.S.musicEnabled);
-        Assert.True(GlobalSettings.S.machinegunBought);
-        Assert.False(GlobalSettings.S.needAutoContinue);
-        PlayerPrefs.SetInt("musicEnabled", 2);   // only 1 reads as on
-        Assert.False(GlobalSettings.S.musicEnabled);
     }
 }

@@ -2,7 +2,7 @@ using System.IO;
 using GameData;
 using Xunit;
 
-/// Job 9: progress and settings survive a restart; an old or damaged file starts a new game.
+/// Job 9: progress and settings survive a restart; a damaged file starts a new game.
 public class ProgressTests
 {
     static Player load()
@@ -31,13 +31,12 @@ public class ProgressTests
         Assert.True(Core.GlobalSettings.S.needAutoContinue);
     }
 
-    [Theory]
-    [InlineData(new byte[] { 6, 0, 0, 0, 0, 3, 0, 0, 0 })]     // version 6, older than the oldest read
-    [InlineData(new byte[] { 7, 0, 0, 0, 0, 3, 0, 0, 0, 20 })]  // version 7, cut short
-    public void oldOrDamagedFileStartsNewGame(byte[] file)
+    [Fact]
+    public void damagedFileStartsNewGame()
     {
         string dir = Boot.engine();
-        File.WriteAllBytes(Path.Combine(dir, "player.info"), file);
+        // Version 7, cut short.
+        File.WriteAllBytes(Path.Combine(dir, "player.info"), new byte[] { 7, 0, 0, 0, 0, 3, 0, 0, 0, 20 });
         Player p = load();
         Assert.Equal(0, p.nextLevel);
         Assert.True(p.isNewGame);

@@ -95,6 +95,26 @@ public class SpecialPlayTests
         Assert.Equal(npc == "lady", heroEvents.Contains("sHeroPantsDown"));
     }
 
+    /// Level index 1: the lady shot while her hint shows fires back once it hides.
+    [Fact]
+    public void ladyShotDuringHerHintFiresOnceItHides()
+    {
+        UnityEngine.Random.seed = 1;
+        Boot.toLevel(1);
+        Assert.True(Level.S.tutorial.tryStartStage(GameData.Player.TutorialStage.lv2_ladyAppear));
+        SpawnPlace place = null;
+        Assert.True(Boot.until(() => {
+            Level.S.ladyProbabilityNext = 100;
+            return (place = places().FirstOrDefault(p => p.ActorVisible && p.CurrentActor.name == "lady")) != null;
+        }, 30));
+        Actor lady = place.CurrentActor;
+        List<string> heroEvents = events(Level.S.playerHero.GetComponentInChildren<tk2dSpriteAnimator>());
+        Assert.True(TutorialPanel.S.tutorialVisible);
+        Boot.tap(lady);
+        Assert.True(Boot.until(() => place.CurrentActor != lady, 15));
+        Assert.Contains("sHeroPantsDown", heroEvents);
+    }
+
     /// The location 4 apache stands in the scene; shot, he fires back and goes on idling.
     [Fact]
     public void loc4ApacheShootsBackAndStays()
