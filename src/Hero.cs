@@ -9,9 +9,13 @@ using UnityEngine;
 class Hero : PlayerHero
 {
 	public tk2dSprite hat;
-	// Muzzle point of the fire effects.
+	/// <summary>
+	/// Muzzle point of the fire effects.
+	/// </summary>
 	public Transform firePosition;
-	// Shots per second of a held minigunFire burst.
+	/// <summary>
+	/// Shots per second of a held minigunFire burst.
+	/// </summary>
 	public float fireRate = 10f;
 
 	tk2dSpriteAnimator _animator;
@@ -81,7 +85,9 @@ class Hero : PlayerHero
 			State = Actor.Anim.idle;
 	}
 
-	// angleDeg: 0 = straight up, positive = to the left, as a z rotation turns the up axis.
+	/// <summary>
+	/// angleDeg: 0 = straight up, positive = to the left, as a z rotation turns the up axis.
+	/// </summary>
 	void _shoot(float angleDeg, Vector3 targetPos, Direction side)
 	{
 		if (!_tryShoot())
@@ -126,7 +132,9 @@ class Hero : PlayerHero
 		State = Actor.Anim.idle;
 	}
 
-	// The minigun, and any gun once the cover is gone (no sitting down to reload), reloads by itself.
+	/// <summary>
+	/// The minigun, and any gun once the cover is gone (no sitting down to reload), reloads by itself.
+	/// </summary>
 	protected override bool _tryAutoReload()
 	{
 		if (!IsAlive || (CanSitDown && !minigunFire))

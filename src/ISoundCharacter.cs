@@ -1,4 +1,6 @@
-// A character whose shots (and laughs) make sounds: Actor, PlayerHero.
+/// <summary>
+/// A character whose shots (and laughs) make sounds: Actor, PlayerHero.
+/// </summary>
 interface ISoundCharacter
 {
     void playShootSound();

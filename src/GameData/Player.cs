@@ -185,8 +185,8 @@ namespace GameData
         public float calculateJokePercent()
         {
             // 48 pistol and rifle jokes make 60%; each of the four extra jokes adds 10%, so 24
-            // jokes plus two extras give 30+20 = 50%, 0.5. Summed in whole percents, which floats
-            // hold exactly, so an exact percent times 100 is not rounded up to the next one.
+            // jokes plus two extras give 30+20 = 50%, 0.5. Summed in percents (steps of 1.25, which
+            // floats hold exactly), so an exact percent times 100 is not rounded up to the next one.
             float pistolRifleJokePercent = (openedJokes(Weapon.pistol).Count + openedJokes(Weapon.rifle).Count) * 60 / 48.0f;
 
             return (pistolRifleJokePercent +

@@ -1,6 +1,8 @@
 namespace ttSerialize
 {
-    // Parse state that an ISerializer hands from beginParse to endParse.
+    /// <summary>
+    /// Parse state that an ISerializer hands from beginParse to endParse.
+    /// </summary>
     class ParserObjectInfo
     {
     }
