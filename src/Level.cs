@@ -437,7 +437,7 @@ class Level : MonoBehaviour
 		if (place == null)
 		{
 			// Picks random free places and drops disabled ones for good until an enabled one turns
-			// up. If none is left, place stays at the last disabled pick and is still used.
+			// up. If none is left, nothing spawns.
 			while (_freeSpawns.Count > 0)
 			{
 				place = _freeSpawns[UnityEngine.Random.Range(0, _freeSpawns.Count)];
@@ -448,15 +448,13 @@ class Level : MonoBehaviour
 				else
 				{
 					_freeSpawns.Remove(place);
+					place = null;
 				}
 			}
 		}
 		
 		if (place == null)
 			return;
-		
-		_freeSpawns.Remove(place);
-		_usedSpawns.Add(place);
 		
 		GameObject prefab = null;
 		PrefabRoot prefabRoot = GameManager.S.prefabs;
@@ -494,6 +492,10 @@ class Level : MonoBehaviour
 			Debug.LogError("Cannot find prefab for " + place.name + ", sideSpawn=" + place.sideSpawn + " isHalfAnim=" + place.isHalfAnim);
 			return;
 		}
+		
+		// The place is taken only once a prefab is found, so a failed spawn leaves it free.
+		_freeSpawns.Remove(place);
+		_usedSpawns.Add(place);
 		
 		GameObject obj = _actorPool.lockObj(prefab);
 		

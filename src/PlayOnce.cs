@@ -92,6 +92,7 @@ class PlayOnce : MonoBehaviour
             return;
         }
      
+        _playDelay = -1f;
         _play();
     }
     private void _play()

@@ -179,7 +179,7 @@ abstract class PlayerHero : MonoBehaviour, ISoundCharacter
 	        return;
 	    }
 
-		if (_currentRounds <= 0)
+		if (maxRounds > 0 && _currentRounds <= 0)
 		{
 			// The empty click plays only when no auto reload started.
 			if (!_tryAutoReload())
@@ -212,7 +212,7 @@ abstract class PlayerHero : MonoBehaviour, ISoundCharacter
 
 	    // A burst stops on death, an empty magazine or disabled fire, and only tries to reload
 	    // while fire is still enabled.
-	    if (!IsAlive || _currentRounds <= 0 || !_fireEnabled)
+	    if (!IsAlive || (maxRounds > 0 && _currentRounds <= 0) || !_fireEnabled)
 	    {
 	        endFire(targetPos);
 

@@ -182,7 +182,7 @@ class TextNumView : MonoBehaviour {
     private int _numDigits(int v) {
         // Counts digits plus one for each heading or ending sprite; e.g. 450 with a heading gives
         // 4.
-        return (v == 0 ? 1 : Mathf.FloorToInt(Mathf.Log10(System.Math.Abs(v)) + 1)) +
+        return (v <= 0 ? 1 : Mathf.FloorToInt(Mathf.Log10(System.Math.Abs(v)) + 1)) +
                 (String.IsNullOrEmpty(headingName) ? 0 : 1) +
                 (String.IsNullOrEmpty(endingName) ? 0 : 1);
     }

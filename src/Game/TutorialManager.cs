@@ -109,6 +109,9 @@ internal class TutorialManager {
 	int _level;
 
 	void _onHitPointsChanged(int hp) {
+		if (! _isActive) {
+			return;
+		}
 		// Each health hint fires once, when hit points drop to exactly 4 or 1.
 		if (hp == 4 && tryStartStage(Player.TutorialStage.lvNone_hitPoints1)) {
 			TutorialPanel.S.showAndLink(TutorialPanel.S.pHealthTM, TutorialPanel.Mode.view, 3f);

@@ -119,6 +119,7 @@ namespace GameData
             { 
                 _tutorialStages[(int)stage] = true;
                 Debug.Log("completeStage OK : " + stage);
+                save();
             }
         }
 

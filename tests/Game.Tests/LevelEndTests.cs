@@ -290,5 +290,13 @@ public class LevelEndTests
         Level.S.hitPlayer(1, true);
         Assert.Equal(Stage.NONE, Level.S.tutorial.currentStage);
         Assert.False(TutorialPanel.S.tutorialVisible);
+
+        // With the tutorial switched off in the saved game, no health hint shows.
+        dir = Boot.toMainMenu();
+        player.tutorialEnabled = false;
+        player.save();
+        level(3, dir);
+        Level.S.hitPlayer(1, true);
+        Assert.False(TutorialPanel.S.tutorialVisible);
     }
 }
