@@ -661,9 +661,9 @@ abstract class Actor : MonoBehaviour, AI.IAIActor, IUserIntractive, ISoundCharac
 		// s, and a fade spawn takes at least 0.1 s.
 		float linear = new Vector2(_visibleOffsetX, _visibleOffsetY).magnitude;
 		
-		float time = linear / 4000;
+		float time = linear / GameConstants.BANDIT_JUMP_SPEED;
 		if(_fadeSpawn)
-			time = Mathf.Max(time, 0.1f);
+			time = Mathf.Max(time, GameConstants.BANDIT_FADE_TIME);
 		
 		_moveK.SetWithTime(isAppear ? 1 : 0, time);
 	}

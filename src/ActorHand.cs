@@ -83,7 +83,7 @@ abstract class ActorHand : MonoBehaviour
 			diff = -diff;
 		
 		float angleZ = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
-		transform.parent.rotation = Quaternion.AngleAxis(angleZ, new Vector3(0, 0, 1));
+		transform.parent.rotation = Quaternion.AngleAxis(angleZ, Vector3.forward);
 	}
 
 	public void resetDirection()

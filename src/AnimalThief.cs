@@ -99,7 +99,7 @@ class AnimalThief : BaseThief {
         Vector3 delta = pre - post;
         float angle = Mathf.Atan2(delta.y, delta.x) * Mathf.Rad2Deg;
 
-        rope.transform.rotation = Quaternion.AngleAxis(angle, new Vector3(0, 0, 1));
+        rope.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
     }
 
     protected override void _onHit(Weapon weapon) {

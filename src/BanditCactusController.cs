@@ -22,8 +22,8 @@ class BanditCactusController: AIController
     {
         // The inspector startup range is shifted up by 3, giving 11 to 15 with the defaults. Only
         // the appear, fire and wait steps react to laugh or cheer.
-        root[0] = new AI.TaskGroup()
-            .add(new AI.Task_Wait(startupTimeMin + 3, startupTimeMax + 3, false, true, false))
+        root[(int)AIMode.normal] = new AI.TaskGroup()
+            .add(new AI.Task_Wait(startupTimeMin + Core.GameConstants.STARTUP_PAUSE, startupTimeMax + Core.GameConstants.STARTUP_PAUSE, false, true, false))
             .add(new AI.Task_WaitEnd(Actor.Anim.appear))
             .addWithJokes(new AI.Task_BanditWait(false, false))
             .addWithJokes(new AI.Task_Fire())
@@ -33,12 +33,12 @@ class BanditCactusController: AIController
             .add(new AI.Task_BanditHideWait(true, false))
         ;
         // Waits for the cheer signal, then hides.
-        root[4] = new AI.TaskGroup(AIController.AIMode.normal)
+        root[(int)AIMode.cheer] = new AI.TaskGroup(AIController.AIMode.normal)
             .add(new AI.Task_WaitSignal(Actor.Anim.cheer, false))
             .add(new AI.Task_WaitEnd(Actor.Anim.hide))
         ;
         // Waits for the laugh signal, then hides.
-        root[3] = new AI.TaskGroup(AIController.AIMode.normal)
+        root[(int)AIMode.laugh] = new AI.TaskGroup(AIController.AIMode.normal)
             .add(new AI.Task_WaitSignal(Actor.Anim.laugh, false))
             .add(new AI.Task_WaitEnd(Actor.Anim.hide))
         ;
@@ -47,7 +47,7 @@ class BanditCactusController: AIController
         // plays.
         if (GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
         {
-             root[1] = new AI.TaskGroup()
+             root[(int)AIMode.action] = new AI.TaskGroup()
                 .add(new AI.Task_PlaySound(sUps))
                 .add(new AI.Task_WaitEnd(Actor.Anim.open_pistol))
                 .add(new AI.Task_Move(Actor.Anim.run))
@@ -56,14 +56,14 @@ class BanditCactusController: AIController
         } 
         else
         {
-            root[1] = new AI.TaskGroup()
+            root[(int)AIMode.action] = new AI.TaskGroup()
                 .add(new AI.Task_PlaySound(sUps))
                 .add(new AI.Task_WaitEnd(Actor.Anim.open_rifle))
                 .add(new AI.Task_Move(Actor.Anim.run))
                 .add(new AI.Task_Die())
             ;
         }
-        root[5] = AI.TaskGroup.death(new AI.Task_Hit());
+        root[(int)AIMode.death] = AI.TaskGroup.death(new AI.Task_Hit());
     }
 
     #region implemented abstract members of AIController

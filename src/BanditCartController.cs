@@ -22,8 +22,8 @@ class BanditCartController: AIController
     {
         // Unlike the cactus setup, this startup also waits for the tutorial to end, and no step
         // reacts to laugh or cheer.
-        root[0] = new AI.TaskGroup()
-            .add(new AI.Task_Wait(startupTimeMin + 3, startupTimeMax + 3, false, true, false).waitTutorialEnd())
+        root[(int)AIMode.normal] = new AI.TaskGroup()
+            .add(new AI.Task_Wait(startupTimeMin + Core.GameConstants.STARTUP_PAUSE, startupTimeMax + Core.GameConstants.STARTUP_PAUSE, false, true, false).waitTutorialEnd())
             .add(new AI.Task_WaitEnd(Actor.Anim.appear))
             .add(new AI.Task_BanditWait(false, false))
             .add(new AI.Task_Fire())
@@ -32,13 +32,13 @@ class BanditCartController: AIController
             .add(new AI.Task_BanditHideWait(false, false))
         ;
         // Plays sUps and the open animation, runs off at the owner's Velocity, then dies.
-        root[1] = new AI.TaskGroup()
+        root[(int)AIMode.action] = new AI.TaskGroup()
             .add(new AI.Task_PlaySound(sUps))
             .add(new AI.Task_WaitEnd(Actor.Anim.open))
             .add(new AI.Task_Move(Actor.Anim.run))
             .add(new AI.Task_Die())
         ;
-        root[5] = AI.TaskGroup.death(new AI.Task_Hit());
+        root[(int)AIMode.death] = AI.TaskGroup.death(new AI.Task_Hit());
     }
 
     #region implemented abstract members of AIController

@@ -20,7 +20,7 @@ class BanditFullController: AIController
     {
         // Opens the window, jumps out and fires, then jumps back and closes it. Only the wait,
         // fire and laugh steps react to laugh or cheer.
-        root[0] = new AI.TaskGroup()
+        root[(int)AIMode.normal] = new AI.TaskGroup()
             .add(new AI.Task_OpenWindow())
             .add(new AI.Task_SetVisible(true))
             .add(new AI.Task_JumpUp(true))
@@ -38,12 +38,12 @@ class BanditFullController: AIController
         ;
         // Plays the wound animation. The Task_BanditWait type is passed to the group along with
         // the mode.
-        root[2] = new AI.TaskGroup(AIController.AIMode.normal, typeof(AI.Task_BanditWait))
+        root[(int)AIMode.wound] = new AI.TaskGroup(AIController.AIMode.normal, typeof(AI.Task_BanditWait))
             .add(new AI.Task_WaitEnd(Actor.Anim.wound, true))
         ;
         // The cheer and laugh exits repeat the jump back, so the bandit always ends hidden behind
         // a closed window.
-        root[4] = new AI.TaskGroup(AIController.AIMode.normal)
+        root[(int)AIMode.cheer] = new AI.TaskGroup(AIController.AIMode.normal)
             .add(new AI.Task_WaitSignal(Actor.Anim.cheer, false))
             .add(new AI.Task_JumpUp(false))
             .add(new AI.Task_JumpFly(false))
@@ -51,7 +51,7 @@ class BanditFullController: AIController
             .add(new AI.Task_SetVisible(false))
             .add(new AI.Task_CloseWindow(false))
         ;
-        root[3] = new AI.TaskGroup(AIController.AIMode.normal)
+        root[(int)AIMode.laugh] = new AI.TaskGroup(AIController.AIMode.normal)
             .add(new AI.Task_WaitSignal(Actor.Anim.laugh, false))
             .add(new AI.Task_JumpUp(false))
             .add(new AI.Task_JumpFly(false))
@@ -59,7 +59,7 @@ class BanditFullController: AIController
             .add(new AI.Task_SetVisible(false))
             .add(new AI.Task_CloseWindow(false))
         ;
-        root[5] = AI.TaskGroup.death(new AI.Task_Hit());
+        root[(int)AIMode.death] = AI.TaskGroup.death(new AI.Task_Hit());
     }
 
     #region implemented abstract members of AIController

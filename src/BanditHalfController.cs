@@ -21,7 +21,7 @@ class BanditHalfController: AIController
     {
         // Appears and hides in place rather than jumping, but otherwise follows the full bandit's
         // order.
-        root[0] = new AI.TaskGroup()
+        root[(int)AIMode.normal] = new AI.TaskGroup()
             .add(new AI.Task_OpenWindow())
             .add(new AI.Task_Appear())
             .addWithJokes(new AI.Task_BanditWait(true, false))
@@ -32,20 +32,20 @@ class BanditHalfController: AIController
             .add(new AI.Task_BanditHideWait(false, false))
         ;
         // Unlike the full bandit, the wound wait here passes no second argument.
-        root[2] = new AI.TaskGroup(AIController.AIMode.normal, typeof(AI.Task_BanditWait))
+        root[(int)AIMode.wound] = new AI.TaskGroup(AIController.AIMode.normal, typeof(AI.Task_BanditWait))
             .add(new AI.Task_WaitEnd(Actor.Anim.wound))
         ;
-        root[4] = new AI.TaskGroup(AIController.AIMode.normal)
+        root[(int)AIMode.cheer] = new AI.TaskGroup(AIController.AIMode.normal)
             .add(new AI.Task_WaitSignal(Actor.Anim.cheer, false))
             .add(new AI.Task_Hide(true))
             .add(new AI.Task_CloseWindow(false))
         ;
-        root[3] = new AI.TaskGroup(AIController.AIMode.normal)
+        root[(int)AIMode.laugh] = new AI.TaskGroup(AIController.AIMode.normal)
             .add(new AI.Task_WaitSignal(Actor.Anim.laugh, false))
             .add(new AI.Task_Hide(true))
             .add(new AI.Task_CloseWindow(false))
         ;
-        root[5] = AI.TaskGroup.death(new AI.Task_Hit());
+        root[(int)AIMode.death] = AI.TaskGroup.death(new AI.Task_Hit());
     }
 
     #region implemented abstract members of AIController

@@ -20,11 +20,11 @@ class ChickenController: AIController
     {
         var idleGroup = new AI.TaskGroup();
         idleGroup.add(new AI.Task_Idle(Actor.Anim.idle));
-        root[0] = idleGroup;
+        root[(int)AIMode.normal] = idleGroup;
             
         // When hit, runs off, comes back mirrored, and stops at a random x in the middle 30% of
         // the screen.
-        root[2] = new AI.TaskGroup(AIController.AIMode.normal)
+        root[(int)AIMode.wound] = new AI.TaskGroup(AIController.AIMode.normal)
             .add(new AI.Task_Hit())
             .add(new AI.Task_Move(Actor.Anim.run))
             .add(new AI.Task_Move(Actor.Anim.run, true))

@@ -16,12 +16,12 @@ class DragAnimalController: AIController
 
     protected override void _init(ref AI.TaskGroup[] root)
     {
-        // Walks across at its Velocity and is removed. Group 5 does the same at a run.
-        root[0] = new AI.TaskGroup()
+        // Walks across at its Velocity and is removed. The death group does the same at a run.
+        root[(int)AIMode.normal] = new AI.TaskGroup()
             .add(new AI.Task_Move(Actor.Anim.walk))
             .add(new AI.Task_Die())
         ;
-        root[5] = new AI.TaskGroup()
+        root[(int)AIMode.death] = new AI.TaskGroup()
             .add(new AI.Task_Move(Actor.Anim.run))
             .add(new AI.Task_Die())
         ;

@@ -18,14 +18,14 @@ class FlyingBirdController: AIController
 
     protected override void _init(ref AI.TaskGroup[] root)
     {
-        // Becomes visible, flies at its Velocity and is removed. Group 5 plays sExplode and the
-        // death animation first.
-        root[0] = new AI.TaskGroup()
+        // Becomes visible, flies at its Velocity and is removed. The death group plays sExplode
+        // and the death animation first.
+        root[(int)AIMode.normal] = new AI.TaskGroup()
             .add(new AI.Task_SetVisible(true))
             .add(new AI.Task_Move(Actor.Anim.run))
             .add(new AI.Task_Die())
         ;
-        root[5] = new AI.TaskGroup()
+        root[(int)AIMode.death] = new AI.TaskGroup()
             .add(new AI.Task_PlaySound(sExplode))
             .add(new AI.Task_WaitEnd(Actor.Anim.death))
             .add(new AI.Task_Die())

@@ -20,14 +20,14 @@ class GogoGirlController: AIController
     protected override void _init(ref AI.TaskGroup[] root)
     {
         // Enters along the path, forced visible. Another mode may interrupt this entry.
-        root[0] = new AI.TaskGroup(AIController.AIMode.action)
+        root[(int)AIMode.normal] = new AI.TaskGroup(AIController.AIMode.action)
             .add(new AI.Task_MoveByPath(Actor.Anim.appear, canStop: true).forceVisible())
         ;
-        root[1] = new AI.TaskGroup()
+        root[(int)AIMode.action] = new AI.TaskGroup()
             .add(new AI.Task_WaitSignal(Actor.Anim.idle, false))
             .add(new AI.Task_RandomIdle(Actor.Anim.dance1, (Actor.Anim)((int)Actor.Anim.dance1 + numDances - 1), seed))
         ;
-        root[5] = new AI.TaskGroup()
+        root[(int)AIMode.death] = new AI.TaskGroup()
             .add(new AI.Task_MoveByPath(Actor.Anim.hide, canStop: false, reverse: true))
             .add(new AI.Task_Die())
         ;

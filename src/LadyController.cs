@@ -19,13 +19,13 @@ internal class LadyController : AIController
     }
 
     /// <summary>
-    /// Slots used: 0 startup, 3 laugh, 4 cheer, 5 fire. Each branch ends in Task_Die, so the actor
-    /// is removed whichever branch runs.
+    /// Groups used: normal (startup), laugh, cheer and death (she fires back). Each branch ends in
+    /// Task_Die, so the actor is removed whichever branch runs.
     /// </summary>
     protected override void _init(ref TaskGroup[] root)
     {
         // startup
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_OpenWindow())
             .add(new Task_Appear())
             .addWithJokes(new Task_WaitEnd(Actor.Anim.action))
@@ -35,21 +35,21 @@ internal class LadyController : AIController
             .add(new Task_Die());
 
         // cheer
-        root[4] = new TaskGroup()
+        root[(int)AIMode.cheer] = new TaskGroup()
             .add(new Task_WaitSignal(Actor.Anim.cheer))
             .add(new Task_Hide())
             .add(new Task_CloseWindow())
             .add(new Task_Die());
 
         // laugh
-        root[3] = new TaskGroup()
+        root[(int)AIMode.laugh] = new TaskGroup()
             .add(new Task_WaitSignal(Actor.Anim.laugh))
             .add(new Task_Hide())
             .add(new Task_CloseWindow())
             .add(new Task_Die());
 
         // fire
-        root[5] = new TaskGroup()
+        root[(int)AIMode.death] = new TaskGroup()
             .add(new Task_PlaySound(SFire))
             .addWithJokes(new Task_Fire())
             .add(new Task_Laugh())

@@ -28,7 +28,7 @@ class Level : MonoBehaviour
 	
 	public int hitPoints {get;private set;}
 	public int hitPointsMax {
-		get {return 5;}
+		get {return GameConstants.G_PLAYER_LIVES;}
 	}
 	
 	public GameObject ActorRoot {
@@ -144,8 +144,8 @@ class Level : MonoBehaviour
         // Spawn pacing: after 70% of the level's bandits have spawned, spawn delays are stretched
         // five times for the next 5%. With totalBanditCount 40 the slow phase starts after 28
         // spawns and lasts 2. Both counts are at least 1, so small levels still get the phase.
-        _banditsToPauseLeft = (int)Mathf.Max(1, _data.totalBanditCount * 70 * 0.01f);
-        _banditsInPauseLeft = (int)Mathf.Max(1, _data.totalBanditCount * 5 * 0.01f);
+        _banditsToPauseLeft = (int)Mathf.Max(1, _data.totalBanditCount * GameConstants.G_GAME_PAUSE_PERCENT * 0.01f);
+        _banditsInPauseLeft = (int)Mathf.Max(1, _data.totalBanditCount * GameConstants.G_GAME_COUNTINUE_PERCENT * 0.01f);
         _pauseApplied = false;
         _gameSpawnTimeScale = 1f;
         minigunMode = GameManager.S.player.currentWeapon == GameData.Weapon.machinegun;
@@ -330,7 +330,7 @@ class Level : MonoBehaviour
 					LevelState = State.playerDeath;
 					// The death pause is measured in scaled game time and ends in endGame when
 					// Update counts it down.
-					_specialTimer = 3f;
+					_specialTimer = GameConstants.G_DEATH_TOTAL_TIME;
 					GameManager.S.prefabs.playOneShot(GameManager.S.prefabs.sHeroKill);
 					killed = true;
 				}
@@ -344,7 +344,7 @@ class Level : MonoBehaviour
 			damageHero = true;
 			
 			// One second of invulnerability after every damaging hit, counted down in Update.
-			_playerInvTimer = 1f;
+			_playerInvTimer = GameConstants.G_PLAYER_INV_TIME;
 		}
 		else
 		{
@@ -361,7 +361,7 @@ class Level : MonoBehaviour
 				// real seconds.
 				_modeData = _data.heroMode;
 				GameTime.setTimeScale(0.1f, 5f);
-				_specialTimer = 3f;
+				_specialTimer = GameConstants.G_HERO_MODE_TIME;
 			}
 		}
 		return damageHero;
@@ -570,7 +570,7 @@ class Level : MonoBehaviour
 					//set PAUSE ON
 					Debug.Log("GAMEPLAY PAUSE = ON");
 					_pauseApplied = true;
-					_gameSpawnTimeScale = 5f;
+					_gameSpawnTimeScale = GameConstants.G_GAME_PAUSE_AMOUNT;
 				}
 			}
 			else
@@ -700,7 +700,7 @@ class Level : MonoBehaviour
 		// before play. OnLevelStarted is sent with false now and with true when play begins.
 		case State.notinit:
 			_banditsSpawnLeft = _data.totalBanditCount;
-			_startupTimer = 3f;
+			_startupTimer = GameConstants.STARTUP_PAUSE;
 			if (OnLevelStarted != null)
 				OnLevelStarted(false);
 			LevelState = State.startupPause;

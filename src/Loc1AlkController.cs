@@ -23,7 +23,7 @@ internal class Loc1AlkController : AIController
         // startup
         if (GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
         {
-            root[0] = new TaskGroup()
+            root[(int)AIMode.normal] = new TaskGroup()
                 .add(new Task_Wait(startupTime))
                 .add(new Task_MoveByPath(Actor.Anim.appear, false, false).forceVisible())
                 .add(new Task_Drink(drinkTime, Actor.Anim.idle2))
@@ -40,18 +40,18 @@ internal class Loc1AlkController : AIController
                 .add(new Task_Die());
 
             // appear
-            root[2] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
+            root[(int)AIMode.wound] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
                 .add(new Task_WaitEnd(Actor.Anim.action));
 
             // fire
-            root[5] = new TaskGroup()
+            root[(int)AIMode.death] = new TaskGroup()
                 .add(new Task_Fire())
                 .add(new Task_MoveByPath(Actor.Anim.hide, false, true))
                 .add(new Task_Die());
         }
         else
         {
-            root[0] = new TaskGroup()
+            root[(int)AIMode.normal] = new TaskGroup()
                 .add(new Task_Wait(startupTime))
                 .add(new Task_MoveByPath(Actor.Anim.appear, false, false).forceVisible())
                 .add(new Task_WaitEnd(Actor.Anim.action, true))
@@ -60,11 +60,11 @@ internal class Loc1AlkController : AIController
                 .add(new Task_Die());
 
             // appear
-            root[2] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
+            root[(int)AIMode.wound] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
                 .add(new Task_WaitEnd(Actor.Anim.action));
 
             // fire
-            root[5] = new TaskGroup()
+            root[(int)AIMode.death] = new TaskGroup()
                 .add(new Task_Fire())
                 .add(new Task_MoveByPath(Actor.Anim.hide, false, true))
                 .add(new Task_Die());

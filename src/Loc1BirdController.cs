@@ -37,8 +37,8 @@ internal class Loc1BirdController : AIController
         kakaEnabled = false;
 
         // fly
-        root[0] = new TaskGroup()
-            .add(new Task_Wait(startupTimeMin + 3f, startupTimeMax + 3f, false, true, false).waitTutorialEnd())
+        root[(int)AIMode.normal] = new TaskGroup()
+            .add(new Task_Wait(startupTimeMin + GameConstants.STARTUP_PAUSE, startupTimeMax + GameConstants.STARTUP_PAUSE, false, true, false).waitTutorialEnd())
             .add(new Task_PlaySound(sAppear))
             .add(new Task_MoveByPath(Actor.Anim.run, true).forceVisible())
             .add(new Task_TutorialStage(GameData.Player.TutorialStage.lv2_bird, TutorialPanel.Mode.press))
@@ -53,7 +53,7 @@ internal class Loc1BirdController : AIController
         // death
         if (GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
         {
-            root[5] = new TaskGroup()
+            root[(int)AIMode.death] = new TaskGroup()
                 .add(new Task_TutorialStage(GameData.Player.TutorialStage.lv2_bird, true))
                 .add(new Task_PlaySound(sFlyOut))
                 .add(new Task_WaitEnd(Actor.Anim.hit))
@@ -61,7 +61,7 @@ internal class Loc1BirdController : AIController
         }
         else
         {
-            root[5] = new TaskGroup()
+            root[(int)AIMode.death] = new TaskGroup()
                 .add(new Task_TutorialStage(GameData.Player.TutorialStage.lv2_bird, true))
                 .add(new Task_PlaySound(sExplode))
                 .add(new Task_WaitEnd(Actor.Anim.death))

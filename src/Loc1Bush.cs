@@ -46,7 +46,7 @@ class Loc1Bush : MonoBehaviour, IUserIntractive {
             this.enabled = false;
         } else {
             if (_lemonsLeft.Count > 0) {
-                Level.S.addCheerBandit(4, 1.5f);
+                Level.S.addCheerBandit(4, GameConstants.BANDIT_CHEER_TIME);
                 int randomIndex = _lemonsLeft.randomIndex();
                 _lemonsLeft[randomIndex].kill();
                 _lemonsLeft.RemoveAt(randomIndex);

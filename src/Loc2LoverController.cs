@@ -19,8 +19,8 @@ internal class Loc2LoverController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // startup
-        root[0] = new TaskGroup()
-            .add(new Task_Wait(hiddenTimeMin + 3, hiddenTimeMax + 3, true, false, false).waitTutorialEnd())
+        root[(int)AIMode.normal] = new TaskGroup()
+            .add(new Task_Wait(hiddenTimeMin + GameConstants.STARTUP_PAUSE, hiddenTimeMax + GameConstants.STARTUP_PAUSE, true, false, false).waitTutorialEnd())
             .add(new Task_OpenWindow())
             .add(new Task_Appear())
             .add(new Task_WaitEnd(Actor.Anim.action))
@@ -28,7 +28,7 @@ internal class Loc2LoverController : AIController
             .add(new Task_CloseWindow());
 
         // death
-        root[5] = new TaskGroup()
+        root[(int)AIMode.death] = new TaskGroup()
             .add(new Task_Hit())
             .add(new Task_SetVisible(false))
             .add(new Task_CloseWindow())

@@ -19,7 +19,7 @@ internal class Loc2LoverEscapeController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // idle
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_Wait(jumpStartDelay))
             .add(new Task_OpenWindow())
             .add(new Task_MoveByPath(Actor.Anim.jump, false, false).forceVisible())
@@ -28,7 +28,7 @@ internal class Loc2LoverEscapeController : AIController
             .add(new Task_Die());
 
         // death
-        root[5] = new TaskGroup()
+        root[(int)AIMode.death] = new TaskGroup()
             .add(new Task_PlaySound(sFallingDown))
             .add(new Task_MoveByPath(Actor.Anim.drop, false, false, true))
             .add(new Task_PlayFx(GameManager.S.prefabs.explosionFx))

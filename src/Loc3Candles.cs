@@ -56,7 +56,7 @@ class Loc3Candles : MonoBehaviour, IUserIntractive
                     _nextTutorialCandle();
                     if(GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
                     {
-                        Level.S.addCheerBandit(4, 1.5f);
+                        Level.S.addCheerBandit(4, GameConstants.BANDIT_CHEER_TIME);
                         GameManager.S.prefabs.playOneShot(sHit, false);
                     };
                 };

@@ -23,14 +23,14 @@ internal class Loc3ElkController : AIController
     {
         // Both groups send _selectRndPath before waiting; path1Wait and path2Wait differ only in
         // the pause before the run.
-        root[0] = new TaskGroup(AIMode.action)
+        root[(int)AIMode.normal] = new TaskGroup(AIMode.action)
             .add(new Task_SendEvent("_selectRndPath"))
             .add(new Task_Wait(path1Wait, -1f, false, false, false))
             .add(new Task_PlaySound(SLRun, true))
             .add(new Task_MoveByPath(Actor.Anim.run, false).pingPongDir())
             .add(new Task_StopLoopedSound());
 
-        root[1] = new TaskGroup()
+        root[(int)AIMode.action] = new TaskGroup()
             .add(new Task_SendEvent("_selectRndPath"))
             .add(new Task_Wait(path2Wait, -1f, false, false, false))
             .add(new Task_PlaySound(SLRun, true))

@@ -19,15 +19,15 @@ internal class Loc3ElkPlaceController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // idle
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_Idle(Actor.Anim.idle));
 
         // normal
-        root[2] = new TaskGroup(AIMode.normal)
+        root[(int)AIMode.wound] = new TaskGroup(AIMode.normal)
             .add(new Task_WaitEnd(Actor.Anim.wound));
 
         // death
-        root[5] = new TaskGroup()
+        root[(int)AIMode.death] = new TaskGroup()
             .add(new Task_WaitEnd(Actor.Anim.hit))
             .add(new Task_Idle(Actor.Anim.idle2));
     }

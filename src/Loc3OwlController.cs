@@ -19,15 +19,15 @@ internal class Loc3OwlController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // idle
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_Idle(Actor.Anim.idle));
 
         // normal
-        root[2] = new TaskGroup(AIMode.normal)
+        root[(int)AIMode.wound] = new TaskGroup(AIMode.normal)
             .add(new Task_WaitEnd(Actor.Anim.wound));
 
         // action
-        root[1] = new TaskGroup()
+        root[(int)AIMode.action] = new TaskGroup()
             .add(new Task_WaitEnd(Actor.Anim.action))
             .add(new Task_ScaleWithFade(Actor.Anim.run, true, false))
             .add(new Task_Die());

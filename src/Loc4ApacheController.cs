@@ -23,7 +23,7 @@ internal class Loc4ApacheController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // idle
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_Set(Actor.Anim.idle))
             .add(new Task_Wait(idleTimeMin, idleTimeMax, false, false, true))
             .add(new Task_Set(Actor.Anim.idle2))
@@ -31,7 +31,7 @@ internal class Loc4ApacheController : AIController
             .add(new Task_WaitEnd(Actor.Anim.action, true));
 
         // normal
-        root[2] = new TaskGroup(AIMode.normal)
+        root[(int)AIMode.wound] = new TaskGroup(AIMode.normal)
             .add(new Task_PlaySound(SFire))
             .add(new Task_WaitEnd(Actor.Anim.fire));
     }

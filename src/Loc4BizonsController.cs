@@ -22,12 +22,12 @@ internal class Loc4BizonsController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // idle
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_Wait(idleTimeMin, idleTimeMax, true, false, true))
             .add(new Task_WaitEnd(Actor.Anim.action, true));
 
         // normal
-        root[2] = new TaskGroup(AIMode.normal)
+        root[(int)AIMode.wound] = new TaskGroup(AIMode.normal)
             .add(new Task_WaitEnd(Actor.Anim.wound));
     }
 

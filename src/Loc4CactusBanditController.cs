@@ -24,9 +24,9 @@ internal class Loc4CactusBanditController : AIController
 
     protected override void _init(ref TaskGroup[] root)
     {
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_Set(Actor.Anim.idle2))
-            .add(new Task_Wait(startupTimeMin + 3, startupTimeMax + 3, false, true, false))
+            .add(new Task_Wait(startupTimeMin + GameConstants.STARTUP_PAUSE, startupTimeMax + GameConstants.STARTUP_PAUSE, false, true, false))
             .add(new Task_WaitEnd(Actor.Anim.appear))
             .add(new Task_Anchor())
             .add(new Task_Wait(visibleTimeMin, visibleTimeMax))
@@ -37,10 +37,10 @@ internal class Loc4CactusBanditController : AIController
 
         // Normal mode resumes from Task_Anchor, so the wound animation plays only once he has
         // appeared.
-        root[2] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
+        root[(int)AIMode.wound] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
             .add(new Task_WaitEnd(Actor.Anim.wound));
 
-        root[5] = TaskGroup.death(new Task_Hit());
+        root[(int)AIMode.death] = TaskGroup.death(new Task_Hit());
     }
 
     public override void onShoot()

@@ -30,16 +30,16 @@ internal class Loc4GriffinController : AIController
         };
 
         // idle
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_Wait(idleTimeMin, idleTimeMax, true, false, true))
             .add(new Task_RandomSingle(Actor.Anim.dance1, Actor.Anim.dance3, UnityEngine.Random.seed));
 
         // normal
-        root[1] = new TaskGroup(AIMode.normal)
+        root[(int)AIMode.action] = new TaskGroup(AIMode.normal)
             .add(new Task_WaitEnd(Actor.Anim.wound));
 
         // death
-        root[5] = new TaskGroup()
+        root[(int)AIMode.death] = new TaskGroup()
             .add(new Task_WaitEnd(Actor.Anim.hit))
             .add(new Task_Die());
     }

@@ -18,7 +18,7 @@ internal class Loc4MgPlayerController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // idle
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_MoveByPath(Actor.Anim.run, false))
             .add(new Task_WaitEnd(Actor.Anim.appear, true))
             .add(new Task_Die());

@@ -19,7 +19,7 @@ internal class Loc4TntBanditController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // idle
-        root[0] = new TaskGroup(AIMode.action)
+        root[(int)AIMode.normal] = new TaskGroup(AIMode.action)
             .add(new Task_Appear())
             .add(new Task_Anchor())
             .add(new Task_WaitEnd(Actor.Anim.action, -1f, true, true))
@@ -29,16 +29,16 @@ internal class Loc4TntBanditController : AIController
             .add(new Task_Hide());
 
         // normal
-        root[2] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
+        root[(int)AIMode.wound] = new TaskGroup(AIMode.normal, typeof(Task_Anchor))
             .add(new Task_WaitEnd(Actor.Anim.wound));
 
         // action
-        root[1] = new TaskGroup()
+        root[(int)AIMode.action] = new TaskGroup()
             .add(new Task_SetVisible(false))
             .add(new Task_Idle(Actor.Anim.idle));
 
         // death
-        root[5] = new TaskGroup()
+        root[(int)AIMode.death] = new TaskGroup()
             .add(new Task_Die());
     }
 

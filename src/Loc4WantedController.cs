@@ -23,7 +23,7 @@ internal class Loc4WantedController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // idle
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_Wait(idleTimeMin, idleTimeMax, true, false, true))
             .add(new Task_WaitEnd(Actor.Anim.action, laughTime, true))
             .add(new Task_WaitEnd(Actor.Anim.fire, true))
@@ -32,7 +32,7 @@ internal class Loc4WantedController : AIController
         // normal
         if (GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
         {
-            root[2] = new TaskGroup(AIMode.normal)
+            root[(int)AIMode.wound] = new TaskGroup(AIMode.normal)
                 .add(new Task_TutorialStage(GameData.Player.TutorialStage.lv7_wanted, true))
                 .add(new Task_WaitEnd(Actor.Anim.hit))
                 .add(new Task_Wait(idleTimeMin, idleTimeMax, Actor.Anim.idle2, false, true))
@@ -40,7 +40,7 @@ internal class Loc4WantedController : AIController
         }
         else
         {
-            root[2] = new TaskGroup(AIMode.normal)
+            root[(int)AIMode.wound] = new TaskGroup(AIMode.normal)
                 .add(new Task_WaitEnd(Actor.Anim.hit))
                 .add(new Task_Wait(idleTimeMin, idleTimeMax, Actor.Anim.idle2, false, true))
                 .add(new Task_WaitEnd(Actor.Anim.appear));

@@ -23,7 +23,7 @@ internal class NPCFullController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // idle
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_OpenWindow())
             .add(new Task_SetVisible(true))
             .add(new Task_JumpUp(true))
@@ -39,7 +39,7 @@ internal class NPCFullController : AIController
             .add(new Task_Die());
 
         // cheer
-        root[4] = new TaskGroup()
+        root[(int)AIMode.cheer] = new TaskGroup()
             .add(new Task_WaitSignal(Actor.Anim.cheer))
             .add(new Task_JumpUp(false))
             .add(new Task_JumpFly(false))
@@ -49,7 +49,7 @@ internal class NPCFullController : AIController
             .add(new Task_Die());
 
         // laugh
-        root[3] = new TaskGroup()
+        root[(int)AIMode.laugh] = new TaskGroup()
             .add(new Task_WaitSignal(Actor.Anim.laugh))
             .add(new Task_JumpUp(false))
             .add(new Task_JumpFly(false))
@@ -61,13 +61,13 @@ internal class NPCFullController : AIController
         // fire
         if (killWithRifle && (GameManager.S.player.currentWeapon == GameData.Weapon.rifle))
         {
-            root[5] = new TaskGroup()
+            root[(int)AIMode.death] = new TaskGroup()
                 .add(new Task_Hit())
                 .add(new Task_Die());
         }
         else
         {
-            root[5] = new TaskGroup()
+            root[(int)AIMode.death] = new TaskGroup()
                 .addWithJokes(new Task_Fire(false))
                 .add(new Task_JumpUp(false))
                 .add(new Task_JumpFly(false))

@@ -20,7 +20,7 @@ internal class NPCHalfController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // idle
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_OpenWindow())
             .add(new Task_Appear())
             .addWithJokes(new Task_WaitEnd(Actor.Anim.action))
@@ -30,14 +30,14 @@ internal class NPCHalfController : AIController
             .add(new Task_Die());
 
         // cheer
-        root[4] = new TaskGroup()
+        root[(int)AIMode.cheer] = new TaskGroup()
             .add(new Task_WaitSignal(Actor.Anim.cheer))
             .add(new Task_Hide())
             .add(new Task_CloseWindow())
             .add(new Task_Die());
 
         // laugh
-        root[3] = new TaskGroup()
+        root[(int)AIMode.laugh] = new TaskGroup()
             .add(new Task_WaitSignal(Actor.Anim.laugh))
             .add(new Task_Hide())
             .add(new Task_CloseWindow())
@@ -46,13 +46,13 @@ internal class NPCHalfController : AIController
         // fire
         if (killWithRifle && (GameManager.S.player.currentWeapon == GameData.Weapon.rifle))
         {
-            root[5] = new TaskGroup()
+            root[(int)AIMode.death] = new TaskGroup()
                 .add(new Task_Hit())
                 .add(new Task_Die());
         }
         else
         {
-            root[5] = new TaskGroup()
+            root[(int)AIMode.death] = new TaskGroup()
                 .addWithJokes(new Task_Fire(false))
                 .add(new Task_Laugh())
                 .add(new Task_Hide())

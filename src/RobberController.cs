@@ -18,13 +18,13 @@ internal class RobberController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // startup
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_OpenWindow())
             .add(new Task_MoveByPath(Actor.Anim.walk, true, false, false))
             .add(new Task_Die());
 
         // death
-        root[5] = new TaskGroup()
+        root[(int)AIMode.death] = new TaskGroup()
             .add(new Task_Hit())
             .add(new Task_Die());
     }

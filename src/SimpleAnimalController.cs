@@ -29,7 +29,7 @@ internal class SimpleAnimalController : AIController
             if (sAppear != null)
                 idleGroup.add(new Task_PlaySound(sAppear));
             idleGroup.add(new Task_Wait(waitTimeMin, waitTimeMax));
-            root[0] = idleGroup;
+            root[(int)AIMode.normal] = idleGroup;
         }
         else
         {
@@ -37,11 +37,11 @@ internal class SimpleAnimalController : AIController
             if (sAppear != null)
                 idleGroup.add(new Task_PlaySound(sAppear));
             idleGroup.add(new Task_Idle(Actor.Anim.idle));
-            root[0] = idleGroup;
+            root[(int)AIMode.normal] = idleGroup;
         }
 
         // death
-        root[5] = new TaskGroup()
+        root[(int)AIMode.death] = new TaskGroup()
             .add(hasHitAnim ? new Task_Hit() : null)
             .add(new Task_Move(Actor.Anim.run))
             .add(new Task_Die());

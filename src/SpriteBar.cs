@@ -27,7 +27,7 @@ class SpriteBar : MonoBehaviour {
 
     private int _getHitPoints() {
         // Without a level, five hearts are shown.
-        return Level.S == null ? 5 : Level.S.hitPoints;
+        return Level.S == null ? Core.GameConstants.G_PLAYER_LIVES : Level.S.hitPoints;
     }
 
     private void _updateView() {

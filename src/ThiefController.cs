@@ -18,7 +18,7 @@ internal class ThiefController : AIController
     protected override void _init(ref TaskGroup[] root)
     {
         // startup
-        root[0] = new TaskGroup()
+        root[(int)AIMode.normal] = new TaskGroup()
             .add(new Task_Move(Actor.Anim.walk))
             .add(new Task_Die());
 
@@ -26,14 +26,14 @@ internal class ThiefController : AIController
         // removed at once.
         if (GameManager.S.player.currentWeapon == GameData.Weapon.pistol)
         {
-            root[5] = new TaskGroup()
+            root[(int)AIMode.death] = new TaskGroup()
                 .add(new Task_Hit())
                 .add(new Task_Move(Actor.Anim.run))
                 .add(new Task_Die());
         }
         else
         {
-            root[5] = new TaskGroup()
+            root[(int)AIMode.death] = new TaskGroup()
                 .add(new Task_HitRifle())
                 .add(new Task_Die());
         }

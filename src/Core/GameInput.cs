@@ -118,7 +118,7 @@ namespace Core
         public void doHitTest(Vector3 fromPosition, bool actorsOnly)
         {
             Camera camera = Camera.main;
-            Ray ray = new Ray(fromPosition, new Vector3(0, 0, 1));
+            Ray ray = new Ray(fromPosition, Vector3.forward);
             
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit, camera.farClipPlane))

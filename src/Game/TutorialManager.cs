@@ -59,8 +59,8 @@ internal class TutorialManager {
 		Debug.Log("[Tutorial] _level=" + _level);
 
 		// Stats
-		for (int i = 0; i < 50; i++) {
-			// Stages are probed by integer up to 50; values not defined in the enum are skipped
+		for (int i = 0; i < (int)Player.TutorialStage.__COUNT; i++) {
+			// Stages are probed by integer up to __COUNT; values not defined in the enum are skipped
 			// before logging.
 			int l = GameData.Player.getStageLevel((Player.TutorialStage)i);
 			if (l != _level) {
@@ -128,7 +128,7 @@ internal class TutorialManager {
 		if (! Level.S.IsWin) {
 			return;
 		}
-		for (int i = 0; i < 50; i++) {
+		for (int i = 0; i < (int)Player.TutorialStage.__COUNT; i++) {
 			int l = Player.getStageLevel((Player.TutorialStage)i);
 			if (l != Level.S.currentLevel) {
 				continue;
