@@ -303,18 +303,18 @@ abstract class Actor : MonoBehaviour, AI.IAIActor, IUserIntractive, ISoundCharac
 		// count is used. Only an actor that was shot scores.
 		if(_aliveTime >= 0 && _wasHit)
 		{
-			float alt = scoreCount;
+			float timedScore = scoreCount;
 			for(int i = 0; i < GameConstants.BANDIT_SCORE_TIME.Length; i++)
 			{
 				float t = GameConstants.BANDIT_SCORE_TIME[i];
 				if(t < 0 || _aliveTime <= t)
 				{
-					alt *= GameConstants.BANDIT_SCORE_MULT[i];
+					timedScore *= GameConstants.BANDIT_SCORE_MULT[i];
 					break;
 				}
 			}
 
-			int score = Mathf.FloorToInt(Level.S.Data.scoreMultiply * alt);
+			int score = Mathf.FloorToInt(Level.S.Data.scoreMultiply * timedScore);
 			Level.S.addScores(score);
 		}
 
@@ -659,9 +659,9 @@ abstract class Actor : MonoBehaviour, AI.IAIActor, IUserIntractive, ISoundCharac
     {
 		// Jump time grows with offset length at 4000 units per second. An offset of 800 takes 0.2
 		// s, and a fade spawn takes at least 0.1 s.
-		float linear = new Vector2(_visibleOffsetX, _visibleOffsetY).magnitude;
+		float offsetLength = new Vector2(_visibleOffsetX, _visibleOffsetY).magnitude;
 		
-		float time = linear / GameConstants.BANDIT_JUMP_SPEED;
+		float time = offsetLength / GameConstants.BANDIT_JUMP_SPEED;
 		if(_fadeSpawn)
 			time = Mathf.Max(time, GameConstants.BANDIT_FADE_TIME);
 		

@@ -62,9 +62,9 @@ class AnimalThief : BaseThief {
 
         // correct animal position
         {
-            Vector3 bssPos = _animal.rope.localPosition;
+            Vector3 animalRopePos = _animal.rope.localPosition;
             Vector3 ropeEndPos = ropeEnd.localPosition;
-            animal.transform.setX(animal.transform.localPosition.x + ropeEndPos.x - bssPos.x);
+            animal.transform.setX(animal.transform.localPosition.x + ropeEndPos.x - animalRopePos.x);
         }
 
         // Matching the speeds keeps the rope length constant while the pair walks.
@@ -91,12 +91,12 @@ class AnimalThief : BaseThief {
         if (_animal == null) return;
 
         // Correct rope angle
-        Vector3 pre = _animal.rope.position;
-        Vector3 post = rope.transform.position;
+        Vector3 animalRopePos = _animal.rope.position;
+        Vector3 ropePos = rope.transform.position;
 
         // The rope is rotated about z to point from its own position toward the animal's rope
         // point.
-        Vector3 delta = pre - post;
+        Vector3 delta = animalRopePos - ropePos;
         float angle = Mathf.Atan2(delta.y, delta.x) * Mathf.Rad2Deg;
 
         rope.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);

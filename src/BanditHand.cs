@@ -11,9 +11,9 @@ internal class BanditHand : ActorHand {
 	/// </summary>
 	protected override void _doFireEffect() {
 		if (canHitPlayer) {
-			bool isSet = Level.S.hitPlayer(1);
+			bool playerHit = Level.S.hitPlayer(1);
 			if (sound != null) {
-				sound.setBigLaughNext(isSet);
+				sound.setBigLaughNext(playerHit);
 			}
 		}
 

@@ -18,7 +18,7 @@ class GogoSpawner : MonoBehaviour, IAIWorld
 
     Actor _actor = null;
 
-    public System.Func<GogoSpawner, bool> OnSheckSignal;
+    public System.Func<GogoSpawner, bool> OnCheckSignal;
     public System.Action OnActorHit;
 
 	// Use this for initialization
@@ -126,7 +126,7 @@ class GogoSpawner : MonoBehaviour, IAIWorld
     public bool isSignalReady()
     {
         // With no handler set the signal is always ready.
-        return OnSheckSignal != null ? OnSheckSignal(this) : true;
+        return OnCheckSignal != null ? OnCheckSignal(this) : true;
     }
     public void applyFade(float k)
     {

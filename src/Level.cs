@@ -256,9 +256,9 @@ class Level : MonoBehaviour
 	
 	public void applySoundSettings(bool ignorePause = false)
 	{
-		AudioSource[] array = GetComponentsInChildren<AudioSource>(true);
+		AudioSource[] audioSources = GetComponentsInChildren<AudioSource>(true);
 		int v = (GlobalSettings.S.soundEnabled && (ignorePause || !GameTime.gamePaused)) ? 1 : 0;
-		foreach (AudioSource c in array)
+		foreach (AudioSource c in audioSources)
 		{
 			if (c.name == "uiSound")
 				continue;

@@ -15,7 +15,7 @@ class Loc1Bush : MonoBehaviour, IUserIntractive {
 #region Interface 'GameObject'
 
     void Start() {
-        _numLemonsLeft = lemons.Length;
+        _numLemonsGrowing = lemons.Length;
         foreach (var l in lemons) {
             _lemonsLeft.Add(l.GetExistingComponent<Destructable>());
             l.setVisible(false);
@@ -25,7 +25,7 @@ class Loc1Bush : MonoBehaviour, IUserIntractive {
             foreach (var l in lemons) {
                 l.play(true, UnityEngine.Random.Range(0.0f, lemonDelayRnd));
                 l.OnAnimFinished += delegate {
-                    _numLemonsLeft--;
+                    _numLemonsGrowing--;
                 };
             }
         };
@@ -36,7 +36,7 @@ class Loc1Bush : MonoBehaviour, IUserIntractive {
 #region Interface 'IUserIntractive'
 
     public void onHitTest(Vector3 point, GameData.Weapon weapon, GameObject obj) {
-        if (_numLemonsLeft > 0) return;
+        if (_numLemonsGrowing > 0) return;
 
         if (GameManager.S.player.currentWeapon == GameData.Weapon.rifle) {
             foreach (var l in _lemonsLeft) {
@@ -61,7 +61,7 @@ class Loc1Bush : MonoBehaviour, IUserIntractive {
 #region Internal
 
     List<Destructable> _lemonsLeft = new List<Destructable>();
-    int _numLemonsLeft;
+    int _numLemonsGrowing;
 
 #endregion // Internal
 } // class 'Loc1Bush'

@@ -74,8 +74,8 @@ class Loc3Frame : MonoBehaviour, IUserIntractive
             _cameraHitAnim.looped = true;
             _cameraHitAnim.play(true);
 
-            foreach (var ufo in dust)
-                ufo.doShow();
+            foreach (var dustRoot in dust)
+                dustRoot.doShow();
         }
     }
 

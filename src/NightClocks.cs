@@ -24,12 +24,12 @@ class NightClocks : MonoBehaviour, IUserIntractive {
 		// Frame events in the clips do the actual day/night switch, and they keep _isNight in step
 		// with it.
 		_animation.AnimationEventTriggered += (tk2dSpriteAnimator a, tk2dSpriteAnimationClip c, int f) => {
-			var eeve =c.frames[f].eventInfo;
-			if(eeve == "night_on") {
+			var eventInfo =c.frames[f].eventInfo;
+			if(eventInfo == "night_on") {
 				_isNight = true;
 				Level.S.setNight();
 			}
-			else  if(eeve == "night_off") {
+			else  if(eventInfo == "night_off") {
 				_isNight = false;
 				Level.S.setDay();
 			}

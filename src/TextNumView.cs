@@ -121,8 +121,8 @@ class TextNumView : MonoBehaviour {
         if (_value <= 0) {
             _addDigit(0, ref posX);
         } else {
-		    for (int num = _value; num > 0; num /= 10) {
-                _addDigit(num % 10, ref posX);
+		    for (int rest = _value; rest > 0; rest /= 10) {
+                _addDigit(rest % 10, ref posX);
             }
         }
 

@@ -9,13 +9,13 @@ using Core;
 class Window_FullVersion : BaseWindow {
 
     public float visibleTimer = 10;
-    private float _frameTimer = -1;
+    private float _visibleTimer = -1;
 
     public override void onShow(params System.Object[] args) {
 
         base.onShow(args);
         
-        _frameTimer = visibleTimer;
+        _visibleTimer = visibleTimer;
 
 		GoogleAnalytics.LogScreen("FullVersion"); 
 	}
@@ -41,11 +41,11 @@ class Window_FullVersion : BaseWindow {
     }
 
     protected override void _onUpdate(float dt) {
-        if(_frameTimer > 0) {
-            _frameTimer -= dt;
+        if(_visibleTimer > 0) {
+            _visibleTimer -= dt;
             // Reset to -1 so the automatic close fires only once.
-            if(_frameTimer <= 0) {
-                _frameTimer = -1;
+            if(_visibleTimer <= 0) {
+                _visibleTimer = -1;
 
                 onWindow_Click();
             }

@@ -53,10 +53,10 @@ class Window_Game: Core.BaseWindow
         
         var anim = startCloud.GetComponent<tk2dSpriteAnimator>();
         
-        var len = anim.GetClipByName("level_start_hide");
+        var hideClip = anim.GetClipByName("level_start_hide");
         // Length in seconds of the hide clip, used to start hiding ahead of time. Example: 12
         // frames at 24 fps is 0.5 s.
-        _cloudHideLen = len.frames.Length/len.fps;
+        _cloudHideLen = hideClip.frames.Length/hideClip.fps;
         
         // When the hide clip ends, the cloud disappears. When any other clip ends (the show clip),
         // the level number appears with a sound.
