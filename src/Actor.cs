@@ -279,8 +279,7 @@ abstract class Actor : MonoBehaviour, AI.IAIActor, IUserIntractive, ISoundCharac
 
 	public float Velocity {
 		get { 
-			float t = State == Actor.Anim.walk ? walkSpeed : runSpeed;
-			return t * _dir;
+			return (State == Actor.Anim.walk ? walkSpeed : runSpeed) * _dir;
 		}
 	}
 	
@@ -378,8 +377,7 @@ abstract class Actor : MonoBehaviour, AI.IAIActor, IUserIntractive, ISoundCharac
 		_sprite = GetComponent<tk2dBaseSprite>();
 		_clippedSprite = GetComponent<tk2dClippedSprite>();
 
-		AnimData[] adata = _getAnimData();
-		foreach(var d in adata)
+		foreach(var d in _getAnimData())
 		{
 			// This throws if no tk2dSpriteAnimator is attached. GetClipByName may give a null
 			// clip, which is kept and fails later in play().
@@ -703,8 +701,7 @@ abstract class Actor : MonoBehaviour, AI.IAIActor, IUserIntractive, ISoundCharac
 		
 		// Clipping is measured from the sprite's right bound, flipped when mirrored. rc.x is the
 		// clip fraction of the width: negative without flip, and clamped to at least 0 with flip.
-		float sg = clipGlobalX - spriteGlobalX;
-		float clip = bounds.max.x - sg;
+		float clip = bounds.max.x - (clipGlobalX - spriteGlobalX);
 		
 		if(_mirrorX)
 			clip = bounds.size.x - clip;

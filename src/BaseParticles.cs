@@ -35,7 +35,7 @@ abstract class BaseParticles : MonoBehaviour, IPoolObject {
 
     void Update()
     {
-        if (_isSpawned == false) return;
+        if (!_isSpawned) return;
 
         // Paused effects run on real Time.deltaTime, the rest on game time so they stop with the
         // game.

@@ -18,9 +18,8 @@ class ChickenController: AIController
 
     protected override void _init(ref AI.TaskGroup[] root)
     {
-        var idleGroup = new AI.TaskGroup();
-        idleGroup.add(new AI.Task_Idle(Actor.Anim.idle));
-        root[(int)AIMode.normal] = idleGroup;
+        root[(int)AIMode.normal] = new AI.TaskGroup()
+            .add(new AI.Task_Idle(Actor.Anim.idle));
             
         // When hit, runs off, comes back mirrored, and stops at a random x in the middle 30% of
         // the screen.

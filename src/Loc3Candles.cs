@@ -58,7 +58,7 @@ class Loc3Candles : MonoBehaviour, IUserIntractive
                     {
                         Level.S.addCheerBandit(4, GameConstants.BANDIT_CHEER_TIME);
                         GameManager.S.prefabs.playOneShot(sHit, false);
-                    };
+                    }
                 };
         }
 

@@ -32,8 +32,7 @@ class Loc3Crock : MonoBehaviour, IUserIntractive
 
         _animator = GetComponent<tk2dSpriteAnimator>();
 
-        tk2dSpriteAnimationClip clip = _animator.DefaultClip;
-        string name = clip.name;
+        string name = _animator.DefaultClip.name;
         // Prefix is the default clip's name up to and including the first '_'; with no '_' it is
         // empty.
         int u = name.IndexOf('_');

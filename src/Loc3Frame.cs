@@ -11,7 +11,7 @@ class Loc3Frame : MonoBehaviour, IUserIntractive
 {
     List<Loc3Layer> _layers;
 
-    public UnityEngine.GameObject fragPrefab;
+    public GameObject fragPrefab;
 
     HitAnimation _cameraHitAnim;
     public ttFallDown loc3Parts;
@@ -28,7 +28,7 @@ class Loc3Frame : MonoBehaviour, IUserIntractive
         if (!Application.isPlaying)
             return;
 
-        _layers = new System.Collections.Generic.List<Loc3Layer>(Level.S.GetComponentsInChildren<Loc3Layer>());
+        _layers = new List<Loc3Layer>(Level.S.GetComponentsInChildren<Loc3Layer>());
         foreach (var layer in _layers)
         {
             // Each destroyed layer reports here, which drives the collapse.
@@ -80,7 +80,7 @@ class Loc3Frame : MonoBehaviour, IUserIntractive
     }
 
     #region IUserIntractive implementation
-    public void onHitTest(Vector3 point, GameData.Weapon weapon, UnityEngine.GameObject obj)
+    public void onHitTest(Vector3 point, GameData.Weapon weapon, GameObject obj)
     {
         if(_layers.Count > 0)
             _layers.randomItem().onHit(point);

@@ -48,7 +48,7 @@ class PlayerPlace : MonoBehaviour
 
         // Hits per piece, for example 10 HP over 4 pieces gives 2.5. It is 0 when there are no
         // pieces, and then onHit only lowers HP.
-        _partLifeCurrent = _partLife = count > 0 ? ((float)hp / (float)count) : 0.0f;
+        _partLifeCurrent = _partLife = count > 0 ? ((float)hp / count) : 0.0f;
         IsAlive = true;
     }
 

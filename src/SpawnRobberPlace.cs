@@ -49,7 +49,6 @@ class SpawnRobberPlace : SpawnPlace
 	
 	private GameObject _spawn() {
         Actor p = prefabs[Random.Range(0, prefabs.Length)];
-        GameObject actor = Instantiate(p.gameObject) as GameObject;
-        return actor;
+        return Instantiate(p.gameObject) as GameObject;
 	}
 }

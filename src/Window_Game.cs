@@ -131,8 +131,7 @@ class Window_Game: Core.BaseWindow
     {
         imgPlayerHit.IsEnabled = true;
 
-        var s = GameManager.S.sfxManager;
-        s.spawnInstant
+        GameManager.S.sfxManager.spawnInstant
         (
             pHeart.transform, 
             GameManager.S.prefabs.playerHeartFx, Vector3.one,

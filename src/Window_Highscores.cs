@@ -11,9 +11,8 @@ class Window_Highscores: Core.BaseWindow
         base.onShow(args);
         if (txtSecrets != null)
         {
-            float sc = GameManager.S.player.calculateJokePercent();
             // The fraction is shown as a whole percent, rounded up: 0.333 becomes 34.
-            txtSecrets.Value = Mathf.CeilToInt(sc*100);
+            txtSecrets.Value = Mathf.CeilToInt(GameManager.S.player.calculateJokePercent()*100);
         }
         txtScores.Value = GameManager.S.player.scoreCount;
         

@@ -15,7 +15,7 @@ class Loc3Elk : Actor
     };
     protected override AnimData[] _getAnimData()
     {
-        return Loc3Elk.g_animData;
+        return g_animData;
     }
     protected override Anim _getIdleName()
     {
@@ -46,7 +46,7 @@ class Loc3ElkPlace : Actor
     };
     protected override AnimData[] _getAnimData()
     {
-        return Loc3ElkPlace.g_animData;
+        return g_animData;
     }
     protected override Anim _getIdleName()
     {
@@ -58,7 +58,7 @@ class Loc3ElkPlace : Actor
         if (curHitPoints == 0 || weapon == Weapon.rifle)
             kill();
         else
-            AIMode = global::AIController.AIMode.wound;
+            AIMode = AIController.AIMode.wound;
     }
     public override void Start()
     {

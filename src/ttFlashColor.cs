@@ -82,9 +82,7 @@ class ttFlashColor : MonoBehaviour {
         } else
             c = Color.Lerp ( targetColor, baseColor, _k * 2 - 1 );
 
-        var spts = GetComponentsInChildren<tk2dSprite> ();
-
-        foreach ( var s in spts ) {
+        foreach ( var s in GetComponentsInChildren<tk2dSprite> () ) {
             s.color = c;
         }
     }

@@ -133,8 +133,7 @@ namespace AI
             _k = Mathf.Min(_k + delta, 1.0f);
 
             float k = _currentInverse ? 1.0f - _k : _k;
-            var pos = spline.GetPositionOnSpline(k);
-            ctx.owner.Transform.position = pos;
+            ctx.owner.Transform.position = spline.GetPositionOnSpline(k);
 
             Vector2 scale = ctx.world.PathScale;
             // Scale follows the position on the spline (k), while the fade follows the progress

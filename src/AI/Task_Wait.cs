@@ -93,7 +93,7 @@ namespace AI
     {
         Actor.Anim _state;
 
-        public Task_WaitInfinity([System.Runtime.InteropServices.Optional, System.Runtime.InteropServices.DefaultParameterValue(Actor.Anim.EMPTY)] Actor.Anim state)
+        public Task_WaitInfinity(Actor.Anim state = Actor.Anim.EMPTY)
         {
             _state = state;
         }

@@ -94,8 +94,7 @@ namespace Core
                 // Hold and release are forwarded only for a press that began here.
                 if (_mousePressed)
                 {
-                    Camera camera = Camera.main;
-                    Ray ray = camera.ScreenPointToRay(Input.mousePosition);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                     Level.S.uiPress(ray.origin);
                 }
             }
@@ -103,8 +102,7 @@ namespace Core
             {
                 if (_mousePressed)
                 {
-                    Camera camera = Camera.main;
-                    Ray ray = camera.ScreenPointToRay(Input.mousePosition);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                     Level.S.uiEndPress(ray.origin);
                     _mousePressed = false;
                 }

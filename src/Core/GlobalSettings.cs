@@ -29,7 +29,7 @@ namespace Core
         {
             get 
             {
-                if (_soundEnabled == null || !_soundEnabled.HasValue)
+                if (!_soundEnabled.HasValue)
                 {
                     _soundEnabled = PlayerPrefs.GetInt("soundEnabled", 1) == 1;
                 }

@@ -73,7 +73,7 @@ namespace Core
 
         public T pushWindowAs<T>(Window name, params object[] args) where T : IWindow
         {
-            return (T)(object)pushWindow(name, args);
+            return (T)pushWindow(name, args);
         }
 
         public IWindow pushWindow(Window name, params object[] args)
@@ -169,10 +169,8 @@ namespace Core
 
         private WindowData _create(Window name)
         {
-            GameObject window = null;
-
             // For example, Window.MainMenu loads "ui/Window_MainMenu".
-            window = Resources.Load("ui/Window_" + name) as GameObject;
+            GameObject window = Resources.Load("ui/Window_" + name) as GameObject;
 
             if (window == null)
                 throw new Exception("Cannot load window: " + name);

@@ -220,7 +220,7 @@ namespace GameData
         {
             // Jokes from mg_level17 up are weapon-independent extras; the rest are filed under
             // currentWeapon, which must be pistol or rifle.
-            bool extraJoke = (int)joke >= (int)GameConstants.JokeName.mg_level17;
+            bool extraJoke = joke >= GameConstants.JokeName.mg_level17;
             if (extraJoke)
             {
                 if (_extraJokes.IndexOf(joke) < 0)
