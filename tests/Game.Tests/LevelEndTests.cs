@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Stage = GameData.Player.TutorialStage;
 
-/// Jobs 15-18: the level's end (win, unlock, ending, loss), Pause, the HUD and the tutorial, driven
+/// The level's end (win, unlock, ending, loss), Pause, the HUD and the tutorial, driven
 /// through the host's level scene with taps, clicks and keys.
 public class LevelEndTests
 {

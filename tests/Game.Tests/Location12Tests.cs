@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Joke = Core.GameConstants.JokeName;
 
-/// Job 25, locations 1 and 2: the joke objects a location scene holds are put under the level stand-in
+/// Locations 1 and 2: the joke objects a location scene holds are put under the level stand-in
 /// and shot with the weapon of a pistol level and of a rifle level; each reacts by its weapon branch
 /// and opens its joke, which the end of the level counts into the secrets percent.
 public class Location12Tests

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Joke = Core.GameConstants.JokeName;
 
-/// Job 25 for locations 3 and 4: the joke objects a location scene holds are put under the level
+/// Locations 3 and 4: the joke objects a location scene holds are put under the level
 /// stand-in and shot with the level's weapon through taps; each opens its joke, which the level's end
 /// hands to the player and the secrets percent counts.
 public class Location34Tests

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using W = Core.WindowManager.Window;
 
-/// Jobs 1-8 (menus and flow), through the host's start scene, and the rules they rest on.
+/// Menus and flow, through the host's start scene, and the rules they rest on.
 public class MenuTests
 {
     static WindowManager wm { get { return GameManager.S.windowManager; } }
@@ -177,7 +177,7 @@ public class MenuTests
         Assert.False(GlobalSettings.S.needAutoContinue);
     }
 
-    // Job 6: at the end of level index 16 the stars cloud shows; a star pressed (shot under the
+    // At the end of level index 16 the stars cloud shows; a star pressed (shot under the
     // rifle UI) rates once the cloud times out, and the next main menu resumes the campaign.
     [Fact]
     public void rateStarAtLevelEndResumesCampaignAfterCloudTimeout()

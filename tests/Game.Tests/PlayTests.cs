@@ -5,7 +5,7 @@ using Core;
 using UnityEngine;
 using Xunit;
 
-/// Jobs 10-14 in the host's level stand-in: level start and spawning, shooting and scoring,
+/// In the host's level stand-in: level start and spawning, shooting and scoring,
 /// bandits shooting back, cover and hero mode, reload; and the rules they rest on.
 public class PlayTests
 {

@@ -2,7 +2,7 @@ using System.IO;
 using GameData;
 using Xunit;
 
-/// Job 9: progress and settings survive a restart; a damaged file starts a new game.
+/// Progress and settings survive a restart; a damaged file starts a new game.
 public class ProgressTests
 {
     static Player load()

@@ -5,7 +5,7 @@ using GameData;
 using UnityEngine;
 using Xunit;
 
-/// Jobs 22-23: minigun levels won by breaking their LevelItems under held fire, with their extra
+/// Minigun levels won by breaking their LevelItems under held fire, with their extra
 /// jokes; breakable scenery and the barn door that lets the thieves out. Scenes are not written:
 /// each test puts its props into the level stand-in before the level wakes, as a scene holds them.
 public class SceneryTests
@@ -64,7 +64,7 @@ public class SceneryTests
         return !c.GetComponent<Collider>().enabled;
     }
 
-    // Job 22: the level ends when its last LevelItem falls, not before; each takes its hit points.
+    // The level ends when its last LevelItem falls, not before; each takes its hit points.
     [Fact]
     public void minigunLevelEndsWhenItsBuildingsFall()
     {
@@ -92,7 +92,7 @@ public class SceneryTests
         Assert.Equal(0.1f, GameManager.S.player.calculateJokePercent(), 3);
     }
 
-    // Job 22, location 3: the frame's hits wear down its layers; when the last goes input stops,
+    // Location 3: the frame's hits wear down its layers; when the last goes input stops,
     // the parts fall and their landing ends the level.
     [Fact]
     public void frameOfLocation3FallsOnceItsLayersBreak()
@@ -142,7 +142,7 @@ public class SceneryTests
         Assert.True(GameManager.S.player.isCompleted(Player.TutorialStage.lv17_killBandits));
     }
 
-    // Job 23: the barn door holds its thieves in while its boards break one per hit (the barn hint
+    // The barn door holds its thieves in while its boards break one per hit (the barn hint
     // pointing at it); when the last breaks the door crashes open, once and for all: its joke
     // opens and the thief place behind it starts.
     [Fact]

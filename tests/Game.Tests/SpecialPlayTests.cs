@@ -5,7 +5,7 @@ using Core;
 using UnityEngine;
 using Xunit;
 
-/// Jobs 19-21: cheer and laugh modes, the NPCs, night mode; the scene objects a level would hold are
+/// Cheer and laugh modes, the NPCs, night mode; the scene objects a level would hold are
 /// added to the host's level stand-in.
 public class SpecialPlayTests
 {
@@ -28,7 +28,7 @@ public class SpecialPlayTests
         return list;
     }
 
-    /// Job 19: cheer (addCheerBandit, as the bush and candle jokes call it) and laugh (the hero's kaka
+    /// Cheer (addCheerBandit, as the bush and candle jokes call it) and laugh (the hero's kaka
     /// clip) add temporary bandits that cheer or laugh with the others, then leave at these places
     /// without a window animator, with no points, no dead-bandit count and no cost to the budget.
     [Theory]
@@ -67,7 +67,7 @@ public class SpecialPlayTests
         Assert.Equal(0, Level.S.scoreCount);
     }
 
-    /// Job 20: with its probability at 100 (the tutorial's override) the next spawn that fits is the
+    /// With its probability at 100 (the tutorial's override) the next spawn that fits is the
     /// NPC; shot, it fires back at the hero (the lady also drops his pants), then leaves.
     [Theory]
     [InlineData("lady")]
@@ -129,7 +129,7 @@ public class SpecialPlayTests
         Assert.True(apache.ActorVisible);
     }
 
-    /// Job 21: the clock joke: its hint shows at level index 2; a pistol shot winds the clock to night
+    /// The clock joke: its hint shows at level index 2; a pistol shot winds the clock to night
     /// (colour correction and night-only objects on, the night joke opened), the next one to day.
     [Fact]
     public void clockShotSwitchesNightAndDay()

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// Job 24: thieves walking out of their SpawnThiefPlace with their loot, the animal thief's dragged
+/// Thieves walking out of their SpawnThiefPlace with their loot, the animal thief's dragged
 /// animal, the birds of FlyBirdSpawn, the pig. Scenes are not written: the places are put under the
 /// level stand-in, as a location scene holds them.
 public class ThiefTests
@@ -46,7 +46,7 @@ public class ThiefTests
         return paid;
     }
 
-    /// Job 24: the bag thief, shot, loses hat and bag, the pig falls out of the bag, the thief runs off;
+    /// The bag thief, shot, loses hat and bag, the pig falls out of the bag, the thief runs off;
     /// the pig, shot, runs off. The cow walks behind its thief on the rope; shot, the thief lets go
     /// and both run off. A bird flies in from the side and falls when shot. Each pays its points at its
     /// end (level 3 pays x1.1; the cow, let go, none).
